@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class LazerController : MonoBehaviour
+{
+    EnemyController m_EnemyController;
+    GameController m_GameController;
+
+    public GameObject m_Fire;
+    public CellController m_CellController;
+    // -------------------------------------------------
+    // Start is called before the first frame update
+    void Start()
+    {
+        m_EnemyController = GetComponent<EnemyController>();
+        m_EnemyController.m_EnemyState = 14;
+
+        m_GameController = GameObject.Find("GameView").GetComponent<GameController>();
+        m_EnemyController.m_EnemyLife    *= m_GameController.m_GameEnemy * m_GameController.m_GameUnit;
+        m_EnemyController.m_EnemyPoint   *= m_GameController.m_GameEnemy * m_GameController.m_GameUnit;  
+    }
+
+    // -------------------------------------------------
+    void OnEnemyDestroy()
+    {
+        m_CellController.OnEnemyDead(1);
+    }
+
+    // -------------------------------------------------
+    void Update()
+    {
+        if(m_EnemyController.m_EnemyState == 12)
+        {
+            return;
+        }
+
+        if(m_EnemyController.m_EnemyState == 14 &&
+           m_CellController.m_EnemyState == 1)
+        {
+            m_EnemyController.m_EnemyState = 11;
+            m_Fire.SetActive(true);
+        }
+        else if(m_EnemyController.m_EnemyState == 11 &&
+                m_CellController.m_EnemyState == 2)
+        {
+            m_EnemyController.m_EnemyState = 14;
+            m_Fire.SetActive(false);
+        }
+    }
+}
