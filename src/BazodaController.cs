@@ -39,7 +39,7 @@ public class BazodaController : MonoBehaviour
         m_TrashView = GameObject.Find("TrashView").transform;
         m_RightWall = Camera.main.transform.Find("RightWall");
         m_LeftWall = Camera.main.transform.Find("LeftWall");
-        m_EnemyController.m_EnemyState = EnemyState.BazodaHidden;
+        m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_HIDE;
         m_AttackCounter = m_AttackInterval;
     }
 
@@ -49,14 +49,14 @@ public class BazodaController : MonoBehaviour
         m_StateCounter -= Time.deltaTime * m_StateSpeed;
         if (m_StateCounter < 0)
         {
-            if (m_EnemyController.m_EnemyState == EnemyState.BazodaHidden)
+            if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_HIDE)
             {
                 GetComponent<BoxCollider2D>().enabled = true;
                 m_BodyStand.SetActive(true);
                 m_BodySit.SetActive(false);
                 m_BodyStand.transform.Find("Body").GetComponent<SpriteRenderer>().sprite = m_AnimFire[0];
                 m_AnimKey = 0;
-                m_EnemyController.m_EnemyState = EnemyState.BazodaShow;
+                m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_FIRE;
                 m_AttackCounter = m_AttackInterval;
             }
             else
@@ -64,13 +64,13 @@ public class BazodaController : MonoBehaviour
                 GetComponent<BoxCollider2D>().enabled = false;
                 m_BodyStand.SetActive(false);
                 m_BodySit.SetActive(true);
-                m_EnemyController.m_EnemyState = EnemyState.BazodaHidden;
+                m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_HIDE;
             }
             m_StateCounter = m_StateInterval;
         }
 
         // if BazodaShow, fire bazoak
-        if (m_EnemyController.m_EnemyState == EnemyState.BazodaShow)
+        if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_FIRE)
         {
             m_EnemyController.OnChange();
             //turn direction

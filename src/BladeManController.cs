@@ -21,7 +21,7 @@ public class BladeManController : MonoBehaviour
         m_RightWall = Camera.main.transform.Find("RightWall");
         m_LeftWall = Camera.main.transform.Find("LeftWall");
         m_SpawnStop = Camera.main.transform.Find("StageTrash");
-        m_EnemyController.m_EnemyState = EnemyState.BladeShow;
+        m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_MOVE;
     }
 
     // Update is called once per frame
@@ -29,7 +29,7 @@ public class BladeManController : MonoBehaviour
     {
         if (transform.position.y > m_LeftWall.position.y) { return; }
         float distance = (Time.deltaTime * m_EnemySpeed);
-        if (m_EnemyController.m_EnemyState == EnemyState.BladeShow)
+        if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_MOVE)
         {
             if (transform.position.x + distance > m_RightPost.position.x && m_EnemyDirect == 1)
             {

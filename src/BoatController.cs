@@ -37,7 +37,7 @@ public class BoatController : VehicleController
         OnStart();
         m_TrashView = GameObject.Find("TrashView").transform;
         m_RightWall = Camera.main.transform.Find("RightWall");
-        m_EnemyState = EnemyState.BoatMove;
+        m_EnemyState = C_ENEMY_MOVE;
         m_SpawnCounter = m_SpawnInterval;
         m_AttackCounter = m_AttackInterval;
         m_MoveDirect = -1;
@@ -46,14 +46,14 @@ public class BoatController : VehicleController
     // Update is called once per frame
     void Update()
     {
-        if (m_EnemyState == EnemyState.Dead) { return; }
+        if (m_EnemyState == C_ENEMY_DEAD) { return; }
         Vector3 contPos = transform.position;
         if (m_Right.position.x < m_RightWall.position.x)
         {
             contPos.x += m_RightWall.position.x - m_Right.position.x;
             transform.position = contPos;
         }
-        if (m_EnemyState == EnemyState.BoatMove)
+        if (m_EnemyState == C_ENEMY_MOVE)
         {
             float distance = (Time.deltaTime * m_MoveSpeed);
             if (m_Left.position.x + distance > m_RightWall.position.x && m_MoveDirect == 1)
@@ -96,7 +96,7 @@ public class BoatController : VehicleController
             }
             if(m_EnemyCounter <= 0)
             {
-                m_EnemyState = EnemyState.BoatMove;
+                m_EnemyState = C_ENEMY_MOVE;
             }
         }
     }

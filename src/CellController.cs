@@ -49,13 +49,13 @@ public class CellController : VehicleController
     // Update is called once per frame
     void Update()
     {
-        if (m_EnemyState == EnemyState.Dead) { return; }
+        if (m_EnemyState == C_ENEMY_DEAD) { return; }
         if (m_EnemyState == C_BOSS_HIDE)
         {
             if (m_LeftWall.position.y > m_LazerCell.position.y)
             {
                 m_LazerCell.gameObject.SetActive(true);
-                m_EnemyState = EnemyState.CellMoveEyeHide;
+                m_EnemyState = C_ENEMY_MOVE;
             }
         }
         else
@@ -63,17 +63,17 @@ public class CellController : VehicleController
             m_StateCouter -= Time.deltaTime * m_StateSpeed;
             if (m_StateCouter < 0)
             {
-                if (m_EnemyState == EnemyState.CellSpawn)
+                if (m_EnemyState == C_ENEMY_IDLE)
                 {
-                    m_EnemyState = EnemyState.CellMoveEyeHide;
+                    m_EnemyState = C_ENEMY_MOVE;
                 }
                 else
                 {
-                    m_EnemyState = EnemyState.CellSpawn;
+                    m_EnemyState = C_ENEMY_IDLE;
                 }
                 m_StateCouter = m_StateInterval;
             }
-            if (m_EnemyState == EnemyState.CellMoveEyeHide)
+            if (m_EnemyState == C_ENEMY_MOVE)
             {
                 if (m_LeftCell.position.x < m_LeftWall.position.x && m_MoveDirect == -1)
                 {
@@ -87,7 +87,7 @@ public class CellController : VehicleController
                 tmp.x += Time.deltaTime * m_SpeedMove * m_MoveDirect;
                 m_LazerCell.position = tmp;
             }
-            if (m_EnemyState == EnemyState.CellSpawn)
+            if (m_EnemyState == C_ENEMY_IDLE)
             {
                 m_SpawnCounter -= Time.deltaTime * m_SpawnSpeed;
 
@@ -121,8 +121,8 @@ public class CellController : VehicleController
                         m_DoorIndex = 1;
                     }
                     GameObject enemyTempl = (GameObject)Instantiate(m_RobotEnemy, posEnemy, Quaternion.identity);
-                    enemyTempl.GetComponent<RobotController>().m_LeftPost = m_Door1.position.x;
-                    enemyTempl.GetComponent<RobotController>().m_RightPost = m_Door2.position.x;
+                    enemyTempl.GetComponent<SpiderController>().m_LeftPost = m_Door1.position.x;
+                    enemyTempl.GetComponent<SpiderController>().m_RightPost = m_Door2.position.x;
                     enemyTempl.transform.parent = GetStageSpawn();
                     m_SpawnCounter = m_SpawnInterval;
                     m_SpawnSize--;

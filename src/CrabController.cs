@@ -67,7 +67,7 @@ public class CrabController : VehicleController
     {
         if (m_EnemyState == C_BOSS_HIDE)
         {
-            if (aw.m_BossState == 3)
+            if (m_GameControl.m_BossState == 3)
             {
                 GetComponent<BoxCollider2D>().enabled = true;
                 m_EnemyState = 2;

@@ -102,7 +102,7 @@ public class HeliController : VehicleController
             t_HeliMove.x += m_FireDirect * t_MoveStep;
             transform.position = t_HeliMove;
 
-            if (aw.gameState == 2)
+            if (m_GameControl.gameState == 2)
             {
                 m_SpawnDist -= Time.deltaTime * m_SpawnSpeed;
                 if (m_SpawnDist < 0.0f && m_SpawnSize > 0)

@@ -15,7 +15,7 @@ public class Spider2Controller : MonoBehaviour {
     public Transform m_TopLeft, m_BottomRight;
 
     void Start () {
-        m_EnemyController.m_EnemyState = EnemyController.EnemyState.AIControl;
+        m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_MOVE;
         // Replaces any inspector-assigned corners, so the parent object must carry a
         // WebController.
         m_TopLeft = transform.parent.GetComponent<WebController> ().m_TopLeft;
@@ -24,10 +24,10 @@ public class Spider2Controller : MonoBehaviour {
     }
 
     void Update () {
-        if (m_EnemyController.m_EnemyState == EnemyController.EnemyState.Death) {
+        if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_DEAD) {
             return;
         }
-        if (m_EnemyController.m_EnemyState == EnemyController.EnemyState.AIControl) {
+        if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_MOVE) {
             // The counter drops by m_MoveSpeed per second, so a lunge comes every m_MoveInterval /
             // m_MoveSpeed seconds, e.g. 2 / 4 = 0.5 s.
             m_MoveCounter -= Time.deltaTime * m_MoveSpeed;

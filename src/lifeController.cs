@@ -27,7 +27,7 @@ public class LifeController : MonoBehaviour
 
     public void OnCatchBullet()
     {
-        if (m_GameController.gameState == (int)GameController.GAME_STATE.RESULT)
+        if (m_GameController.gameState == GameController.GAME_CONGA)
         {
             return;
         }

@@ -53,7 +53,7 @@ namespace City
         }
         void Update()
         {
-            if (m_GameController.gameState == GameController.GameState.BossDefeat)
+            if (m_GameController.gameState == GameController.GAME_CONGA)
                 return;
 
             Vector3 playerPost = m_PlayerBody.position;

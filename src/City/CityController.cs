@@ -50,7 +50,7 @@ namespace City
         // Update is called once per frame
         void Update()
         {
-            if (m_GameController.gameState == GameState.NextStage)
+            if (m_GameController.gameState == GameController.GAME_CONGA)
             {
                 if (!m_StageClear)
                 {

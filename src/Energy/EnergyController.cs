@@ -168,8 +168,8 @@ namespace Energy {
 								vEnemyScale.y = vEnemyPost.y;
 								vEnemyScale.x = vEnemyPost.x + fStageWide * C_ENEMY_POST_LEFT;
 								GameObject objEnemy1 = Instantiate(m_Enemy2Tmpl[aType], vEnemyScale, Quaternion.identity);
-								objEnemy1.GetComponent<RobotController>().m_RightPost = vEnemyPost.x + fStageWide * C_ENEMY_POST_RIGHT;
-								objEnemy1.GetComponent<RobotController>().m_LeftPost = vEnemyPost.x + fStageWide * C_ENEMY_POST_LEFT;
+								objEnemy1.GetComponent<SpiderController>().m_RightPost = vEnemyPost.x + fStageWide * C_ENEMY_POST_RIGHT;
+								objEnemy1.GetComponent<SpiderController>().m_LeftPost = vEnemyPost.x + fStageWide * C_ENEMY_POST_LEFT;
 								objEnemy1.transform.parent = m_StageNext[aStage].transform;
 								break;
 							case 0:

@@ -220,8 +220,8 @@ namespace Hangar
 							posEnemy.y = spawnLeft.y;
 							
 							GameObject tSpawn1 = Instantiate(m_Enemy2Tmpl[typeEnemy],posEnemy,Quaternion.identity) as GameObject;
-							tSpawn1.GetComponent<RobotController>().m_RightPost = posEnemy.x + range*0.5f;
-							tSpawn1.GetComponent<RobotController>().m_LeftPost = posEnemy.x;
+							tSpawn1.GetComponent<SpiderController>().m_RightPost = posEnemy.x + range*0.5f;
+							tSpawn1.GetComponent<SpiderController>().m_LeftPost = posEnemy.x;
 							tSpawn1.transform.parent = m_StageNext[spawnStage].transform;
 							break;
 

@@ -40,7 +40,7 @@ namespace Jungle
         }
         void Update()
         {
-            if(m_GameController.gameState != (int)GameController.GAME_STATE.GAME)
+            if(m_GameController.gameState != GameController.GAME_START)
                 return;
     
 

@@ -50,7 +50,7 @@ namespace Jungle
         // Update is called once per frame
         void Update()
         {
-            if (m_GameController.gameState == (int)GameController.GAME_STATE.RESULT)
+            if (m_GameController.gameState == GameController.GAME_CONGA)
             {
                 if (!m_StageClear)
                 {

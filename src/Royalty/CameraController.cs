@@ -28,7 +28,7 @@ namespace Royalty {
     
     	// Update is called once per frame
     	void Update () {
-    		if(m_GameController.gameState!= GAMESTATE.DANCE)return;
+    		if(m_GameController.gameState!= GameController.GAME_START)return;
     
     		Vector3 cur_pos = Camera.main.transform.position;
     		float dist = Time.deltaTime * m_CameraSpeed;

@@ -54,7 +54,7 @@ namespace Royalty {
     	
     	// Update is called once per frame
     	void Update () {
-    		if(m_GameController.gameState == GAMESTATE.CLEAR){
+    		if(m_GameController.gameState == GameController.GAME_CONGA){
     			if(!m_StageClear){
     				OnEnemyClear();
     				m_StageClear = true;
@@ -178,8 +178,8 @@ namespace Royalty {
     						robot.y = post.y;
     						robot.x = post.x + size * C_ENEMY_POST_LEFT;
     						GameObject robotObj = (GameObject)Instantiate(m_Enemy2Tmpl[randomEnemyKind],robot,Quaternion.identity);
-    						robotObj.GetComponent<RobotController>().m_RightPost = post.x + size * C_ENEMY_POST_RIGHT;
-    						robotObj.GetComponent<RobotController>().m_LeftPost = post.x + size * C_ENEMY_POST_LEFT;
+    						robotObj.GetComponent<SpiderController>().m_RightPost = post.x + size * C_ENEMY_POST_RIGHT;
+    						robotObj.GetComponent<SpiderController>().m_LeftPost = post.x + size * C_ENEMY_POST_LEFT;
     						robotObj.transform.parent = m_StageNext[spawnStage].transform;
     						break;
     					case C_ENEMY_TYPE_NINJA:
@@ -279,7 +279,7 @@ namespace Royalty {
     					for(int b = m_LandStage.transform.GetChild(a).childCount - 1;b >= 0;b--){
     						if(m_LandStage.transform.GetChild(a).GetChild(b).tag == "Bazoka"){
     							if(m_LandStage.transform.GetChild(a).GetChild(b).position.y < m_LeftWall.position.y){
-    								m_LandStage.transform.GetChild(a).GetChild(b).GetComponent<EnemyController>().OnEnemyDead((int)SCORE.ENEMY);
+    								m_LandStage.transform.GetChild(a).GetChild(b).GetComponent<EnemyController>().OnEnemyDead(100);
     							}
     						}
     					}
@@ -290,7 +290,7 @@ namespace Royalty {
     		if(transform.childCount > 0){
     			for(int a = transform.childCount - 1;a >=0;a--){
     				if(transform.GetChild(a).tag == "Bazoka"){
-    					transform.GetChild(a).GetComponent<EnemyController>().OnEnemyDead((int)SCORE.ENEMY);
+    					transform.GetChild(a).GetComponent<EnemyController>().OnEnemyDead(100);
     				}
     			}
     		}

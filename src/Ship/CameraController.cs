@@ -25,7 +25,7 @@ namespace Ship {
     
     	// Update is called once per frame
     	void Update () {
-    		if(m_GameController.gameState!= GAMESTATE.DANCE)return;
+    		if(m_GameController.gameState!= GameController.GAME_START)return;
     		
     		Vector3 camSide = Camera.main.transform.position;
     		if(camSide.x < m_CameraPost.x){

@@ -98,7 +98,7 @@ namespace Ship {
 
         // Update is called once per frame
         void Update() {
-            if (m_GameController.gameState == (int)GameController.GAME_STATE.STAGE_CLEAR) {
+            if (m_GameController.gameState == GameController.GAME_CONGA) {
                 if (!m_StageClear) {
                     OnEnemyClear();
                     m_StageClear = true;

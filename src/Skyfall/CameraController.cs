@@ -50,9 +50,9 @@ namespace Skyfall {
         void FixedUpdate() {
 
             //ボスの生成準備時
-            if (m_GameController.m_BossState == (int)GameController.BOSS_STATE.SPAWN_PREPARE) {
+            if (m_GameController.m_BossState == GameController.C_BOSS_ATTACK) {
                 //カメラ位置をスライドさせる
-                m_GameController.m_BossState = (int)GameController.BOSS_STATE.SPAWN_EXECUTE;
+                m_GameController.m_BossState = GameController.C_BOSS_FIRE;
                 float dist = m_GameController.m_BossSpawn.y - (m_Lane2.position.y + (m_CameraPost.y - Camera.main.transform.position.y));
                 m_CameraPost.y += dist;
             }
@@ -61,7 +61,7 @@ namespace Skyfall {
         void Update() {
 
             //ステージ準備中は行わない
-            if (m_GameController.gameState == (int)GameController.GAME_STATE.PLAYING) {
+            if (m_GameController.gameState == GameController.GAME_START) {
 
                 //予測座標に移動
 
@@ -119,7 +119,7 @@ namespace Skyfall {
 
 
                 // ボスフェーズ中はプレイヤー位置の確認を行わない
-                if (m_GameController.m_BossState == (int)GameController.BOSS_STATE.SPAWN_EXECUTE) {
+                if (m_GameController.m_BossState == GameController.C_BOSS_FIRE) {
                     return;
                 }
 

@@ -130,7 +130,7 @@ namespace Skyfall {
 
         void Update()
         {
-            if (m_GameController.gameState == (int)GameController.GAME_STATE.STAGE_CLEAR)
+            if (m_GameController.gameState == GameController.GAME_CONGA)
             {
                 if (!m_StageClear)
                 {

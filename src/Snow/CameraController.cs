@@ -15,8 +15,8 @@ public class CameraController : MonoBehaviour {
 	}
 	
     void FixedUpdate(){
-        if ( m_GameController.m_BossState == GameController.BOSS_STATE.BOSS_NOW ){
-            m_GameController.m_BossState = GameController.BOSS_STATE.BOSS_VIEW;
+        if ( m_GameController.m_BossState == GameController.C_BOSS_ATTACK ){
+            m_GameController.m_BossState = GameController.C_BOSS_FIRE;
             m_CameraPost.x += ( m_GameController.m_BossSpawn.x - m_CameraPost.x ) / 2.0f;
         }
     }
@@ -24,7 +24,7 @@ public class CameraController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        if ( m_GameController.gameState == GameController.GAME_STATE.BOSS_CLEAR )
+        if ( m_GameController.gameState == GameController.GAME_CONGA )
             return;
 
         Vector3 l_CameraPost = Camera.main.transform.position;
@@ -38,7 +38,7 @@ public class CameraController : MonoBehaviour {
             Camera.main.transform.position = l_CameraPost;
         }
         
-        if ( m_GameController.m_BossState == GameController.BOSS_STATE.BOSS_VIEW )
+        if ( m_GameController.m_BossState == GameController.C_BOSS_FIRE )
             return;
         
         Vector3 l_PlayerPost = m_PlayerPost.position;

@@ -52,7 +52,7 @@ public class SnowController : MonoBehaviour {
 
 	bool m_StageClear;
     void Update(){
-        if ( m_GameController.gameState == GameController.GAME_STATE.LAND_STAGE_CLEAR ){
+        if ( m_GameController.gameState == GameController.GAME_CONGA ){
         	if ( !m_StageClear ){
         		OnEnemyClear();
         		m_StageClear = true;
@@ -86,7 +86,7 @@ public class SnowController : MonoBehaviour {
 						l_Pos.y = m_LaneStage[Random.Range(1, m_LaneStage.Length)].position.y;
 						
 						GameObject l_Gem = Instantiate(m_WeaponTmpl, l_Pos, Quaternion.identity );
-						l_Gem.GetComponent<SphereController>().m_TargetStage = GameController.STAGE_TYPE.LAND;
+						l_Gem.GetComponent<SphereController>().m_TargetStage = LevelController.C_STAGE_SNOW;
 						l_Gem.transform.parent = m_LandStage.transform;
 					}
 				
@@ -192,7 +192,7 @@ public class SnowController : MonoBehaviour {
                         GameObject l_BossSpawn = Instantiate(m_BossTmpl, l_Boss, Quaternion.identity );
                         l_Boss.y -= l_BossSpawn.transform.Find("Spawn").position.y - m_LaneStage[0].position.y;
                         l_BossSpawn.transform.position = l_Boss;
-                        l_BossSpawn.transform.SendMessage("SetTargetStage", GameController.STAGE_TYPE.LAND);
+                        l_BossSpawn.transform.SendMessage("SetTargetStage", LevelController.C_STAGE_SNOW);
                         l_BossSpawn.transform.parent = this.transform;
                         m_BossCounter = 0;
                     }

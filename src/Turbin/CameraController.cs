@@ -27,8 +27,8 @@ public class CameraController : MonoBehaviour {
 	}
 	
     void FixedUpdate () {
-        if ( m_GameController.m_BossState == GameController.BOSS_STATE.BOSS_NOW ){
-            m_GameController.m_BossState = GameController.BOSS_STATE.BOSS_VIEW;
+        if ( m_GameController.m_BossState == GameController.C_BOSS_ATTACK ){
+            m_GameController.m_BossState = GameController.C_BOSS_FIRE;
             float l_offset =  m_GameController.m_BossSpawn.y - 
                               (m_Lane2.position.y + (m_CameraPost.y - Camera.main.transform.position.y));
             m_CameraPost.y += l_offset;
@@ -38,7 +38,7 @@ public class CameraController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        if ( m_GameController.gameState != GameController.GAME_STATE.GAME_PLAY )
+        if ( m_GameController.gameState != GameController.GAME_START )
             return;
 
         Vector3 l_CameraPost = Camera.main.transform.position;
@@ -78,7 +78,7 @@ public class CameraController : MonoBehaviour {
 		} 
 		m_Bottom.position = l_BottomPos;
 		
-        if ( m_GameController.m_BossState == GameController.BOSS_STATE.BOSS_VIEW )
+        if ( m_GameController.m_BossState == GameController.C_BOSS_FIRE )
             return;
 		
 		if ( m_PlayerPost.position.y > m_BossSwitch.position.y){

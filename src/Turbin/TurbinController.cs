@@ -45,7 +45,7 @@ namespace Turbin
         public GameObject[] m_EnemyTmpl;
 
         /// <summary>
-        /// Fill the rest of each row's enemy quota; entries 1, 2 and 3 must carry RobotController,
+        /// Fill the rest of each row's enemy quota; entries 1, 2 and 3 must carry SpiderController,
         /// RifleController and BladeManController, whose posts Update sets.
         /// </summary>
         public GameObject[] m_Enemy2Tmpl;
@@ -456,8 +456,8 @@ namespace Turbin
                                         // post of -1 and a right post of 1.
                                         position11.x = position9.x + num10 * C_ENEMY_POST_LEFT;
                                         GameObject gameObject9 = UnityEngine.Object.Instantiate<GameObject>(this.m_Enemy2Tmpl[num8], position11, Quaternion.identity);
-                                        gameObject9.GetComponent<RobotController>().m_RightPost = position9.x + num10 * C_ENEMY_POST_RIGHT;
-                                        gameObject9.GetComponent<RobotController>().m_LeftPost = position9.x + num10 * C_ENEMY_POST_LEFT;
+                                        gameObject9.GetComponent<SpiderController>().m_RightPost = position9.x + num10 * C_ENEMY_POST_RIGHT;
+                                        gameObject9.GetComponent<SpiderController>().m_LeftPost = position9.x + num10 * C_ENEMY_POST_LEFT;
                                         gameObject9.transform.parent = this.m_StageNext[num9].transform;
                                         break;
                                     }
