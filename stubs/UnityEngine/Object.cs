@@ -8,6 +8,8 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
 
@@ -150,12 +152,14 @@ namespace UnityEngine
         public static GameObject Find(string name) =>
             s_All.FirstOrDefault(g => g.name == name && g.inScene && g.activeInHierarchy);
 
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value = null) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
             foreach (var mb in GetComponents<MonoBehaviour>())
                 received |= mb.Call(methodName, value);
-            if (!received) Debug.Log($"SendMessage {methodName} has no receiver on {name}");
+            if (!received && options == SendMessageOptions.RequireReceiver) Debug.Log($"SendMessage {methodName} has no receiver on {name}");
         }
     }
 

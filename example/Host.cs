@@ -1,0 +1,158 @@
+// The host: plays Unity's part. It builds each scene in code when the engine loads it, runs
+// frames, and turns a person's typed actions, one command a line, into what Unity would deliver.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using CnControls;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public class Host
+    {
+        static readonly string[] C_SHOWN_TAGS = { "Player", "Bazoka", "Helicopter", "Sphere" };
+        readonly TextWriter m_Out;
+
+        public Host(TextWriter output)
+        {
+            m_Out = output;
+            Debug.s_Log = line => m_Out.WriteLine(line);
+            PlayerLoop.s_SceneBuilder = Scenes.Build;
+        }
+
+        public static void Main()
+        {
+            var host = new Host(Console.Out);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+                host.Execute(line);
+        }
+
+        public void Execute(string line)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return;
+            try
+            {
+                switch (words[0])
+                {
+                    case "scene":
+                        PlayerLoop.LoadScene(words[1]);
+                        break;
+                    case "tap":
+                        Find(words[1]).SendMessage(words[2], words.Length > 3 ? Parse(words[3]) : null);
+                        Frames(1);
+                        break;
+                    case "press":
+                        CnInputManager.Press(words[1]);
+                        break;
+                    case "release":
+                        CnInputManager.Release(words[1]);
+                        break;
+                    case "axis":
+                        CnInputManager.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                        break;
+                    case "touch":
+                        GameObject a = Find(words[1]), b = Find(words[2]);
+                        Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
+                        Contact(a, cb);
+                        Contact(b, ca);
+                        Frames(1);
+                        break;
+                    case "frames":
+                        Frames(int.Parse(words[1]));
+                        break;
+                    case "show":
+                        Show();
+                        break;
+                    case "pref":
+                        object value = Parse(words[2]);
+                        if (value is int i) PlayerPrefs.SetInt(words[1], i);
+                        else if (value is float f) PlayerPrefs.SetFloat(words[1], f);
+                        else PlayerPrefs.SetString(words[1], (string)value);
+                        break;
+                    default:
+                        m_Out.WriteLine($"unknown command: {words[0]}");
+                        break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+            {
+                m_Out.WriteLine($"cannot {line}: {e.Message}");
+            }
+        }
+
+        static void Contact(GameObject target, Collider2D other)
+        {
+            if (target && other) target.SendMessage("OnTriggerEnter2D", other, SendMessageOptions.DontRequireReceiver);
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                PlayerLoop.RunFrame();
+                CnInputManager.EndFrame();
+            }
+        }
+
+        static object Parse(string word)
+        {
+            if (int.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
+            if (float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
+            return word;
+        }
+
+        // An object by name, or by the path that show prints ("A/B[1]/C": [k] picks among siblings of one name).
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Split('/');
+            var (name, index) = Segment(parts[0]);
+            var roots = PlayerLoop.SceneObjects.Where(g => g.transform.parent == null && g.name == name).ToList();
+            Transform t = index < roots.Count ? roots[index].transform : GameObject.Find(name)?.transform;
+            foreach (string part in parts.Skip(1))
+            {
+                if (t == null) break;
+                (name, index) = Segment(part);
+                t = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.name == name).ElementAtOrDefault(index);
+            }
+            return t != null ? t.gameObject : throw new ArgumentException($"no object {path}");
+        }
+
+        static (string, int) Segment(string part)
+        {
+            int open = part.LastIndexOf('[');
+            return open > 0 && part.EndsWith("]") ? (part.Substring(0, open), int.Parse(part.Substring(open + 1, part.Length - open - 2))) : (part, 0);
+        }
+
+        public static string PathOf(Transform t)
+        {
+            var siblings = t.parent == null
+                ? PlayerLoop.SceneObjects.Where(g => g.transform.parent == null).Select(g => g.transform).ToList()
+                : Enumerable.Range(0, t.parent.childCount).Select(t.parent.GetChild).ToList();
+            var same = siblings.Where(s => s.gameObject.name == t.gameObject.name).ToList();
+            string name = same.Count > 1 ? $"{t.gameObject.name}[{same.IndexOf(t)}]" : t.gameObject.name;
+            return t.parent == null ? name : PathOf(t.parent) + "/" + name;
+        }
+
+        // Prints the screen: scene, texts, panels, music, the live tagged objects and the saved preferences.
+        void Show()
+        {
+            var live = PlayerLoop.SceneObjects.Where(g => g.activeInHierarchy).ToList();
+            m_Out.WriteLine($"scene {PlayerLoop.s_SceneName}  time x{Time.timeScale}");
+            foreach (GameObject g in live.Where(g => g.GetComponent<Text>() != null))
+                m_Out.WriteLine($"  text {PathOf(g.transform)}: {g.GetComponent<Text>().text}");
+            foreach (GameObject g in PlayerLoop.SceneObjects.Where(g => g.name.StartsWith("pnl") || g.name.StartsWith("Panel")))
+                m_Out.WriteLine($"  panel {PathOf(g.transform)}: {(g.activeInHierarchy ? "shown" : "hidden")}");
+            foreach (GameObject g in PlayerLoop.SceneObjects.Where(g => g.GetComponent<Button>() != null))
+                m_Out.WriteLine($"  button {PathOf(g.transform)}: {(g.activeInHierarchy ? "shown" : "hidden")}{(g.GetComponent<Button>().enabled ? "" : ", off")}");
+            foreach (AudioSource s in live.Select(g => g.GetComponent<AudioSource>()).Where(s => s != null))
+                m_Out.WriteLine($"  audio {PathOf(s.transform)}: clip {s.clip?.name ?? "-"}{(s.isPlaying ? " playing" : "")}, volume {s.volume:0.##}, last {s.lastPlayed?.name ?? "-"}");
+            foreach (GameObject g in live.Where(g => C_SHOWN_TAGS.Contains(g.tag) || g.GetComponent<GemController>() != null))
+                m_Out.WriteLine($"  {g.tag} {PathOf(g.transform)} at {g.transform.position}");
+            m_Out.WriteLine("  prefs " + string.Join(", ", PlayerPrefs.s_Values.Select(p => $"{p.Key}={p.Value}")));
+        }
+    }
+}
