@@ -40,6 +40,7 @@ namespace Example
                 {
                     case "scene":
                         PlayerLoop.LoadScene(words[1]);
+                        Frames(1);
                         break;
                     case "tap":
                         Find(words[1]).SendMessage(words[2], words.Length > 3 ? Parse(words[3]) : null);
@@ -93,7 +94,8 @@ namespace Example
         {
             for (int i = 0; i < count; i++)
             {
-                PlayerLoop.RunFrame();
+                // A frame that loads a scene runs the new scene's first frame too, so that it shows.
+                if (PlayerLoop.RunFrame()) PlayerLoop.RunFrame();
                 CnInputManager.EndFrame();
             }
         }
@@ -150,8 +152,18 @@ namespace Example
                 m_Out.WriteLine($"  button {PathOf(g.transform)}: {(g.activeInHierarchy ? "shown" : "hidden")}{(g.GetComponent<Button>().enabled ? "" : ", off")}");
             foreach (AudioSource s in live.Select(g => g.GetComponent<AudioSource>()).Where(s => s != null))
                 m_Out.WriteLine($"  audio {PathOf(s.transform)}: clip {s.clip?.name ?? "-"}{(s.isPlaying ? " playing" : "")}, volume {s.volume:0.##}, last {s.lastPlayed?.name ?? "-"}");
-            foreach (GameObject g in live.Where(g => C_SHOWN_TAGS.Contains(g.tag) || g.GetComponent<GemController>() != null))
-                m_Out.WriteLine($"  {g.tag} {PathOf(g.transform)} at {g.transform.position}");
+            foreach (GameObject g in live)
+            {
+                string kind = C_SHOWN_TAGS.Contains(g.tag) ? g.tag : g.GetComponent<GemController>() ? "gem"
+                    : g.GetComponent<BulletController>() ? "bullet" : g.GetComponent<EnemyFireController>() ? "enemy-bullet"
+                    : g.GetComponent<EffectController>() ? "effect" : null;
+                if (kind == null) continue;
+                Rigidbody2D body = g.GetComponent<Rigidbody2D>();
+                string anims = string.Join(" ", Enumerable.Range(0, g.transform.childCount).Select(g.transform.GetChild)
+                    .Where(c => c.gameObject.activeSelf && c.gameObject.name.EndsWith("Anim")).Select(c => c.gameObject.name));
+                m_Out.WriteLine($"  {kind} {PathOf(g.transform)} at {g.transform.position}"
+                    + (body && body.velocity != Vector2.zero ? $" velocity {body.velocity}" : "") + (anims != "" ? " " + anims : ""));
+            }
             m_Out.WriteLine("  prefs " + string.Join(", ", PlayerPrefs.s_Values.Select(p => $"{p.Key}={p.Value}")));
         }
     }

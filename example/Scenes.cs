@@ -1,5 +1,8 @@
 // The scenes, built in code as the engine would load them, and the small helpers that build
 // objects: names, children, tags and the public fields that the scripts read. Art is blank.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,32 +10,49 @@ namespace Example
 {
     public static class Scenes
     {
+        static readonly List<GameObject> s_Made = new List<GameObject>();
+
         public static bool Build(string name)
         {
-            switch (name)
+            s_Made.Clear();
+            bool built = true;
+            if (name == "GuideGame") Shop();
+            else if (name != "LaunchGame") built = Stages.Build(name);
+            foreach (MonoBehaviour c in s_Made.SelectMany(g => g.GetComponents<MonoBehaviour>()))
+                BlankArt(c);
+            return built;
+        }
+
+        // Blank art and sound for every sprite and clip field that the scene left empty.
+        static void BlankArt(MonoBehaviour c)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                case "LaunchGame":
-                    return true;
-                case "GuideGame":
-                    Shop();
-                    return true;
-                default:
-                    return Stages.Build(name);
+                string name = f.Name.Replace("m_", "");
+                if (f.GetValue(c) != null) continue;
+                if (f.FieldType == typeof(Sprite)) f.SetValue(c, Art(name));
+                else if (f.FieldType == typeof(Sprite[])) f.SetValue(c, Arts(name, 3));
+                else if (f.FieldType == typeof(AudioClip)) f.SetValue(c, Clip(name));
             }
         }
 
-        public static GameObject Make(string name, Component parent = null, float x = 0, float y = 0, string tag = null)
+        // Sets a private field that the engine would fill from the scene's saved values.
+        public static void Serialized(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+        public static GameObject Make(string name, Object parent = null, float x = 0, float y = 0, string tag = null)
         {
             var go = new GameObject(name);
+            s_Made.Add(go);
             if (tag != null) go.tag = tag;
-            if (parent != null) go.transform.parent = parent.transform;
+            if (parent != null) go.transform.parent = parent is GameObject g ? g.transform : ((Component)parent).transform;
             go.transform.localPosition = new Vector3(x, y, 0);
             return go;
         }
 
         public static T Add<T>(GameObject go) where T : Component, new() => go.AddComponent<T>();
 
-        public static Text Label(string name, Component parent, string text = "")
+        public static Text Label(string name, Object parent, string text = "")
         {
             Text label = Add<Text>(Make(name, parent));
             label.text = text;
@@ -63,29 +83,29 @@ namespace Example
         static void Shop()
         {
             GameObject canvas = Make("Canvas");
-            GameObject view = Make("GuideView", canvas.transform);
+            GameObject view = Make("GuideView", canvas);
             GuideController guide = Add<GuideController>(view);
             guide.m_LevelController = Add<LevelController>(view);
-            guide.m_LabelLevel = Label("LabelLevel", view.transform);
-            guide.m_LabelCash = Label("LabelCash", view.transform);
-            guide.m_LabelBullet = Label("LabelBullet", view.transform);
-            guide.m_LabelPrice = Label("LabelPrice", view.transform);
-            guide.m_LabelBought = Label("LabelBought", view.transform, "0");
-            guide.m_ImageBullet = Add<Image>(Make("ImageBullet", view.transform));
+            guide.m_LabelLevel = Label("LabelLevel", view);
+            guide.m_LabelCash = Label("LabelCash", view);
+            guide.m_LabelBullet = Label("LabelBullet", view);
+            guide.m_LabelPrice = Label("LabelPrice", view);
+            guide.m_LabelBought = Label("LabelBought", view, "0");
+            guide.m_ImageBullet = Add<Image>(Make("ImageBullet", view));
             guide.m_BulletFig = new[] { Art("WeaponS"), Art("WeaponL"), Art("WeaponF"), Art("WeaponM"), Art("WeaponR") };
-            guide.buttonReward = Add<Button>(Make("ButtonReward", view.transform));
+            guide.buttonReward = Add<Button>(Make("ButtonReward", view));
 
-            GameObject alert = Make("PanelAlert", canvas.transform);
-            Add<AlertBoxController>(alert).m_LabelAlert = Label("LabelAlert", alert.transform, "NOT ENOUGH CASH");
+            GameObject alert = Make("PanelAlert", canvas);
+            Add<AlertBoxController>(alert).m_LabelAlert = Label("LabelAlert", alert, "NOT ENOUGH CASH");
             alert.SetActive(false);
             guide.m_PanelAlert = alert;
 
-            GameObject sound = Make("SoundSettings", canvas.transform);
+            GameObject sound = Make("SoundSettings", canvas);
             SoundSettings settings = Add<SoundSettings>(sound);
             settings.m_MusicAudio = Audio(sound, "MenuTheme");
             settings.m_ButtonPress = Clip("ButtonPress");
             foreach (string slider in new[] { "Master", "SFX", "Music" })
-                Add<Slider>(Make(slider + "Slider", sound.transform)).value = PlayerPrefs.GetFloat(slider, 1f);
+                Add<Slider>(Make(slider + "Slider", sound)).value = PlayerPrefs.GetFloat(slider, 1f);
             guide.m_SoundSettings = settings;
         }
     }

@@ -1,8 +1,236 @@
-// The stage scenes: what every stage holds, built by one builder, and each stage's own view.
+// The stage scenes: one builder for what every stage holds (GameView, PlayerView, SoundView,
+// TrashView, the UI, the camera with its markers, the boss switch, the ground under the player's
+// start) and each stage's own view with the templates that its controller fills.
+using UnityEngine;
+using UnityEngine.UI;
+using static Example.Scenes;
+
 namespace Example
 {
-    public static class Stages
+    public partial class Stages
     {
-        public static bool Build(string name) => false;
+        public const int C_GROUND = 8;
+        public const int C_WATER = 4;
+        public const float C_FLOOR = -3f;
+
+        public GameController m_Game;
+        public Transform m_Camera;
+        public GameObject m_Player;
+        public Transform m_Trash;
+        public Transform m_BossSwitch;
+        public GameObject m_EnemyBullet;
+        public GameObject m_Shell;
+
+        public static bool Build(string name)
+        {
+            var stage = new Stages();
+            switch (name)
+            {
+                case "MainGame": stage.Island(); return true;
+                default: return false;
+            }
+        }
+
+        public Transform Wall(string name) => m_Camera.Find(name);
+
+        Stages()
+        {
+            GameObject cam = Make("Main Camera", null, 0, 0, "MainCamera");
+            cam.transform.position = new Vector3(0, 0, -10);
+            Add<Camera>(cam).orthographicSize = 4f;
+            Make("LeftWall", cam, -7.1f, 4f);
+            Make("RightWall", cam, 7.1f, -4f);
+            Make("StageTrash", cam, -9f, 0);
+            Make("StageSpawn", cam, 9f, 0);
+            Make("BossSpawn", cam, 5f, 0);
+            Make("PlayerSpawn", cam, -4f, C_FLOOR + 0.5f);
+            m_Camera = cam.transform;
+
+            GameObject ground = Make("Ground", null, 0, C_FLOOR - 0.5f);
+            ground.layer = C_GROUND;
+            Add<BoxCollider2D>(ground).size = new Vector2(16, 1);
+
+            m_Trash = Add<TrashController>(Make("TrashView")).transform;
+            SoundController sound = Add<SoundController>(Make("SoundView"));
+            sound.m_MainAudio = Audio(sound.gameObject, null);
+            sound.m_MusicAudio = Audio(Make("Music", sound), "StageTheme");
+
+            GameObject view = Make("GameView");
+            m_Game = Add<GameController>(view);
+            m_Game.m_LevelController = Add<LevelController>(view);
+            InputController input = Add<InputController>(view);
+            LifeController life = Add<LifeController>(view);
+            PictureController picture = Add<PictureController>(view);
+            m_Game.m_LifeController = life;
+            m_Game.m_SoundController = life.m_SoundController = picture.m_SoundController = sound;
+            life.m_GameController = m_Game;
+            picture.m_Exploison = Effect("Explosion");
+            picture.m_NormExpl = Effect("NormExpl");
+            picture.m_ExploisonXL = Effect("ExplosionXL");
+            picture.m_PlayerDead = life.m_PlayerDead = Effect("PlayerDead");
+            picture.m_EnemyDead = Effect("EnemyDead");
+            picture.m_Blood = Effect("Blood");
+            picture.m_Fire = Effect("Fire");
+
+            BuildPlayer(sound);
+            input.m_PlayerController = life.m_PlayerController = m_Player.GetComponent<PlayerController>();
+            life.m_WeaponController = m_Game.m_WeaponController = m_Player.GetComponent<WeaponController>();
+            life.m_PlayerPost = m_Player.transform.Find("Body");
+            BuildUI(life);
+
+            m_BossSwitch = Make("BossSwitch", null, -4f, 0).transform;
+            Add<BoxCollider2D>(m_BossSwitch.gameObject).size = new Vector2(0.5f, 8);
+            Add<BossSwitchController>(m_BossSwitch.gameObject);
+
+            m_EnemyBullet = Bullet<EnemyFireController>("EnemyBullet");
+            m_Shell = Bullet<EnemyFireController>("Shell");
+        }
+
+        public static GameObject Template(GameObject root) => PlayerLoop.Template(root);
+
+        public static GameObject Effect(string name)
+        {
+            GameObject effect = Make(name);
+            Add<SpriteRenderer>(effect);
+            EffectController play = Add<EffectController>(effect);
+            play.m_Tick = 0.1f;
+            play.m_Speed = 1f;
+            return Template(effect);
+        }
+
+        public static GameObject Bullet<T>(string name) where T : MonoBehaviour, new()
+        {
+            GameObject bullet = Make(name);
+            Add<T>(bullet);
+            Add<Rigidbody2D>(bullet);
+            Add<CircleCollider2D>(bullet).radius = 0.1f;
+            Add<SpriteRenderer>(bullet);
+            return Template(bullet);
+        }
+
+        public static FrameAnimation Frames(string name, Object parent, float x = 0, float y = 0)
+        {
+            GameObject go = Make(name, parent, x, y);
+            Add<SpriteRenderer>(go);
+            FrameAnimation anim = Add<FrameAnimation>(go);
+            anim.m_Speed = 1f;
+            anim.m_Interval = 0.1f;
+            return anim;
+        }
+
+        void BuildPlayer(SoundController sound)
+        {
+            m_Player = Make("PlayerView", null, -4f, C_FLOOR + 0.5f, "Player");
+            Add<Rigidbody2D>(m_Player);
+            Add<BoxCollider2D>(m_Player).size = new Vector2(0.6f, 1.2f);
+            PlayerController player = Add<PlayerController>(m_Player);
+            WeaponController weapon = Add<WeaponController>(m_Player);
+            Serialized(player, "m_WhatIsGround", (LayerMask)(1 << C_GROUND));
+            Serialized(player, "m_WhatIsWater", (LayerMask)(1 << C_WATER));
+            player.speedMove = 3f;
+            player.jumpForce = 400f;
+            player.m_BlindInterval = 0.04f;
+            player.m_GameController = weapon.m_GameController = m_Game;
+            player.m_WeaponController = weapon;
+            player.m_LeftWall = Wall("LeftWall");
+            player.m_RightWall = Wall("RightWall");
+            player.m_PlayerSpawn = Wall("PlayerSpawn");
+            Add<CircleCollider2D>(Make("jumpCheck", m_Player, 0, -0.5f)).radius = 0.1f;
+            Add<SpriteRenderer>(Make("Armour", m_Player));
+            Make("Body", m_Player, 0, 0.2f);
+            Make("Hand", m_Player, 0, 0.2f);
+            GameObject Anim(string name)
+            {
+                GameObject anim = Make(name, m_Player);
+                Frames("Shoot", anim).m_Enable = false;
+                return anim;
+            }
+            player.m_IdleAnim = Anim("IdleAnim");
+            player.m_MoveAnim = Anim("MoveAnim");
+            player.m_LandAnim = Anim("LandAnim");
+            player.m_SwimAnim = Anim("SwimAnim");
+            player.m_JumpAnim = Anim("JumpAnim");
+            foreach (GameObject anim in new[] { player.m_MoveAnim, player.m_LandAnim, player.m_SwimAnim, player.m_JumpAnim })
+                anim.SetActive(false);
+            GameObject foot = Make("Foot", player.m_JumpAnim);
+            Add<SpriteRenderer>(foot);
+            JumpAnimation jump = Add<JumpAnimation>(foot);
+            jump.m_Speed = 1f;
+            jump.m_Interval = 0.1f;
+
+            weapon.speedBullet = 10f;
+            weapon.m_FireSpeed = 1f;
+            weapon.m_FireInterval = 0.5f;
+            weapon.m_FireFreqInterval = 0.05f;
+            weapon.m_SoundController = sound;
+            weapon.m_PlayerController = player;
+            weapon.m_TrashView = m_Trash;
+            weapon.m_ShootIdleStand = Make("ShootIdleStand", m_Player, 0.5f, 0.2f).transform;
+            weapon.m_ShootRunMoveUp = Make("ShootRunMoveUp", m_Player, 0.5f, 0.5f).transform;
+            weapon.m_ShootRunMoveDown = Make("ShootRunMoveDown", m_Player, 0.5f, -0.1f).transform;
+            weapon.m_ShootLandStand = Make("ShootLandStand", m_Player, 0.5f, -0.3f).transform;
+            weapon.m_ShootJump = Make("ShootJump", m_Player, 0.3f, 0).transform;
+            weapon.m_ShootIdleStandUp = Make("ShootIdleStandUp", m_Player, 0.1f, 0.7f).transform;
+            weapon.m_ShootIdleStandDown = Make("ShootIdleStandDown", m_Player, 0.1f, -0.5f).transform;
+            weapon.m_ShootSwimStand = Make("ShootSwimStand", m_Player, 0.5f, -0.2f).transform;
+            weapon.m_ShootSwimStandUp = Make("ShootSwimStandUp", m_Player, 0.1f, 0.3f).transform;
+            weapon.m_ShootSwimMoveUp = Make("ShootSwimMoveUp", m_Player, 0.5f, 0.1f).transform;
+
+            GameObject fire = Make("BulletF");
+            Add<Rigidbody2D>(fire);
+            Add<SpriteRenderer>(fire);
+            foreach (var (x, y) in new[] { (0.3f, 0f), (-0.15f, 0.26f), (-0.15f, -0.26f) })
+            {
+                GameObject ball = Make("Ball", fire, x, y);
+                Add<BulletController>(ball);
+                Add<CircleCollider2D>(ball).radius = 0.1f;
+            }
+            weapon.m_BulletType = new[] { Bullet<BulletController>("BulletN"), Bullet<BulletController>("BulletM"),
+                Template(fire), Bullet<BulletController>("BulletL"), Bullet<BulletController>("BulletS") };
+        }
+
+        void BuildUI(LifeController life)
+        {
+            GameObject canvas = Make("Canvas");
+            OptionController option = Add<OptionController>(canvas);
+            m_Game.m_OptionController = option;
+            m_Game.scoreText = Label("Score", canvas, "0");
+            life.m_BloodText = Label("Lives", canvas);
+            life.m_BloodBar = Add<Image>(Make("LifeBar", canvas));
+
+            option.pnlPause = Make("pnlPause", canvas);
+            option.pnlOption = Make("pnlOption", canvas);
+            option.m_SliderMaster = Add<Slider>(Make("SliderMaster", option.pnlOption));
+            option.m_SliderMusic = Add<Slider>(Make("SliderMusic", option.pnlOption));
+            option.m_SliderSFX = Add<Slider>(Make("SliderSFX", option.pnlOption));
+            option.pnlOption.SetActive(false);
+
+            option.pnlGun = Make("pnlGun", canvas);
+            option.m_STypeText = Label("SType", option.pnlGun);
+            option.m_MTypeText = Label("MType", option.pnlGun);
+            option.m_LTypeText = Label("LType", option.pnlGun);
+            option.m_RTypeText = Label("RType", option.pnlGun);
+            option.m_FTypeText = Label("FType", option.pnlGun);
+            option.m_WeaponR = Add<Image>(Make("WeaponR", option.pnlGun));
+            Button Weapon(string name)
+            {
+                GameObject button = Make(name, option.pnlGun);
+                Add<Image>(button);
+                return Add<Button>(button);
+            }
+            option.m_WeaponS = Weapon("WeaponS");
+            option.m_WeaponL = Weapon("WeaponL");
+            option.m_WeaponF = Weapon("WeaponF");
+            option.m_WeaponM = Weapon("WeaponM");
+
+            option.pnlReset = Make("pnlReset", canvas);
+            option.m_LabelTitle = Label("Title", option.pnlReset, "STAGE CLEAR");
+            option.m_ImgNoDead = Add<Image>(Make("ImgNoDead", option.pnlReset));
+            option.m_ImgKill90 = Add<Image>(Make("ImgKill90", option.pnlReset));
+            option.m_ImgStage = Add<Image>(Make("ImgStage", option.pnlReset));
+            option.m_MarkNoDead = Add<Image>(Make("MarkNoDead", option.pnlReset));
+            option.m_MarkKill90 = Add<Image>(Make("MarkKill90", option.pnlReset));
+            option.m_MarkStage = Add<Image>(Make("MarkStage", option.pnlReset));
+        }
     }
 }

@@ -34,12 +34,5 @@ namespace CnControls
             s_Down.Clear();
             s_Up.Clear();
         }
-
-        public static void Reset()
-        {
-            s_Axes.Clear();
-            s_Held.Clear();
-            EndFrame();
-        }
     }
 }

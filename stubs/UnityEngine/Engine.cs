@@ -26,7 +26,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => s_Values[key] = value;
         public static void SetFloat(string key, float value) => s_Values[key] = value;
         public static void SetString(string key, string value) => s_Values[key] = value;
-        public static void DeleteAll() => s_Values.Clear();
     }
 
     public static class Screen
@@ -167,7 +166,8 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Live() =>
             GameObject.s_All.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
 
-        public static void RunFrame()
+        // Runs one frame; true when it ended by loading a scene.
+        public static bool RunFrame()
         {
             foreach (MonoBehaviour mb in Live())
                 if (mb.enabled && !mb.m_Started && !mb.m_Destroyed)
@@ -200,7 +200,9 @@ namespace UnityEngine
                 s_Doomed.Remove(o);
                 Kill(o);
             }
-            if (s_PendingScene != null) LoadScene(s_PendingScene);
+            if (s_PendingScene == null) return false;
+            LoadScene(s_PendingScene);
+            return true;
         }
 
         static void Kill(Object o)

@@ -59,6 +59,7 @@ namespace UnityEngine
             foreach (var pair in map.ToList())
                 if (pair.Value is Component c) Remap(c, map);
             copy.m_Template = false;
+            copy.name += "(Clone)";
             return (T)map[original];
         }
 
@@ -199,8 +200,9 @@ namespace UnityEngine
             }
             MethodInfo method = methods.FirstOrDefault(m => m.GetParameters().Length == (value == null ? 0 : 1)) ?? methods.FirstOrDefault();
             if (method == null) return false;
-            object[] args = method.GetParameters().Length == 0 ? null
-                : new[] { value == null ? null : Convert.ChangeType(value, method.GetParameters()[0].ParameterType) };
+            Type wanted = method.GetParameters().FirstOrDefault()?.ParameterType;
+            object[] args = wanted == null ? null
+                : new[] { value == null || wanted.IsInstanceOfType(value) ? value : Convert.ChangeType(value, wanted) };
             try { method.Invoke(this, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return true;
