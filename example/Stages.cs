@@ -1,6 +1,8 @@
 // The stage scenes: one builder for what every stage holds (GameView, PlayerView, SoundView,
 // TrashView, the UI, the camera with its markers, the boss switch, the ground under the player's
 // start) and each stage's own view with the templates that its controller fills.
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using static Example.Scenes;
@@ -27,11 +29,59 @@ namespace Example
             switch (name)
             {
                 case "MainGame": stage.Island(); return true;
+                case "CityGame": stage.City(); return true;
+                case "SnowGame": stage.Snow(); return true;
+                case "ShipGame": stage.Ship(); return true;
+                case "JungleGame": stage.Jungle(); return true;
                 default: return false;
             }
         }
 
         public Transform Wall(string name) => m_Camera.Find(name);
+
+        // Sets the named fields that the target's class has, as the scene's saved values would.
+        public static void Wire(object target, params (string field, object value)[] fields)
+        {
+            foreach (var (field, value) in fields)
+                target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(target, value);
+        }
+
+        // A stage's view: its controller, LandStage, the lanes (one height each, a unit apart) and
+        // the camera markers and orb that the stage controllers read.
+        public T View<T>(string name, params float[] lanes) where T : MonoBehaviour, new()
+        {
+            GameObject view = Make(name);
+            T stage = Add<T>(view);
+            Wire(stage, ("m_GameController", m_Game), ("m_LandStage", Make("LandStage", view)),
+                ("m_LaneStage", lanes.Select((y, i) => Make("Lane_" + i, view, i - 8f, y).transform).ToArray()),
+                ("m_LandSpawn", Wall("StageSpawn")), ("m_LandTrash", Wall("StageTrash")), ("m_RightWall", Wall("RightWall")),
+                ("m_BossSpawn", Wall("BossSpawn")), ("m_WeaponTmpl", Orb()), ("m_BossInterval", 8));
+            return stage;
+        }
+
+        // The stage's camera controller, following the player.
+        public T Follow<T>() where T : MonoBehaviour, new()
+        {
+            T camera = Add<T>(m_Camera.gameObject);
+            Wire(camera, ("m_PlayerPost", m_Player.transform), ("m_PlayerBody", m_Player.transform.Find("Body")),
+                ("m_GameController", m_Game), ("m_LeftWall", Wall("LeftWall")), ("m_BossSwitch", m_BossSwitch),
+                ("m_PlayerSpawn", Wall("PlayerSpawn")), ("m_CamSpeed", 5f));
+            return camera;
+        }
+
+        // Evenly spaced ground (on the ground layer) or backdrop pieces that a camera wraps.
+        public static GameObject[] Pieces(string name, float width, float y, bool ground, Object parent = null)
+        {
+            var pieces = new GameObject[3];
+            for (int i = 0; i < pieces.Length; i++)
+            {
+                pieces[i] = Make(name, parent, (i - 1) * width, y);
+                if (!ground) continue;
+                pieces[i].layer = C_GROUND;
+                Add<BoxCollider2D>(pieces[i]).size = new Vector2(width, 1);
+            }
+            return pieces;
+        }
 
         Stages()
         {

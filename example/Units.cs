@@ -117,6 +117,8 @@ namespace Example
             Add<SpriteRenderer>(Make("Body", navy.m_MoveAnim));
             navy.m_SwimAnim = Make("SwimAnim", unit);
             Add<SpriteRenderer>(Make("Body", navy.m_SwimAnim));
+            navy.m_JumpAnim.SetActive(false);
+            navy.m_SwimAnim.SetActive(false);
             navy.m_Shoot = Make("Shoot", unit).transform;
             navy.m_FirePost = Posts(unit, 5);
             navy.m_SpeedMove = 1f;
@@ -214,6 +216,232 @@ namespace Example
             GameObject prop = Make(name);
             Add<SpriteRenderer>(prop);
             return Template(prop);
+        }
+
+        // A ground check child with its circle collider, as the walking units find ground.
+        static Transform Feet(Component unit, string name = "JumpCheck")
+        {
+            GameObject check = Make(name, unit, 0, -0.6f);
+            Add<CircleCollider2D>(check).radius = 0.1f;
+            Serialized(unit, "m_WhatIsGround", (LayerMask)(1 << C_GROUND));
+            return check.transform;
+        }
+
+        public GameObject Rider()
+        {
+            GameObject unit = Unit("Rider", 1);
+            Add<Rigidbody2D>(unit);
+            RiderController rider = Add<RiderController>(unit);
+            rider.m_GroundCheck = Feet(rider);
+            rider.m_FloorCheck = Make("FloorCheck", unit, 0.5f, 1.5f).transform;
+            Add<SpriteRenderer>(Make("Body", unit));
+            rider.m_Wheel = Make("Wheel", unit, 0, -0.4f).transform;
+            rider.m_HozPost = Make("HozPost", unit, 0, -0.4f).transform;
+            rider.m_UpPost = Make("UpPost", unit, 0.2f, -0.2f).transform;
+            rider.m_SpeedMove = 2f;
+            rider.m_JumpForce = 300f;
+            rider.m_FollowInterval = 1f;
+            rider.m_FollowSpeed = 1f;
+            return Template(unit);
+        }
+
+        public GameObject Sword(string name = "Sword")
+        {
+            GameObject sword = Bullet<Enemy.SwordController>(name);
+            Enemy.SwordController hurt = sword.GetComponent<Enemy.SwordController>();
+            hurt.m_FireSpeed = 1f;
+            hurt.m_FireInterval = 0.5f;
+            return sword;
+        }
+
+        public GameObject Knife()
+        {
+            GameObject unit = Unit("Ninja");
+            Add<Rigidbody2D>(unit);
+            KnifeController knife = Add<KnifeController>(unit);
+            knife.m_GroundCheck = Feet(knife);
+            knife.m_FloorCheck = Make("FloorCheck", unit, 0.5f, 1.5f).transform;
+            knife.m_FireCheck = Make("FireCheck", unit, 3f, -1.5f).transform;
+            knife.m_SwordPost = Make("SwordPost", unit, 0.4f, 0).transform;
+            knife.m_IdleAnim = Make("IdleAnim", unit);
+            knife.m_RunAnim = Make("RunAnim", unit);
+            knife.m_JumpAnim = Frames("JumpAnim", unit).gameObject;
+            knife.m_FireAnim = Frames("FireAnim", unit).gameObject;
+            knife.m_SwordTmpl = Sword();
+            knife.m_SwordSpeed = 4f;
+            knife.m_StateSpeed = 1f;
+            knife.m_StateInterval = 2f;
+            knife.m_AttackSpeed = 1f;
+            knife.m_AttackInterval = 1f;
+            knife.m_FollowSpeed = 1f;
+            knife.m_FollowInterval = 1f;
+            knife.m_JumpForce = 300f;
+            knife.m_RunSpeed = 1.5f;
+            return Template(unit);
+        }
+
+        public static GameObject Flame()
+        {
+            GameObject flame = Make("Flame");
+            Add<BoxCollider2D>(flame);
+            Add<SpriteRenderer>(flame);
+            Enemy.FlameController burn = Add<Enemy.FlameController>(flame);
+            burn.m_FlameSpeed = 1f;
+            burn.m_FlameInterval = 0.3f;
+            return Template(flame);
+        }
+
+        // A hazard that a unit switches on and off: it hurts the player and stays.
+        static GameObject Laser(Object unit)
+        {
+            GameObject laser = Make("Laser", unit, 0, 1f);
+            Add<BoxCollider2D>(laser).size = new Vector2(0.3f, 2);
+            Add<EnemyFireController>(laser).m_IsDestroy = true;
+            laser.SetActive(false);
+            return laser;
+        }
+
+        public static GameObject Lightning()
+        {
+            GameObject unit = Make("Lightning");
+            Make("Spawn", unit, 0, -0.6f);
+            Enemy.LightingController light = Add<Enemy.LightingController>(unit);
+            light.m_Laser = Laser(unit);
+            light.m_StateInterval = 1f;
+            light.m_StateSpeed = 1f;
+            return Template(unit);
+        }
+
+        public static GameObject LaserTurret()
+        {
+            GameObject unit = Unit("Turret", 1, 2);
+            Make("Spawn", unit, 0, -0.6f);
+            LaserTurretController turret = Add<LaserTurretController>(unit);
+            turret.m_EnemyController = unit.GetComponent<EnemyController>();
+            turret.m_Laser = Laser(unit);
+            turret.m_StateInterval = 1f;
+            turret.m_StateSpeed = 1f;
+            return Template(unit);
+        }
+
+        public GameObject Hole()
+        {
+            GameObject unit = Unit("Hole", 1);
+            HoleController hole = Add<HoleController>(unit);
+            Add<SpriteRenderer>(Make("Body", unit));
+            hole.m_FirePost = Make("Fire", unit, 0, 0.5f).transform;
+            hole.m_BulletTmpl = m_Shell;
+            hole.m_StateSpeed = 1f;
+            hole.m_StateInterval = 1f;
+            hole.m_AnimSpeed = 1f;
+            hole.m_AnimInterval = 0.1f;
+            hole.m_FireAngle = 45f;
+            return Template(unit);
+        }
+
+        public GameObject Web()
+        {
+            GameObject web = Make("Web");
+            Enemy.WebController nest = Add<Enemy.WebController>(web);
+            nest.m_TopLeft = Make("TopLeft", web, -1.5f, 2f).transform;
+            nest.m_BottomRight = Make("BottomRight", web, 1.5f, 0).transform;
+            nest.m_SpawnSize = 2;
+            GameObject spider = Unit("Spider2");
+            Add<Rigidbody2D>(spider);
+            Spider2Controller jump = Add<Spider2Controller>(spider);
+            jump.m_EnemyController = spider.GetComponent<EnemyController>();
+            jump.m_Force = 2f;
+            jump.m_MoveInterval = 1f;
+            jump.m_MoveSpeed = 1f;
+            nest.m_Spider2 = Template(spider);
+            return Template(web);
+        }
+
+        public static GameObject Spider(string name = "Spider")
+        {
+            GameObject unit = Unit(name, 1);
+            Add<Animator>(unit);
+            Add<SpiderController>(unit).m_EnemySpeed = 1f;
+            return Template(unit);
+        }
+
+        public GameObject Tank(GameObject troop)
+        {
+            TankController tank = Boss<TankController>("Tank");
+            tank.m_ParaEnemy = troop;
+            tank.m_SpawnPost = tank.transform.Find("Spawn");
+            tank.m_SpeedMove = 1f;
+            tank.m_SpawnSpeed = 1f;
+            tank.m_SpawnInterval = 1f;
+            tank.m_SpawnSize = 3;
+            tank.m_StateInterval = 3f;
+            tank.m_StateSpeed = 1f;
+            tank.m_Wheels = new[] { Make("Wheel", tank, -0.6f, -0.5f).transform, Make("Wheel", tank, 0.6f, -0.5f).transform };
+            foreach (Transform wheel in tank.m_Wheels) Add<RotateAnimation>(wheel.gameObject).m_Speed = 2f;
+            return tank.gameObject;
+        }
+
+        public GameObject Volcano()
+        {
+            GameObject boss = Unit("Volcano", 2, 10);
+            boss.tag = GameController.C_TAG_BOSS;
+            Make("Spawn", boss, 0, -0.5f);
+            Make("Fire", boss, 0, 0.5f);
+            Add<BoxCollider2D>(Make("Switch", boss));
+            VolcanoController volcano = Add<VolcanoController>(boss);
+            volcano.m_BulletBazoka = m_Shell;
+            volcano.m_BulletForce = 3f;
+            volcano.m_StateSpeed = 2f;
+            volcano.m_EnemyDirect = -1;
+            return Template(boss);
+        }
+
+        public GameObject Boat(GameObject troop)
+        {
+            BoatController boat = Boss<BoatController>("Boat");
+            boat.m_NavyEnemy = troop;
+            boat.m_Left = Make("Left", boat, -1.5f, 0).transform;
+            boat.m_Right = Make("Right", boat, 1.5f, 0).transform;
+            boat.m_Spawn = boat.transform.Find("Spawn");
+            boat.m_Fire = boat.transform.Find("Fire");
+            boat.m_SpawnSpeed = 1f;
+            boat.m_SpawnInterval = 0.5f;
+            boat.m_SpawnSize = 8;
+            boat.m_MoveSpeed = 1f;
+            boat.m_AttackSpeed = 1f;
+            boat.m_AttackInterval = 1f;
+            boat.m_BulletType = m_Shell;
+            boat.m_BulletForce = 3f;
+            return boat.gameObject;
+        }
+
+        public GameObject Worm(GameObject spawn)
+        {
+            WormController worm = Boss<WormController>("Worm");
+            worm.m_SpawnEnemy = spawn;
+            worm.m_AnimBody = Add<SpriteRenderer>(Make("Body", worm));
+            worm.m_Body = worm.GetComponent<BoxCollider2D>();
+            worm.m_Fire = worm.transform.Find("Fire").gameObject;
+            worm.m_BulletType = m_EnemyBullet;
+            worm.m_BulletForce = 3f;
+            worm.m_AnimSpeed = 1f;
+            worm.m_AnimInterval = 0.1f;
+            worm.m_StateSpeed = 1f;
+            worm.m_StateInterval = 1f;
+            worm.m_SpawnSpeed = 1f;
+            worm.m_SpawnInterval = 1f;
+            worm.m_SpawnSize = 3;
+            worm.m_AttackSpeed = 1f;
+            worm.m_AttackInterval = 0.3f;
+            return worm.gameObject;
+        }
+
+        public static GameObject Croach()
+        {
+            GameObject unit = Unit("Croach");
+            Make("Attack", unit, 0, 0.3f);
+            Add<CroachController>(unit).m_EnemySpeed = 1f;
+            return Template(unit);
         }
     }
 }

@@ -27,6 +27,7 @@ public class VolcanoController: MonoBehaviour {
 	
 	void OnEnemyDestroy() {
 		Debug.Log("Kill boss master");
+		GameObject.Find("GameView").GetComponent<GameController>().OnBossDead();
 	}
 	
 	// Update is called once per frame

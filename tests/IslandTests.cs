@@ -8,8 +8,6 @@ namespace Tests
 {
     public class IslandTests : Play
     {
-        static GameObject[] Tagged(string tag) => PlayerLoop.SceneObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-
         static int Bullets => Weapon.m_TrashView.childCount;
 
         // Waits for the next burst and counts the shots that it leaves in TrashView.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,6 +35,8 @@ namespace Tests
             Run(shop);
             Run("tap GuideView Start_Click");
         }
+
+        protected static GameObject[] Tagged(string tag) => PlayerLoop.SceneObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         protected static GameController Game => Get<GameController>("GameView");
 
