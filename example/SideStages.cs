@@ -50,7 +50,7 @@ namespace Example
             stage.m_TileSpawn = new[] { 2, 3 };
             stage.m_EnemyTmpl = new[] { Web(), Flame() };
             stage.m_Enemy2Tmpl = new[] { Rifleman(), Spider(), Navy(), Knife(), BladeMan() };
-            stage.m_BossTmpl = Worm(Croach());
+            stage.m_BossTmpl = Zeus();
             Jungle.CameraController camera = Follow<Jungle.CameraController>();
             camera.m_BackGroup = Make("Background").transform;
             camera.m_CityGround = Pieces("Ground", 16f, C_FLOOR - 0.5f, true);

@@ -33,6 +33,11 @@ namespace Example
                 case "SnowGame": stage.Snow(); return true;
                 case "ShipGame": stage.Ship(); return true;
                 case "JungleGame": stage.Jungle(); return true;
+                case "EnergyGame": stage.Energy(); return true;
+                case "HangarGame": stage.Hangar(); return true;
+                case "SkyfallGame": stage.Skyfall(); return true;
+                case "RoyaltyGame": stage.Royalty(); return true;
+                case "TurbinGame": stage.Turbin(); return true;
                 default: return false;
             }
         }
@@ -55,7 +60,20 @@ namespace Example
             Wire(stage, ("m_GameController", m_Game), ("m_LandStage", Make("LandStage", view)),
                 ("m_LaneStage", lanes.Select((y, i) => Make("Lane_" + i, view, i - 8f, y).transform).ToArray()),
                 ("m_LandSpawn", Wall("StageSpawn")), ("m_LandTrash", Wall("StageTrash")), ("m_RightWall", Wall("RightWall")),
-                ("m_BossSpawn", Wall("BossSpawn")), ("m_WeaponTmpl", Orb()), ("m_BossInterval", 8));
+                ("m_BossSpawn", Wall("BossSpawn")), ("m_WeaponTmpl", Orb()), ("m_BossInterval", 8), ("m_LeftWall", Wall("LeftWall")));
+            return stage;
+        }
+
+        // A climbing stage's view: its lanes ride with the camera (Lane1 right and low, Lane3 left
+        // and high), and a StageSwitch below the view marks where rows are swept.
+        public T Climb<T>(string name, float side = 5f) where T : MonoBehaviour, new()
+        {
+            T stage = View<T>(name);
+            Wire(stage, ("m_Lane1", Make("Lane1", m_Camera, side, C_FLOOR).transform), ("m_Lane2", Make("Lane2", m_Camera, 0, C_FLOOR + 2).transform),
+                ("m_Lane3", Make("Lane3", m_Camera, -side, C_FLOOR + 4).transform));
+            GameObject sweep = Make("StageSwitch", m_Camera, 0, -6f);
+            Add<BoxCollider2D>(sweep).size = new Vector2(16, 0.5f);
+            Add<StageSwitchController>(sweep).m_GameController = m_Game;
             return stage;
         }
 
@@ -65,17 +83,18 @@ namespace Example
             T camera = Add<T>(m_Camera.gameObject);
             Wire(camera, ("m_PlayerPost", m_Player.transform), ("m_PlayerBody", m_Player.transform.Find("Body")),
                 ("m_GameController", m_Game), ("m_LeftWall", Wall("LeftWall")), ("m_BossSwitch", m_BossSwitch),
-                ("m_PlayerSpawn", Wall("PlayerSpawn")), ("m_CamSpeed", 5f));
+                ("m_PlayerSpawn", Wall("PlayerSpawn")), ("m_CamSpeed", 5f), ("m_CameraSpeed", 5f), ("m_Lane1", Wall("Lane1")),
+                ("m_Lane2", Wall("Lane2")), ("m_Lane3", Wall("Lane3")));
             return camera;
         }
 
         // Evenly spaced ground (on the ground layer) or backdrop pieces that a camera wraps.
-        public static GameObject[] Pieces(string name, float width, float y, bool ground, Object parent = null)
+        public static GameObject[] Pieces(string name, float width, float y, bool ground, Object parent = null, bool upward = false)
         {
             var pieces = new GameObject[3];
             for (int i = 0; i < pieces.Length; i++)
             {
-                pieces[i] = Make(name, parent, (i - 1) * width, y);
+                pieces[i] = upward ? Make(name, parent, 0, y + (i - 1) * width) : Make(name, parent, (i - 1) * width, y);
                 if (!ground) continue;
                 pieces[i].layer = C_GROUND;
                 Add<BoxCollider2D>(pieces[i]).size = new Vector2(width, 1);
@@ -90,8 +109,8 @@ namespace Example
             Add<Camera>(cam).orthographicSize = 4f;
             Make("LeftWall", cam, -7.1f, 4f);
             Make("RightWall", cam, 7.1f, -4f);
-            Make("StageTrash", cam, -9f, 0);
-            Make("StageSpawn", cam, 9f, 0);
+            Make("StageTrash", cam, -9f, -6f);
+            Make("StageSpawn", cam, 9f, 6f);
             Make("BossSpawn", cam, 5f, 0);
             Make("PlayerSpawn", cam, -4f, C_FLOOR + 0.5f);
             m_Camera = cam.transform;

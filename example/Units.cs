@@ -373,7 +373,7 @@ namespace Example
             tank.m_SpeedMove = 1f;
             tank.m_SpawnSpeed = 1f;
             tank.m_SpawnInterval = 1f;
-            tank.m_SpawnSize = 3;
+            tank.m_SpawnSize = 10;
             tank.m_StateInterval = 3f;
             tank.m_StateSpeed = 1f;
             tank.m_Wheels = new[] { Make("Wheel", tank, -0.6f, -0.5f).transform, Make("Wheel", tank, 0.6f, -0.5f).transform };
@@ -442,6 +442,167 @@ namespace Example
             Make("Attack", unit, 0, 0.3f);
             Add<CroachController>(unit).m_EnemySpeed = 1f;
             return Template(unit);
+        }
+
+        public static GameObject Saw()
+        {
+            GameObject saw = Make("Saw");
+            Add<BoxCollider2D>(saw);
+            Add<BladeController>(saw).m_AnimController = Frames("Spin", saw);
+            return Template(saw);
+        }
+
+        public GameObject Ninja()
+        {
+            GameObject unit = Unit("Ninja");
+            Add<SpriteRenderer>(unit);
+            NinjaController ninja = Add<NinjaController>(unit);
+            ninja.m_Body = Make("Body", unit, 0, 0.3f).transform;
+            ninja.m_FireUp = Make("FireUp", unit, 0, 1.5f).transform;
+            ninja.m_FireDown = Make("FireDown", unit, 0, -1.5f).transform;
+            ninja.m_SwordPost = Make("SwordPost", unit, 0.4f, 0.3f).transform;
+            ninja.m_SwordTmpl = Sword();
+            ninja.m_SwordSpeed = 4f;
+            ninja.m_StateSpeed = 1f;
+            ninja.m_StateInterval = 1f;
+            ninja.m_AttackSpeed = 1f;
+            ninja.m_AttackInterval = 0.2f;
+            return Template(unit);
+        }
+
+        public GameObject Rifleman2()
+        {
+            GameObject unit = Unit("Rifleman2");
+            Rifle2Controller rifle = Add<Rifle2Controller>(unit);
+            Add<SpriteRenderer>(Make("Body", unit));
+            Frames("Foot", unit);
+            rifle.m_EnemySpeed = 1f;
+            rifle.bulletPrefab = m_EnemyBullet;
+            rifle.speedBullet = 4f;
+            rifle.speedAttack = 1f;
+            rifle.m_AttackFreq = 0.5f;
+            rifle.m_FirePost = Posts(unit, 3);
+            return Template(unit);
+        }
+
+        public GameObject Cell(GameObject robot)
+        {
+            CellController cell = Boss<CellController>("Cell", 1);
+            Make("Line", cell);
+            cell.m_RobotEnemy = robot;
+            cell.m_Door1 = Make("Door1", cell, -3f, 0).transform;
+            cell.m_Door2 = Make("Door2", cell, 3f, 0).transform;
+            Add<SpriteRenderer>(cell.m_Door1.gameObject);
+            Add<SpriteRenderer>(cell.m_Door2.gameObject);
+            GameObject eye = Unit("Lazer", 2, 5);
+            eye.transform.parent = cell.transform;
+            cell.m_LazerCell = eye.transform;
+            cell.m_LeftCell = Make("LeftCell", eye, -0.5f, 0).transform;
+            cell.m_RightCell = Make("RightCell", eye, 0.5f, 0).transform;
+            LazerController lazer = Add<LazerController>(eye);
+            lazer.m_CellController = cell;
+            lazer.m_Fire = Laser(eye);
+            cell.m_SpeedMove = 1f;
+            cell.m_SpawnSpeed = 1f;
+            cell.m_SpawnInterval = 1f;
+            cell.m_SpawnSize = 4;
+            cell.m_StateSpeed = 1f;
+            cell.m_StateInterval = 1f;
+            return cell.gameObject;
+        }
+
+        public GameObject Wasp()
+        {
+            WaspController wasp = Boss<WaspController>("Wasp");
+            wasp.m_FirePost = wasp.transform.Find("Fire");
+            wasp.m_Fire2Post = Make("Fire2", wasp, 0.5f, -0.6f).transform;
+            wasp.m_LaserBullet = m_EnemyBullet;
+            wasp.m_SpeedBullet = 3f;
+            wasp.m_SpeedAttack = 1f;
+            wasp.m_AttackFreq = 0.5f;
+            wasp.m_SpeedMove = 2f;
+            return wasp.gameObject;
+        }
+
+        public GameObject Crab()
+        {
+            CrabController crab = Boss<CrabController>("Crab");
+            Add<Rigidbody2D>(crab.gameObject);
+            crab.m_Foot = Make("Foot", crab).transform;
+            foreach (string leg in new[] { "LFront", "LBack", "RFront", "RBack" }) Frames(leg, crab.m_Foot);
+            crab.m_LFire = Make("LFire", crab, -1f, 0).transform;
+            crab.m_RFire = Make("RFire", crab, 1f, 0).transform;
+            crab.m_SwordTmpl = Sword("Claw");
+            crab.m_SwordInterval = 2;
+            crab.m_BulletForce = 3f;
+            crab.m_SpeedAttack = 1f;
+            crab.m_AttackFreq = 0.5f;
+            crab.m_SpeedMove = 2f;
+            return crab.gameObject;
+        }
+
+        public GameObject Zeus()
+        {
+            ZeusController zeus = Boss<ZeusController>("Zeus");
+            zeus.m_Foot = Frames("Foot", zeus).transform;
+            zeus.m_FirePost = zeus.transform.Find("Fire");
+            zeus.m_SwordTmpl = Sword("Bolt");
+            zeus.m_SwordInterval = 2;
+            zeus.m_SpeedAttack = 1f;
+            zeus.m_AttackFreq = 0.5f;
+            zeus.m_SpeedMove = 2f;
+            return zeus.gameObject;
+        }
+
+        public static GameObject Spider3()
+        {
+            GameObject unit = Unit("Spider3");
+            Add<SpriteRenderer>(unit);
+            Make("Attack", unit, 0, 0.3f);
+            Spider3Controller spider = Add<Spider3Controller>(unit);
+            spider.m_EnemySpeed = 1f;
+            spider.m_AnimSpeed = 1f;
+            spider.m_AnimInterval = 0.1f;
+            return Template(unit);
+        }
+
+        // A platform for the climbing stages, with Left, Right, Center and Spawn on its top edge.
+        public static GameObject Platform(string name, float left, float right)
+        {
+            GameObject tile = Make(name);
+            tile.layer = C_GROUND;
+            BoxCollider2D box = Add<BoxCollider2D>(tile);
+            box.size = new Vector2(right - left, 1);
+            box.offset = new Vector2((left + right) / 2, -0.5f);
+            Make("Left", tile, left, 0);
+            Make("Right", tile, right, 0);
+            Make("Center", tile, (left + right) / 2, 0);
+            Make("Spawn", tile, (left + right) / 2, 0);
+            return Template(tile);
+        }
+
+        // A Royalty platform: conveyor lands run by VoyayerController, with its three markers.
+        public static GameObject Voyayer(float left, float right)
+        {
+            GameObject tile = Make("Voyayer");
+            Make("Voyayer_02", tile, left, 0);
+            Make("Voyayer_03", tile, right, 0);
+            Make("Voyayer_12", tile, (left + right) / 2, 0);
+            VoyayerController belt = Add<VoyayerController>(tile);
+            belt.m_Lands = new GameObject[3];
+            for (int i = 0; i < belt.m_Lands.Length; i++)
+            {
+                GameObject land = Make("Land", tile, left + i * 2f, -0.5f);
+                land.layer = C_GROUND;
+                Add<Rigidbody2D>(land);
+                Add<BoxCollider2D>(land).size = new Vector2(2, 1);
+                Add<SpriteRenderer>(land).bounds = new Bounds(new Vector3(2, 1, 0));
+                belt.m_Lands[i] = land;
+            }
+            belt.m_Motors = new[] { Make("Motor", tile, left, -0.5f).transform, Make("Motor", tile, right, -0.5f).transform };
+            belt.m_LoopSpeed = 0.5f;
+            belt.m_MotorSpeed = 1f;
+            return Template(tile);
         }
     }
 }

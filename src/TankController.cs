@@ -66,7 +66,7 @@ public class TankController: VehicleController {
 				
 				// While the spawn point is right of the right wall the counter stays below zero,
 				// so the drop happens on the first frame it is back at or left of that wall.
-				// GetStageSpawn may return null, which leaves the trooper at the scene root.
+				// GetStageSpawn gives the stage's view, which the stage's clear reaches.
 				if(m_SpawnPost.position.x <= m_RightWall.position.x) {
 					Vector3 t_SpawnPost = m_SpawnPost.position;
 					t_SpawnPost.z = m_ParaEnemy.transform.position.z;

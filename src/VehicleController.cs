@@ -86,7 +86,7 @@ public class VehicleController: MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Stages 1 to 8 map to named scene objects; any other value returns null.
+	/// Stages 1 to 10 map to their named stage views; any other value returns null.
 	/// </summary>
 	protected Transform GetStageSpawn() {
 		if(m_TargetStage == 1) {
@@ -112,6 +112,12 @@ public class VehicleController: MonoBehaviour {
 		}
 		else if(m_TargetStage == 8) {
 			return GameObject.Find("SkyfallView").transform;
+		}
+		else if(m_TargetStage == 9) {
+			return GameObject.Find("RoyaltyView").transform;
+		}
+		else if(m_TargetStage == 10) {
+			return GameObject.Find("TurbinView").transform;
 		}
 		else {
 			return null;

@@ -22,24 +22,35 @@ namespace Tests
         public static IEnumerable<object[]> Stages => new[]
         {
             new object[] { 2, "CityView", new[] { typeof(RiderController), typeof(BazodaController), typeof(GunnerController), typeof(Enemy.FlameController),
-                typeof(ParachuteController), typeof(KnifeController), typeof(RifleController), typeof(BladeManController), typeof(TankController) } },
+                typeof(ParachuteController), typeof(KnifeController), typeof(RifleController), typeof(BladeManController), typeof(TankController) }, typeof(ParachuteController) },
             new object[] { 4, "SnowView", new[] { typeof(Enemy.LightingController), typeof(HoleController), typeof(RifleController), typeof(FlyController),
-                typeof(ParachuteController), typeof(BladeManController), typeof(VolcanoController) } },
+                typeof(ParachuteController), typeof(BladeManController), typeof(VolcanoController) }, null },
             new object[] { 5, "ShipView", new[] { typeof(LaserTurretController), typeof(Enemy.LightingController), typeof(RifleController),
-                typeof(ParachuteController), typeof(RiderController), typeof(KnifeController), typeof(BladeManController), typeof(BoatController) } },
+                typeof(ParachuteController), typeof(RiderController), typeof(KnifeController), typeof(BladeManController), typeof(BoatController) }, typeof(ParachuteController) },
             new object[] { 6, "JungleView", new[] { typeof(Enemy.WebController), typeof(Spider2Controller), typeof(Enemy.FlameController), typeof(RifleController),
-                typeof(SpiderController), typeof(ParachuteController), typeof(KnifeController), typeof(BladeManController), typeof(WormController) } },
+                typeof(SpiderController), typeof(ParachuteController), typeof(KnifeController), typeof(BladeManController), typeof(ZeusController) }, null },
+            new object[] { 3, "EnergyView", new[] { typeof(BladeController), typeof(LaserTurretController), typeof(NinjaController), typeof(SpiderController),
+                typeof(ParachuteController), typeof(RifleController), typeof(BladeManController), typeof(CellController), typeof(LazerController) }, typeof(SpiderController) },
+            new object[] { 7, "HangarView", new[] { typeof(BladeController), typeof(LaserTurretController), typeof(NinjaController), typeof(SpiderController),
+                typeof(ParachuteController), typeof(RifleController), typeof(BladeManController), typeof(WaspController) }, null },
+            new object[] { 8, "SkyfallView", new[] { typeof(BombController), typeof(LaserTurretController), typeof(GunnerController), typeof(HoleController),
+                typeof(Rifle2Controller), typeof(NinjaController), typeof(BladeManController), typeof(CrabController) }, null },
+            new object[] { 9, "RoyaltyView", new[] { typeof(VoyayerController), typeof(BladeController), typeof(LaserTurretController), typeof(NinjaController),
+                typeof(SpiderController), typeof(RifleController), typeof(BladeManController), typeof(WormController) }, typeof(CroachController) },
+            new object[] { 10, "TurbinView", new[] { typeof(CircleController), typeof(SliderController), typeof(BladeController), typeof(LaserTurretController),
+                typeof(NinjaController), typeof(SpiderController), typeof(RifleController), typeof(BladeManController), typeof(WormController) }, typeof(Spider3Controller) },
         };
 
         [Theory]
         [MemberData(nameof(Stages))]
-        public void StageRunsFromTheShopToItsClear(int level, string viewName, Type[] classes)
+        public void StageRunsFromTheShopToItsClear(int level, string viewName, Type[] classes, Type troop)
         {
             StartStage(level);
             Transform view = Host.Find(viewName).transform;
             var seen = new HashSet<Type>();
             bool fired = false;
-            Run("axis Horizontal 1");
+            bool climb = level % 10 == 3 || level % 10 >= 7 || level % 10 == 0;
+            Run(climb ? "press Jump" : "axis Horizontal 1");
             Until(() =>
             {
                 foreach (Transform t in Under(view))
@@ -48,7 +59,24 @@ namespace Tests
                 return classes.All(seen.Contains) && Tagged("Sphere").Length > 0 && Tagged("Helicopter").Length > 0;
             }, 30000);
             Assert.True(fired);
-            Assert.True(Camera.main.transform.position.x > 10);
+            Transform land = view.Find("LandStage"), trash = Camera.main.transform.Find("StageTrash");
+            if (climb)
+            {
+                Assert.True(Camera.main.transform.position.y > 10);
+                Transform sweep = Camera.main.transform.Find("StageSwitch");
+                if (sweep != null)
+                {
+                    Transform lowest = Children(land).OrderBy(t => t.position.y).First();
+                    Run($"touch StageSwitch {Host.PathOf(lowest)}");
+                    Assert.DoesNotContain(Children(land), t => t.position.y < sweep.position.y);
+                }
+                else Assert.DoesNotContain(Children(land), t => t.position.y < trash.position.y);
+            }
+            else
+            {
+                Assert.True(Camera.main.transform.position.x > 10);
+                Assert.DoesNotContain(Children(land), t => t.position.x < trash.position.x);
+            }
 
             SphereController orb = Tagged("Sphere")[0].GetComponent<SphereController>();
             Assert.Equal(level, orb.m_TargetStage);
@@ -56,20 +84,22 @@ namespace Tests
             clear.GetComponent<GemController>().m_TargetStage = orb.m_TargetStage;
             Until(() => Clearable(view).Any());
             Run("axis Horizontal 0", "frames 1", $"touch {Host.PathOf(clear.transform)} PlayerView", "frames 1");
-            Assert.Empty(Clearable(view));
+            Assert.DoesNotContain(Clearable(view), g => !climb || g.transform.position.y < Camera.main.transform.Find("LeftWall").position.y);
 
             GameObject boss = Tagged("Helicopter")[0];
             Run($"touch BossSwitch {Host.PathOf(boss.transform)}/Switch", "frames 2");
             Assert.Equal("BossAttack", Get<SoundController>("SoundView").m_MusicAudio.clip.name);
+            // The boss's troops go under the stage's view, where its clear reaches them.
+            if (troop != null) Until(() => Children(view).Any(t => t.GetComponents<MonoBehaviour>().Any(troop.IsInstanceOfType)), 3000);
             Shoot(boss.transform, 1000);
             Assert.Equal(2, Game.m_GameUnit);
-            Run("axis Horizontal 1");
+            Run(climb ? "frames 1" : "axis Horizontal 1");
             Until(() => Tagged("Helicopter").Length > 0 && Clearable(view).Any());
             Run("axis Horizontal 0", "frames 1");
             Shoot(Tagged("Helicopter")[0].transform, 1000);
             Run("frames 1");
             Assert.Equal(GameController.GAME_CONGA, Game.gameState);
-            Assert.Empty(Clearable(view));
+            Assert.DoesNotContain(Clearable(view), g => !climb || g.transform.position.y < Camera.main.transform.Find("LeftWall").position.y);
             Assert.Equal(level + 1, PlayerPrefs.GetInt("Level"));
             Run("frames 75");
             Assert.True(Shown("Canvas/pnlReset"));

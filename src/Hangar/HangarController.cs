@@ -253,14 +253,14 @@ namespace Hangar
 							break;
 
 						case C_ENEMY_TYPE_BLADE:
-							posEnemy.x = posLeft.x + UnityEngine.Random.Range(0.0f,C_ENEMY_POST_LEFT)*range;
-							posEnemy.y = posLeft.y;
+							posEnemy.x = spawnLeft.x + UnityEngine.Random.Range(0.0f,C_ENEMY_POST_LEFT)*range;
+							posEnemy.y = spawnLeft.y;
 							
 							GameObject tSpawn11 = Instantiate(m_Enemy2Tmpl[typeEnemy],posEnemy,Quaternion.identity) as GameObject;
-							tSpawn11.GetComponent<BladeManController>().m_RightPost = m_StageNext[selectStage].transform.Find("Right");
-							tSpawn11.GetComponent<BladeManController>().m_LeftPost = m_StageNext[selectStage].transform.Find("Left");
+							tSpawn11.GetComponent<BladeManController>().m_RightPost = m_StageNext[spawnStage].transform.Find("Right");
+							tSpawn11.GetComponent<BladeManController>().m_LeftPost = m_StageNext[spawnStage].transform.Find("Left");
 							
-							tSpawn11.transform.parent = m_StageNext[selectStage].transform;
+							tSpawn11.transform.parent = m_StageNext[spawnStage].transform;
 							break;
 						}
 					}
