@@ -14,7 +14,7 @@ namespace Example
             stage.m_StageTmpl = new[] { Platform("Panel", 0, 4), Platform("Panel", 0, 3), Platform("Floor", -5, 5) };
             stage.m_DustTmpl = new[] { Prop("Dust") };
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };
-            stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Navy(), Rifleman(), BladeMan() };
+            stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Navy(), Rifleman<RifleController>("Rifleman"), BladeMan() };
             stage.m_BossTmpl = Cell(Spider("Robot"));
             stage.m_EnemyLot = 2;
             Follow<Energy.CameraController>().m_CityBack = Transforms(Pieces("Wall", 8f, 0, false, null, true));
@@ -31,7 +31,7 @@ namespace Example
             stage.m_StageTmpl = new[] { Platform("Deck", 0, 4), Platform("Deck", 0, 3) };
             stage.m_FloorTmpl = Platform("Floor", 0, 10);
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };
-            stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Navy(), Rifleman(), BladeMan() };
+            stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Navy(), Rifleman<RifleController>("Rifleman"), BladeMan() };
             stage.m_BossTmpl = Wasp();
             stage.m_EnemyLot = 2;
             // The player rides the rising lift.
@@ -60,7 +60,7 @@ namespace Example
             stage.m_CenterTmpl = Platform("Island", -6, 0);
             stage.m_TreeTmpl = new[] { Prop("Tree") };
             stage.m_EnemyTmpl = new[] { Bomb(), LaserTurret(), Gunner(), Hole() };
-            stage.m_Enemy2Tmpl = new[] { Rifleman2(), Ninja(), BladeMan() };
+            stage.m_Enemy2Tmpl = new[] { Rifleman<Rifle2Controller>("Rifleman2"), Ninja(), BladeMan() };
             stage.m_BossTmpl = Crab();
             stage.m_BossInterval = 1;
             Follow<Skyfall.CameraController>().m_WaterBack = Transforms(Pieces("Sky", 8f, 0, false, null, true));
@@ -77,7 +77,7 @@ namespace Example
             stage.m_StageTmpl = new[] { Voyayer(0, 4), Voyayer(0, 3), Voyayer(-5, 5) };
             stage.m_DustTmpl = new[] { Prop("Dust") };
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };
-            stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Rifleman(), BladeMan() };
+            stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Rifleman<RifleController>("Rifleman"), BladeMan() };
             stage.m_BossTmpl = Worm(Croach());
             Follow<Royalty.CameraController>().m_CityBack = Transforms(Pieces("Palace", 8f, 0, false, null, true));
         }
@@ -104,7 +104,7 @@ namespace Example
             slide.m_Speed = 1f;
             stage.m_SliderTmpl = Template(slider);
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };
-            stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Rifleman(), BladeMan() };
+            stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Rifleman<RifleController>("Rifleman"), BladeMan() };
             stage.m_BossTmpl = Worm(Spider3());
             Follow<Turbin.CameraController>().m_CityBack = Transforms(Pieces("Turbine", 8f, 0, false, null, true));
             RotateZAnimation fan = Add<RotateZAnimation>(Make("Fan", stage, 6f, 0));

@@ -15,7 +15,7 @@ namespace Example
             stage.m_TreeTmpl = new[] { Prop("Tree"), Prop("Palm") };
             stage.m_StoneTmpl = Prop("Stone");
             stage.m_EnemyTmpl = new[] { Bomb(), Flyer(), Gunner(), Bazooka() };
-            stage.m_Enemy2Tmpl = new[] { Rifleman(), Flyer(), Navy(), BladeMan() };
+            stage.m_Enemy2Tmpl = new[] { Rifleman<RifleController>("Rifleman"), Flyer(), Navy(), BladeMan() };
             stage.m_BossTmpl = Heli(Navy());
             Follow<Island.CameraController>();
         }

@@ -85,18 +85,15 @@ namespace Example
             return Template(unit);
         }
 
-        public GameObject Rifleman()
+        // A rifleman of either class: both walk between posts and fire in three directions.
+        public GameObject Rifleman<T>(string name) where T : MonoBehaviour, new()
         {
-            GameObject unit = Unit("Rifleman");
-            RifleController rifle = Add<RifleController>(unit);
+            GameObject unit = Unit(name);
+            T rifle = Add<T>(unit);
             Add<SpriteRenderer>(Make("Body", unit));
             Frames("Foot", unit);
-            rifle.m_EnemySpeed = 1f;
-            rifle.bulletPrefab = m_EnemyBullet;
-            rifle.speedBullet = 4f;
-            rifle.speedAttack = 1f;
-            rifle.m_AttackFreq = 0.5f;
-            rifle.m_FirePost = Posts(unit, 3);
+            Wire(rifle, ("m_EnemySpeed", 1f), ("bulletPrefab", m_EnemyBullet), ("speedBullet", 4f), ("speedAttack", 1f),
+                ("m_AttackFreq", 0.5f), ("m_FirePost", Posts(unit, 3)));
             return Template(unit);
         }
 
@@ -467,21 +464,6 @@ namespace Example
             ninja.m_StateInterval = 1f;
             ninja.m_AttackSpeed = 1f;
             ninja.m_AttackInterval = 0.2f;
-            return Template(unit);
-        }
-
-        public GameObject Rifleman2()
-        {
-            GameObject unit = Unit("Rifleman2");
-            Rifle2Controller rifle = Add<Rifle2Controller>(unit);
-            Add<SpriteRenderer>(Make("Body", unit));
-            Frames("Foot", unit);
-            rifle.m_EnemySpeed = 1f;
-            rifle.bulletPrefab = m_EnemyBullet;
-            rifle.speedBullet = 4f;
-            rifle.speedAttack = 1f;
-            rifle.m_AttackFreq = 0.5f;
-            rifle.m_FirePost = Posts(unit, 3);
             return Template(unit);
         }
 
