@@ -19,6 +19,7 @@ namespace Tests
         {
             PlayerPrefs.s_Values.Clear();
             UnityEngine.Random.InitState(7);
+            Time.timeScale = 1f;
             m_Host = new Host(m_Output);
             Run("release Jump", "release Fire2", "axis Horizontal 0", "axis Vertical 0", "frames 1");
         }

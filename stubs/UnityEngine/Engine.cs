@@ -66,12 +66,10 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public float mass = 1f;
-        public float gravityScale = 1f;
         internal Vector2? m_MoveTo;
 
-        public void AddForce(Vector2 force) => velocity += force / mass * Time.C_STEP;
-        public void AddTorque(float torque) => angularVelocity += torque / mass * Time.C_STEP;
+        public void AddForce(Vector2 force) => velocity += force * Time.C_STEP;
+        public void AddTorque(float torque) => angularVelocity += torque * Time.C_STEP;
         public void MovePosition(Vector2 position) => m_MoveTo = position;
     }
 
@@ -158,7 +156,6 @@ namespace UnityEngine
             s_Doomed.Clear();
             s_Invokes.Clear();
             s_PendingScene = null;
-            Time.timeScale = 1f;
             s_SceneName = name;
             if (!s_SceneBuilder(name)) Debug.Log($"Scene {name} is not built here");
         }

@@ -133,7 +133,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)m_Components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => m_Active;
         public bool activeInHierarchy => m_Active && (transform.m_Parent == null || transform.m_Parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) => m_Active = value;
