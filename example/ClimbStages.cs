@@ -27,7 +27,7 @@ namespace Example
 
         void Hangar()
         {
-            Hangar.HangarController stage = Climb<Hangar.HangarController>("HangarView");
+            Hangar.HangarController stage = Climb<Hangar.HangarController>("HangarView", sweeps: false);
             stage.m_StageTmpl = new[] { Platform("Deck", 0, 4), Platform("Deck", 0, 3) };
             stage.m_FloorTmpl = Platform("Floor", 0, 10);
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };

@@ -65,12 +65,13 @@ namespace Example
         }
 
         // A climbing stage's view: its lanes ride with the camera (Lane1 right and low, Lane3 left
-        // and high), and a StageSwitch below the view marks where rows are swept.
-        public T Climb<T>(string name, float side = 5f) where T : MonoBehaviour, new()
+        // and high), and where the controller sweeps rows through it, a StageSwitch below the view.
+        public T Climb<T>(string name, float side = 5f, bool sweeps = true) where T : MonoBehaviour, new()
         {
             T stage = View<T>(name);
             Wire(stage, ("m_Lane1", Make("Lane1", m_Camera, side, C_FLOOR).transform), ("m_Lane2", Make("Lane2", m_Camera, 0, C_FLOOR + 2).transform),
                 ("m_Lane3", Make("Lane3", m_Camera, -side, C_FLOOR + 4).transform));
+            if (!sweeps) return stage;
             GameObject sweep = Make("StageSwitch", m_Camera, 0, -6f);
             Add<BoxCollider2D>(sweep).size = new Vector2(16, 0.5f);
             Add<StageSwitchController>(sweep).m_GameController = m_Game;
