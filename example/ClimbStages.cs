@@ -11,7 +11,7 @@ namespace Example
         void Energy()
         {
             Energy.EnergyController stage = Climb<Energy.EnergyController>("EnergyView");
-            stage.m_StageTmpl = new[] { Platform("Panel", 0, 4), Platform("Panel", 0, 3), Platform("Floor", -5, 5) };
+            stage.m_StageTmpl = new[] { Platform("Ledge", 0, 4), Platform("Ledge", 0, 3), Platform("Floor", -5, 5) };
             stage.m_DustTmpl = new[] { Prop("Dust") };
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };
             stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Navy(), Rifleman<RifleController>("Rifleman"), BladeMan() };
