@@ -102,10 +102,8 @@ namespace Example
             GameObject unit = Unit("Navy");
             Add<Rigidbody2D>(unit);
             ParachuteController navy = Add<ParachuteController>(unit);
-            Serialized(navy, "m_WhatIsGround", (LayerMask)(1 << C_GROUND));
             Serialized(navy, "m_WhatIsWater", (LayerMask)(1 << C_WATER));
-            navy.m_GroundCheck = Make("JumpCheck", unit, 0, -0.6f).transform;
-            Add<CircleCollider2D>(navy.m_GroundCheck.gameObject).radius = 0.1f;
+            navy.m_GroundCheck = Feet(navy);
             navy.m_FloorCheck = Make("FloorCheck", unit, 0.5f, 1.5f).transform;
             navy.m_JumpAnim = Make("JumpAnim", unit);
             Frames("Foot", navy.m_JumpAnim);
@@ -216,9 +214,9 @@ namespace Example
         }
 
         // A ground check child with its circle collider, as the walking units find ground.
-        static Transform Feet(Component unit, string name = "JumpCheck")
+        static Transform Feet(Component unit)
         {
-            GameObject check = Make(name, unit, 0, -0.6f);
+            GameObject check = Make("JumpCheck", unit, 0, -0.6f);
             Add<CircleCollider2D>(check).radius = 0.1f;
             Serialized(unit, "m_WhatIsGround", (LayerMask)(1 << C_GROUND));
             return check.transform;
