@@ -55,6 +55,11 @@ namespace Example
                     case "axis":
                         CnInputManager.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
                         break;
+                    case "slide":
+                        Slider slider = Find(words[1]).GetComponent<Slider>() ?? throw new ArgumentException($"no slider on {words[1]}");
+                        slider.value = float.Parse(words[2], CultureInfo.InvariantCulture);
+                        Frames(1);
+                        break;
                     case "touch":
                         GameObject a = Find(words[1]), b = Find(words[2]);
                         Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
@@ -139,11 +144,11 @@ namespace Example
             return t.parent == null ? name : PathOf(t.parent) + "/" + name;
         }
 
-        // Prints the screen: scene, texts, panels, music, the live tagged objects and the saved preferences.
+        // Prints the screen: scene, camera, texts, panels, music, the live tagged objects and the saved preferences.
         void Show()
         {
             var live = PlayerLoop.SceneObjects.Where(g => g.activeInHierarchy).ToList();
-            m_Out.WriteLine($"scene {PlayerLoop.s_SceneName}  time x{Time.timeScale}");
+            m_Out.WriteLine($"scene {PlayerLoop.s_SceneName}  time x{Time.timeScale}" + (Camera.main ? $"  camera at {Camera.main.transform.position}" : ""));
             foreach (GameObject g in live.Where(g => g.GetComponent<Text>() != null))
                 m_Out.WriteLine($"  text {PathOf(g.transform)}: {g.GetComponent<Text>().text}");
             foreach (GameObject g in PlayerLoop.SceneObjects.Where(g => g.name.StartsWith("pnl") || g.name.StartsWith("Panel")))

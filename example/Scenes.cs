@@ -12,15 +12,18 @@ namespace Example
     {
         static readonly List<GameObject> s_Made = new List<GameObject>();
 
-        public static bool Build(string name)
+        // The named scene's builder, or null where there is no such scene.
+        public static System.Action Build(string name)
         {
-            s_Made.Clear();
-            bool built = true;
-            if (name == "GuideGame") Shop();
-            else if (name != "LaunchGame") built = Stages.Build(name);
-            foreach (MonoBehaviour c in s_Made.SelectMany(g => g.GetComponents<MonoBehaviour>()))
-                BlankArt(c);
-            return built;
+            System.Action scene = name == "GuideGame" ? Shop : name == "LaunchGame" ? () => { } : Stages.Build(name);
+            if (scene == null) return null;
+            return () =>
+            {
+                s_Made.Clear();
+                scene();
+                foreach (MonoBehaviour c in s_Made.SelectMany(g => g.GetComponents<MonoBehaviour>()))
+                    BlankArt(c);
+            };
         }
 
         // Blank art and sound for every sprite and clip field that the scene left empty.
@@ -79,7 +82,7 @@ namespace Example
         }
 
         // The weapon shop: GuideController with its labels, the weapon pictures, the reward button,
-        // the alert panel, and the sound settings with their three sliders.
+        // the alert panel, and the sound settings.
         static void Shop()
         {
             GameObject canvas = Make("Canvas");
@@ -104,8 +107,6 @@ namespace Example
             SoundSettings settings = Add<SoundSettings>(sound);
             settings.m_MusicAudio = Audio(sound, "MenuTheme");
             settings.m_ButtonPress = Clip("ButtonPress");
-            foreach (string slider in new[] { "Master", "SFX", "Music" })
-                Add<Slider>(Make(slider + "Slider", sound)).value = PlayerPrefs.GetFloat(slider, 1f);
             guide.m_SoundSettings = settings;
         }
     }

@@ -13,7 +13,7 @@ namespace Example
             stage.m_StageTmpl = new[] { Tile("Tile", 4f), Tile("Tile", 6f) };
             stage.m_DustTmpl = new[] { Prop("Dust") };
             stage.m_EnemyTmpl = new[] { Rider(), Bazooka(), Gunner(), Flame() };
-            stage.m_Enemy2Tmpl = new[] { Rider(), Navy(), Knife(), Rifleman<RifleController>("Rifleman"), BladeMan() };
+            stage.m_Enemy2Tmpl = new[] { Hole(), Navy(), Knife(), Rifleman<RifleController>("Rifleman"), BladeMan() };
             stage.m_BossTmpl = Tank(Navy());
             City.CameraController camera = Follow<City.CameraController>();
             camera.m_CityGround = Pieces("Street", 16f, C_FLOOR - 0.5f, true);

@@ -23,24 +23,21 @@ namespace Example
         public GameObject m_EnemyBullet;
         public GameObject m_Shell;
 
-        public static bool Build(string name)
+        // The named stage's builder, or null where there is no such stage.
+        public static System.Action Build(string name) => name switch
         {
-            var stage = new Stages();
-            switch (name)
-            {
-                case "MainGame": stage.Island(); return true;
-                case "CityGame": stage.City(); return true;
-                case "SnowGame": stage.Snow(); return true;
-                case "ShipGame": stage.Ship(); return true;
-                case "JungleGame": stage.Jungle(); return true;
-                case "EnergyGame": stage.Energy(); return true;
-                case "HangarGame": stage.Hangar(); return true;
-                case "SkyfallGame": stage.Skyfall(); return true;
-                case "RoyaltyGame": stage.Royalty(); return true;
-                case "TurbinGame": stage.Turbin(); return true;
-                default: return false;
-            }
-        }
+            "MainGame" => () => new Stages().Island(),
+            "CityGame" => () => new Stages().City(),
+            "SnowGame" => () => new Stages().Snow(),
+            "ShipGame" => () => new Stages().Ship(),
+            "JungleGame" => () => new Stages().Jungle(),
+            "EnergyGame" => () => new Stages().Energy(),
+            "HangarGame" => () => new Stages().Hangar(),
+            "SkyfallGame" => () => new Stages().Skyfall(),
+            "RoyaltyGame" => () => new Stages().Royalty(),
+            "TurbinGame" => () => new Stages().Turbin(),
+            _ => null,
+        };
 
         public Transform Wall(string name) => m_Camera.Find(name);
 

@@ -272,11 +272,11 @@ namespace Tests
             PlayerPrefs.SetFloat("Music", 0.5f);
             Run("tap Canvas Settings_Click");
             Assert.Equal(0.5f, Get<UnityEngine.UI.Slider>("Canvas/pnlOption/SliderMusic").value);
-            Get<UnityEngine.UI.Slider>("Canvas/pnlOption/SliderMusic").value = 0.2f;
+            Run("slide Canvas/pnlOption/SliderMusic 0.2");
             Run("tap Canvas CancelSettings");
             Assert.Equal(0.5f, PlayerPrefs.GetFloat("Music"));
             Run("tap Canvas Settings_Click");
-            Get<UnityEngine.UI.Slider>("Canvas/pnlOption/SliderMusic").value = 0.2f;
+            Run("slide Canvas/pnlOption/SliderMusic 0.2");
             Run("tap Canvas AcceptSettings");
             Assert.Equal(0.2f, PlayerPrefs.GetFloat("Music"));
             Assert.False(Shown("Canvas/pnlOption"));

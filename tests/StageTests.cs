@@ -22,7 +22,7 @@ namespace Tests
         public static IEnumerable<object[]> Stages => new[]
         {
             new object[] { 2, "CityView", new[] { typeof(RiderController), typeof(BazodaController), typeof(GunnerController), typeof(Enemy.FlameController),
-                typeof(ParachuteController), typeof(KnifeController), typeof(RifleController), typeof(BladeManController), typeof(TankController) }, typeof(ParachuteController) },
+                typeof(HoleController), typeof(ParachuteController), typeof(KnifeController), typeof(RifleController), typeof(BladeManController), typeof(TankController) }, typeof(ParachuteController) },
             new object[] { 4, "SnowView", new[] { typeof(Enemy.LightingController), typeof(HoleController), typeof(RifleController), typeof(FlyController),
                 typeof(ParachuteController), typeof(BladeManController), typeof(VolcanoController) }, null },
             new object[] { 5, "ShipView", new[] { typeof(LaserTurretController), typeof(Enemy.LightingController), typeof(RifleController),

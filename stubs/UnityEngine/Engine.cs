@@ -38,7 +38,6 @@ namespace UnityEngine
     {
         public static Action<string> s_Log = Console.WriteLine;
         public static void Log(object message) => s_Log(message?.ToString());
-        public static void LogException(Exception e) => s_Log("Exception: " + e);
     }
 
     public class Camera : Behaviour
@@ -137,8 +136,8 @@ namespace UnityEngine
         internal static readonly List<Object> s_Doomed = new List<Object>();
         internal static readonly List<(MonoBehaviour target, string method, float at)> s_Invokes = new List<(MonoBehaviour, string, float)>();
         internal static string s_PendingScene;
-        // Builds the named scene's objects; false where there is no such scene.
-        public static Func<string, bool> s_SceneBuilder = name => true;
+        // The builder of the named scene's objects; null where there is no such scene.
+        public static Func<string, Action> s_SceneBuilder = name => () => { };
         public static string s_SceneName = "";
 
         // Takes a built hierarchy out of the scene: a prefab template that Instantiate copies.
@@ -150,14 +149,21 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> SceneObjects => GameObject.s_All.Where(g => g.inScene).ToList();
 
+        // As the engine does, a scene that is not there leaves the current one as it is.
         public static void LoadScene(string name)
         {
+            s_PendingScene = null;
+            Action build = s_SceneBuilder(name);
+            if (build == null)
+            {
+                Debug.Log($"Scene {name} is not built here");
+                return;
+            }
             foreach (GameObject g in GameObject.s_All.ToList()) Kill(g);
             s_Doomed.Clear();
             s_Invokes.Clear();
-            s_PendingScene = null;
             s_SceneName = name;
-            if (!s_SceneBuilder(name)) Debug.Log($"Scene {name} is not built here");
+            build();
         }
 
         static IEnumerable<MonoBehaviour> Live() =>

@@ -203,7 +203,7 @@ namespace UnityEngine
             object[] args = wanted == null ? null
                 : new[] { value == null || wanted.IsInstanceOfType(value) ? value : Convert.ChangeType(value, wanted) };
             try { method.Invoke(this, args); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            catch (TargetInvocationException e) { Debug.Log("Exception: " + e.InnerException); }
             return true;
         }
     }
@@ -213,8 +213,7 @@ namespace UnityEngine
         internal Transform m_Parent;
         internal List<Transform> m_Children = new List<Transform>();
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
+        Quaternion m_LocalRotation = Quaternion.identity;
 
         public Transform root => m_Parent == null ? this : m_Parent.root;
         public int childCount => m_Children.Count;
@@ -243,21 +242,15 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get => m_Parent == null ? localRotation : m_Parent.rotation * localRotation;
-            set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
+            get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
+            set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
 
-        Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        Vector3 TransformPoint(Vector3 p) => position + rotation * p;
 
-        Vector3 InverseTransformPoint(Vector3 p)
-        {
-            Vector3 s = lossyScale, q = Quaternion.Inverse(rotation) * (p - position);
-            return new Vector3(q.x / s.x, q.y / s.y, q.z / s.z);
-        }
+        Vector3 InverseTransformPoint(Vector3 p) => Quaternion.Inverse(rotation) * (p - position);
 
-        Vector3 lossyScale => m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);
-
-        public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
+        public void Rotate(float x, float y, float z) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(x, y, z);
 
         // A child by name, or by a path of names split by '/'.
         public Transform Find(string path)
