@@ -34,13 +34,12 @@ namespace Example
             stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Navy(), Rifleman<RifleController>("Rifleman"), BladeMan() };
             stage.m_BossTmpl = Wasp();
             stage.m_EnemyLot = 2;
-            // The player rides the rising lift.
+            // The rising lift that the player stands on.
             GameObject lift = Make("Lift", null, 0, C_FLOOR - 0.5f);
-            lift.layer = C_GROUND;
-            Add<Rigidbody2D>(lift);
-            Add<BoxCollider2D>(lift).size = new Vector2(10, 1);
-            m_Player.transform.parent = lift.transform;
-            Add<BoxCollider2D>(Make("LiftTop", lift, 0, 0.5f)).size = new Vector2(10, 0.2f);
+            Body(lift);
+            Box(lift, C_GROUND, 10, 1, false);
+            Box(Make("LiftTop", lift, 0, 0.5f), C_SWEEP, 10, 0.2f);
+            m_BossSwitch.parent = lift.transform;
             Add<AutoLiftController>(lift.transform.Find("LiftTop").gameObject);
             Hangar.CameraController camera = Follow<Hangar.CameraController>();
             camera.m_HangarBack = Transforms(Pieces("Hangar", 8f, 0, false, null, true));
@@ -48,7 +47,8 @@ namespace Example
             camera.m_LiftSpeed = 1f;
             camera.m_BottomRight = Wall("RightWall");
             GameObject clean = Make("StageClean", m_Camera, 0, -7f);
-            Add<BoxCollider2D>(clean).size = new Vector2(16, 0.5f);
+            Box(clean, C_SWEEP, 16, 0.5f);
+            Body(clean);
             Add<StageCleanController>(clean);
         }
 
@@ -56,7 +56,7 @@ namespace Example
         {
             Skyfall.SkyfallController stage = Climb<Skyfall.SkyfallController>("SkyfallView", 3f);
             stage.m_LeftTmpl = Platform("Cloud", 0, 3);
-            stage.m_RightTmpl = Platform("Cloud", 0, 3);
+            stage.m_RightTmpl = Platform("Cloud", 0, 1.5f);
             stage.m_CenterTmpl = Platform("Island", -6, 0);
             stage.m_TreeTmpl = new[] { Prop("Tree") };
             stage.m_EnemyTmpl = new[] { Bomb(), LaserTurret(), Gunner(), Hole() };
@@ -68,7 +68,9 @@ namespace Example
             clouds.lands = Transforms(Pieces("Cloud", 8f, 3f, false, clouds));
             clouds.m_LoopSpeed = 0.5f;
             clouds.m_TopLeft = Wall("LeftWall");
-            Add<FloorController>(Make("Water", null, 0, C_FLOOR - 1f));
+            GameObject water = Make("Water", null, 0, C_FLOOR - 1f);
+            Add<FloorController>(water);
+            Box(water, C_WATER, 16, 1, false);
         }
 
         void Royalty()
@@ -98,9 +100,8 @@ namespace Example
             slide.m_Left = Make("Left", slider, -4f, 0).transform;
             slide.m_Right = Make("Right", slider, 4f, 0).transform;
             slide.m_Slider = Make("Slider", slider).transform;
-            slide.m_Slider.gameObject.layer = C_GROUND;
-            Add<Rigidbody2D>(slide.m_Slider.gameObject);
-            Add<BoxCollider2D>(slide.m_Slider.gameObject).size = new Vector2(2, 0.5f);
+            Body(slide.m_Slider);
+            Box(slide.m_Slider, C_GROUND, 2, 0.5f, false);
             slide.m_Speed = 1f;
             stage.m_SliderTmpl = Template(slider);
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };
@@ -117,9 +118,8 @@ namespace Example
         static Transform Step(GameObject circle)
         {
             GameObject step = Make("Step", circle);
-            step.layer = C_GROUND;
-            Add<Rigidbody2D>(step);
-            Add<BoxCollider2D>(step).size = new Vector2(2, 0.5f);
+            Body(step);
+            Box(step, C_GROUND, 2, 0.5f, false);
             return step.transform;
         }
 

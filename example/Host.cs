@@ -63,8 +63,11 @@ namespace Example
                     case "touch":
                         GameObject a = Find(words[1]), b = Find(words[2]);
                         Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
-                        Contact(a, cb);
-                        Contact(b, ca);
+                        if (ca && cb)
+                        {
+                            PlayerLoop.Touch(a, cb);
+                            PlayerLoop.Touch(b, ca);
+                        }
                         Frames(1);
                         break;
                     case "frames":
@@ -88,11 +91,6 @@ namespace Example
             {
                 m_Out.WriteLine($"cannot {line}: {e.Message}");
             }
-        }
-
-        static void Contact(GameObject target, Collider2D other)
-        {
-            if (target && other) target.SendMessage("OnTriggerEnter2D", other, SendMessageOptions.DontRequireReceiver);
         }
 
         public static void Frames(int count)

@@ -18,6 +18,7 @@ namespace Example
             stage.m_Enemy2Tmpl = new[] { Rifleman<RifleController>("Rifleman"), Flyer(), Navy(), BladeMan() };
             stage.m_BossTmpl = Heli(Navy());
             Follow<Island.CameraController>();
+            Sea();
         }
     }
 }

@@ -31,6 +31,7 @@ namespace Example
             stage.m_Enemy2Tmpl = new[] { Rifleman<RifleController>("Rifleman"), Flyer(), Navy(), BladeMan() };
             stage.m_BossTmpl = Volcano();
             Follow<Snow.CameraController>();
+            Sea();
         }
 
         void Ship()

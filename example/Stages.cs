@@ -11,8 +11,19 @@ namespace Example
 {
     public partial class Stages
     {
-        public const int C_GROUND = 8;
         public const int C_WATER = 4;
+        public const int C_GROUND = 8;
+        public const int C_PLAYER = 9;
+        public const int C_FEET = 10;
+        public const int C_ENEMY = 11;
+        public const int C_SHOT = 12;
+        public const int C_ENEMY_SHOT = 13;
+        public const int C_SWITCH = 14;
+        public const int C_SWEEP = 15;
+        public const int C_GEM = 16;
+        // The project's layer collision matrix: the pairs of layers that meet; all others ignore each other.
+        static readonly (int, int)[] C_MEETS = { (C_PLAYER, C_ENEMY), (C_PLAYER, C_ENEMY_SHOT), (C_PLAYER, C_GEM), (C_FEET, C_GROUND),
+            (C_FEET, C_WATER), (C_ENEMY, C_SHOT), (C_ENEMY, C_GROUND), (C_ENEMY_SHOT, C_GROUND), (C_SWITCH, C_SWITCH), (C_SWEEP, C_GROUND), (C_GEM, C_GROUND) };
         public const float C_FLOOR = -3f;
 
         public GameController m_Game;
@@ -41,6 +52,31 @@ namespace Example
 
         public Transform Wall(string name) => m_Camera.Find(name);
 
+        // A collider on a physics layer: solid, or a trigger that only reports contacts.
+        public static T Collider<T>(Object owner, int layer, bool trigger = true) where T : Collider2D, new()
+        {
+            GameObject go = owner is GameObject g ? g : ((Component)owner).gameObject;
+            go.layer = layer;
+            T collider = Add<T>(go);
+            collider.isTrigger = trigger;
+            return collider;
+        }
+
+        public static BoxCollider2D Box(Object owner, int layer, float width, float height, bool trigger = true)
+        {
+            BoxCollider2D box = Collider<BoxCollider2D>(owner, layer, trigger);
+            box.size = new Vector2(width, height);
+            return box;
+        }
+
+        // A body that falls (gravity 1), or one that moves only as its velocity or its scripts say (0).
+        public static Rigidbody2D Body(Object owner, float gravity = 0)
+        {
+            Rigidbody2D body = Add<Rigidbody2D>(owner is GameObject g ? g : ((Component)owner).gameObject);
+            body.gravityScale = gravity;
+            return body;
+        }
+
         // Sets the named fields that the target's class has, as the scene's saved values would.
         public static void Wire(object target, params (string field, object value)[] fields)
         {
@@ -62,18 +98,29 @@ namespace Example
         }
 
         // A climbing stage's view: its lanes ride with the camera (Lane1 right and low, Lane3 left
-        // and high), and where the controller sweeps rows through it, a StageSwitch below the view.
+        // and high) over the scene's first rows (the ground at Lane1, ledges at Lane2 and Lane3 reaching
+        // toward the middle, a jump apart), the boss switch lies across the view at the player's feet, and where the
+        // controller sweeps rows through it, a StageSwitch below the view.
         public T Climb<T>(string name, float side = 5f, bool sweeps = true) where T : MonoBehaviour, new()
         {
             T stage = View<T>(name);
             Wire(stage, ("m_Lane1", Make("Lane1", m_Camera, side, C_FLOOR).transform), ("m_Lane2", Make("Lane2", m_Camera, 0, C_FLOOR + 2).transform),
                 ("m_Lane3", Make("Lane3", m_Camera, -side, C_FLOOR + 4).transform));
+            foreach (Transform lane in new[] { Wall("Lane2"), Wall("Lane3") })
+                Box(Make("Ledge", stage.transform.Find("LandStage"), lane.position.x * 0.6f, lane.position.y - 0.5f), C_GROUND, 4, 1, false);
+            m_BossSwitch.GetComponent<BoxCollider2D>().size = new Vector2(16, 0.5f);
+            m_BossSwitch.position = new Vector3(0, C_FLOOR, 0);
             if (!sweeps) return stage;
             GameObject sweep = Make("StageSwitch", m_Camera, 0, -6f);
-            Add<BoxCollider2D>(sweep).size = new Vector2(16, 0.5f);
+            Box(sweep, C_SWEEP, 16, 0.5f);
+            Body(sweep);
             Add<StageSwitchController>(sweep).m_GameController = m_Game;
             return stage;
         }
+
+        // The sea along the bottom of the view, on the water layer: what falls between the tiles swims,
+        // and swims out onto the lowest tiles.
+        void Sea() => Box(Make("Sea", m_Camera, 0, C_FLOOR - 0.8f), C_WATER, 40, 1, false);
 
         // The stage's camera controller, following the player.
         public T Follow<T>() where T : MonoBehaviour, new()
@@ -94,8 +141,7 @@ namespace Example
             {
                 pieces[i] = upward ? Make(name, parent, 0, y + (i - 1) * width) : Make(name, parent, (i - 1) * width, y);
                 if (!ground) continue;
-                pieces[i].layer = C_GROUND;
-                Add<BoxCollider2D>(pieces[i]).size = new Vector2(width, 1);
+                Box(pieces[i], C_GROUND, width, 1, false);
             }
             return pieces;
         }
@@ -114,8 +160,7 @@ namespace Example
             m_Camera = cam.transform;
 
             GameObject ground = Make("Ground", null, 0, C_FLOOR - 0.5f);
-            ground.layer = C_GROUND;
-            Add<BoxCollider2D>(ground).size = new Vector2(16, 1);
+            Box(ground, C_GROUND, 16, 1, false);
 
             m_Trash = Add<TrashController>(Make("TrashView")).transform;
             SoundController sound = Add<SoundController>(Make("SoundView"));
@@ -146,11 +191,14 @@ namespace Example
             BuildUI(life);
 
             m_BossSwitch = Make("BossSwitch", null, -4f, 0).transform;
-            Add<BoxCollider2D>(m_BossSwitch.gameObject).size = new Vector2(0.5f, 8);
+            Box(m_BossSwitch, C_SWITCH, 0.5f, 8);
+            Body(m_BossSwitch);
             Add<BossSwitchController>(m_BossSwitch.gameObject);
 
             m_EnemyBullet = Bullet<EnemyFireController>("EnemyBullet");
-            m_Shell = Bullet<EnemyFireController>("Shell");
+            m_Shell = Bullet<EnemyFireController>("Shell", C_ENEMY_SHOT, 1);
+            foreach (var (a, b) in Enumerable.Range(0, 32).SelectMany(a => Enumerable.Range(a, 32 - a), (a, b) => (a, b)))
+                Physics2D.IgnoreLayerCollision(a, b, !C_MEETS.Contains((a, b)) && !C_MEETS.Contains((b, a)));
         }
 
         public static GameObject Template(GameObject root) => PlayerLoop.Template(root);
@@ -165,12 +213,13 @@ namespace Example
             return Template(effect);
         }
 
-        public static GameObject Bullet<T>(string name) where T : MonoBehaviour, new()
+        // A shot: its script, a body (straight, or falling in an arc with gravity 1) and a small trigger.
+        public static GameObject Bullet<T>(string name, int layer = C_ENEMY_SHOT, float gravity = 0) where T : MonoBehaviour, new()
         {
             GameObject bullet = Make(name);
             Add<T>(bullet);
-            Add<Rigidbody2D>(bullet);
-            Add<CircleCollider2D>(bullet).radius = 0.1f;
+            Body(bullet, gravity);
+            Collider<CircleCollider2D>(bullet, layer).radius = 0.1f;
             Add<SpriteRenderer>(bullet);
             return Template(bullet);
         }
@@ -188,21 +237,20 @@ namespace Example
         void BuildPlayer(SoundController sound)
         {
             m_Player = Make("PlayerView", null, -4f, C_FLOOR + 0.5f, "Player");
-            Add<Rigidbody2D>(m_Player);
-            Add<BoxCollider2D>(m_Player).size = new Vector2(0.6f, 1.2f);
+            Body(m_Player, 1);
+            Box(m_Player, C_PLAYER, 0.6f, 1.2f, false);
             PlayerController player = Add<PlayerController>(m_Player);
             WeaponController weapon = Add<WeaponController>(m_Player);
-            Serialized(player, "m_WhatIsGround", (LayerMask)(1 << C_GROUND));
             Serialized(player, "m_WhatIsWater", (LayerMask)(1 << C_WATER));
             player.speedMove = 3f;
-            player.jumpForce = 400f;
+            player.jumpForce = 450f;
             player.m_BlindInterval = 0.04f;
             player.m_GameController = weapon.m_GameController = m_Game;
             player.m_WeaponController = weapon;
             player.m_LeftWall = Wall("LeftWall");
             player.m_RightWall = Wall("RightWall");
             player.m_PlayerSpawn = Wall("PlayerSpawn");
-            Add<CircleCollider2D>(Make("jumpCheck", m_Player, 0, -0.5f)).radius = 0.1f;
+            Feet(player, "jumpCheck", -0.5f);
             Add<SpriteRenderer>(Make("Armour", m_Player));
             Make("Body", m_Player, 0, 0.2f);
             Make("Hand", m_Player, 0, 0.2f);
@@ -232,28 +280,29 @@ namespace Example
             weapon.m_SoundController = sound;
             weapon.m_PlayerController = player;
             weapon.m_TrashView = m_Trash;
-            weapon.m_ShootIdleStand = Make("ShootIdleStand", m_Player, 0.5f, 0.2f).transform;
-            weapon.m_ShootRunMoveUp = Make("ShootRunMoveUp", m_Player, 0.5f, 0.5f).transform;
-            weapon.m_ShootRunMoveDown = Make("ShootRunMoveDown", m_Player, 0.5f, -0.1f).transform;
-            weapon.m_ShootLandStand = Make("ShootLandStand", m_Player, 0.5f, -0.3f).transform;
-            weapon.m_ShootJump = Make("ShootJump", m_Player, 0.3f, 0).transform;
+            // The muzzles stay within TrashController's margin of the player, so a player at a wall can shoot.
+            weapon.m_ShootIdleStand = Make("ShootIdleStand", m_Player, 0.25f, 0.2f).transform;
+            weapon.m_ShootRunMoveUp = Make("ShootRunMoveUp", m_Player, 0.25f, 0.5f).transform;
+            weapon.m_ShootRunMoveDown = Make("ShootRunMoveDown", m_Player, 0.25f, -0.1f).transform;
+            weapon.m_ShootLandStand = Make("ShootLandStand", m_Player, 0.25f, -0.3f).transform;
+            weapon.m_ShootJump = Make("ShootJump", m_Player, 0.25f, 0).transform;
             weapon.m_ShootIdleStandUp = Make("ShootIdleStandUp", m_Player, 0.1f, 0.7f).transform;
             weapon.m_ShootIdleStandDown = Make("ShootIdleStandDown", m_Player, 0.1f, -0.5f).transform;
-            weapon.m_ShootSwimStand = Make("ShootSwimStand", m_Player, 0.5f, -0.2f).transform;
+            weapon.m_ShootSwimStand = Make("ShootSwimStand", m_Player, 0.25f, -0.2f).transform;
             weapon.m_ShootSwimStandUp = Make("ShootSwimStandUp", m_Player, 0.1f, 0.3f).transform;
-            weapon.m_ShootSwimMoveUp = Make("ShootSwimMoveUp", m_Player, 0.5f, 0.1f).transform;
+            weapon.m_ShootSwimMoveUp = Make("ShootSwimMoveUp", m_Player, 0.25f, 0.1f).transform;
 
             GameObject fire = Make("BulletF");
-            Add<Rigidbody2D>(fire);
+            Body(fire);
             Add<SpriteRenderer>(fire);
             foreach (var (x, y) in new[] { (0.3f, 0f), (-0.15f, 0.26f), (-0.15f, -0.26f) })
             {
                 GameObject ball = Make("Ball", fire, x, y);
                 Add<BulletController>(ball);
-                Add<CircleCollider2D>(ball).radius = 0.1f;
+                Collider<CircleCollider2D>(ball, C_SHOT).radius = 0.1f;
             }
-            weapon.m_BulletType = new[] { Bullet<BulletController>("BulletN"), Bullet<BulletController>("BulletM"),
-                Template(fire), Bullet<BulletController>("BulletL"), Bullet<BulletController>("BulletS") };
+            weapon.m_BulletType = new[] { Bullet<BulletController>("BulletN", C_SHOT), Bullet<BulletController>("BulletM", C_SHOT),
+                Template(fire), Bullet<BulletController>("BulletL", C_SHOT), Bullet<BulletController>("BulletS", C_SHOT) };
         }
 
         void BuildUI(LifeController life)

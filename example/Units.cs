@@ -8,16 +8,24 @@ namespace Example
 {
     public partial class Stages
     {
-        // A unit's root: tag Bazoka, a collider and its EnemyController.
+        // A unit's root at its feet (the height a row places it at): tag Bazoka, a trigger on the
+        // enemy layer above the feet and its EnemyController.
         public static GameObject Unit(string name, int type = 0, int life = 1)
         {
             GameObject unit = Make(name, null, 0, 0, GameController.C_TAG_ENEMY);
-            Add<BoxCollider2D>(unit).size = new Vector2(0.6f, 1.2f);
+            Box(unit, C_ENEMY, 0.6f, 1.2f).offset = new Vector2(0, 0.6f);
             EnemyController enemy = Add<EnemyController>(unit);
             enemy.m_EnemyType = type;
             enemy.m_EnemyLife = life;
             enemy.m_EnemyPoint = 10;
             return unit;
+        }
+
+        // A unit placed by its Spawn child (or its foot) at a row's top has its root at its middle.
+        static Transform Spawn(GameObject unit)
+        {
+            unit.GetComponent<BoxCollider2D>().offset = Vector2.zero;
+            return Make("Spawn", unit, 0, -0.6f).transform;
         }
 
         public static Transform[] Posts(GameObject unit, int count)
@@ -55,7 +63,7 @@ namespace Example
         {
             GameObject unit = Unit("Gunner");
             GunnerController gunner = Add<GunnerController>(unit);
-            gunner.m_Spawn = Make("Spawn", unit, 0, -0.6f).transform;
+            gunner.m_Spawn = Spawn(unit);
             Make("Fire", unit, 0.3f, 0.3f);
             gunner.m_Body = Frames("Body", unit).transform;
             gunner.m_Foot = Frames("Foot", unit).transform;
@@ -71,7 +79,7 @@ namespace Example
         {
             GameObject unit = Unit("Bazooka");
             BazodaController bazooka = Add<BazodaController>(unit);
-            Make("Spawn", unit, 0, -0.6f);
+            Spawn(unit);
             bazooka.m_BodyStand = Make("Stand", unit);
             Add<SpriteRenderer>(Make("Body", bazooka.m_BodyStand));
             bazooka.m_BodySit = Make("Sit", unit);
@@ -99,8 +107,7 @@ namespace Example
 
         public GameObject Navy()
         {
-            GameObject unit = Unit("Navy");
-            Add<Rigidbody2D>(unit);
+            GameObject unit = Lander("Navy");
             ParachuteController navy = Add<ParachuteController>(unit);
             Serialized(navy, "m_WhatIsWater", (LayerMask)(1 << C_WATER));
             navy.m_GroundCheck = Feet(navy);
@@ -136,19 +143,28 @@ namespace Example
             return Template(unit);
         }
 
+        // A unit that falls and walks: a body, and a foot (Feet) that lands.
+        static GameObject Lander(string name, int type = 0)
+        {
+            GameObject unit = Unit(name, type);
+            Body(unit, 1);
+            unit.GetComponent<BoxCollider2D>().offset = Vector2.zero;
+            return unit;
+        }
+
         // A boss root: tag Helicopter, a collider, children Spawn and Fire, and the child trigger
         // that meets the boss switch.
         public static T Boss<T>(string name, int life = 10) where T : VehicleController, new()
         {
             GameObject boss = Make(name, null, 0, 0, GameController.C_TAG_BOSS);
-            Add<BoxCollider2D>(boss).size = new Vector2(2, 1);
+            Box(boss, C_ENEMY, 2, 1);
             T vehicle = Add<T>(boss);
             vehicle.m_EnemyLife = life;
             vehicle.m_EnemyPoint = 100;
             vehicle.m_BossBody = new[] { boss.transform };
             Make("Spawn", boss, 0, -0.5f);
             Make("Fire", boss, 0, -0.6f);
-            Add<BoxCollider2D>(Make("Switch", boss));
+            Box(Make("Switch", boss), C_SWITCH, 12, 1);
             Template(boss);
             return vehicle;
         }
@@ -172,10 +188,10 @@ namespace Example
         public GameObject Orb()
         {
             GameObject orb = Make("Orb", null, 0, 0, GameController.C_TAG_GEM);
-            Add<CircleCollider2D>(orb);
+            Collider<CircleCollider2D>(orb, C_ENEMY);
             Add<SpriteRenderer>(orb);
             SphereController sphere = Add<SphereController>(orb);
-            sphere.m_Force = 50f;
+            sphere.m_Force = 200f;
             sphere.m_Speed = 1f;
             sphere.m_Offest = 0.3f;
             sphere.m_BulletType = new GameObject[8];
@@ -184,9 +200,9 @@ namespace Example
             {
                 GameObject gem = Make("Gem" + codes[i]);
                 Add<GemController>(gem).m_BulletCode = codes[i];
-                Add<Rigidbody2D>(gem);
-                Add<CircleCollider2D>(gem);
-                Add<BoxCollider2D>(gem);
+                Body(gem, 1);
+                Collider<CircleCollider2D>(gem, C_GEM);
+                Box(gem, C_GEM, 0.5f, 0.5f, false);
                 Add<SpriteRenderer>(gem);
                 sphere.m_BulletType[i] = Template(gem);
             }
@@ -197,10 +213,7 @@ namespace Example
         public static GameObject Tile(string name, float width)
         {
             GameObject tile = Make(name);
-            tile.layer = C_GROUND;
-            BoxCollider2D box = Add<BoxCollider2D>(tile);
-            box.size = new Vector2(width, 1);
-            box.offset = new Vector2(width / 2, 0);
+            Box(tile, C_GROUND, width, 1, false).offset = new Vector2(width / 2, 0);
             Make("Left", tile, 0, 0.5f);
             Make("Right", tile, width, 0.5f);
             return Template(tile);
@@ -213,19 +226,19 @@ namespace Example
             return Template(prop);
         }
 
-        // A ground check child with its circle collider, as the walking units find ground.
-        static Transform Feet(Component unit)
+        // A ground check child with its solid circle, the foot, whose bottom is at the check.
+        static Transform Feet(Component unit, string name = "JumpCheck", float y = -0.6f)
         {
-            GameObject check = Make("JumpCheck", unit, 0, -0.6f);
-            Add<CircleCollider2D>(check).radius = 0.1f;
+            CircleCollider2D foot = Collider<CircleCollider2D>(Make(name, unit, 0, y), C_FEET, false);
+            foot.radius = 0.1f;
+            foot.offset = new Vector2(0, foot.radius);
             Serialized(unit, "m_WhatIsGround", (LayerMask)(1 << C_GROUND));
-            return check.transform;
+            return foot.transform;
         }
 
         public GameObject Rider()
         {
-            GameObject unit = Unit("Rider", 1);
-            Add<Rigidbody2D>(unit);
+            GameObject unit = Lander("Rider", 1);
             RiderController rider = Add<RiderController>(unit);
             rider.m_GroundCheck = Feet(rider);
             rider.m_FloorCheck = Make("FloorCheck", unit, 0.5f, 1.5f).transform;
@@ -251,8 +264,7 @@ namespace Example
 
         public GameObject Knife()
         {
-            GameObject unit = Unit("Ninja");
-            Add<Rigidbody2D>(unit);
+            GameObject unit = Lander("Ninja");
             KnifeController knife = Add<KnifeController>(unit);
             knife.m_GroundCheck = Feet(knife);
             knife.m_FloorCheck = Make("FloorCheck", unit, 0.5f, 1.5f).transform;
@@ -278,7 +290,7 @@ namespace Example
         public static GameObject Flame()
         {
             GameObject flame = Make("Flame");
-            Add<BoxCollider2D>(flame);
+            Box(flame, C_ENEMY_SHOT, 1, 1);
             Add<SpriteRenderer>(flame);
             Enemy.FlameController burn = Add<Enemy.FlameController>(flame);
             burn.m_FlameSpeed = 1f;
@@ -290,7 +302,7 @@ namespace Example
         static GameObject Laser(Object unit)
         {
             GameObject laser = Make("Laser", unit, 0, 1f);
-            Add<BoxCollider2D>(laser).size = new Vector2(0.3f, 2);
+            Box(laser, C_ENEMY_SHOT, 0.3f, 2);
             Add<EnemyFireController>(laser).m_IsDestroy = true;
             laser.SetActive(false);
             return laser;
@@ -310,7 +322,7 @@ namespace Example
         public static GameObject LaserTurret()
         {
             GameObject unit = Unit("Turret", 1, 2);
-            Make("Spawn", unit, 0, -0.6f);
+            Spawn(unit);
             LaserTurretController turret = Add<LaserTurretController>(unit);
             turret.m_EnemyController = unit.GetComponent<EnemyController>();
             turret.m_Laser = Laser(unit);
@@ -342,7 +354,7 @@ namespace Example
             nest.m_BottomRight = Make("BottomRight", web, 1.5f, 0).transform;
             nest.m_SpawnSize = 2;
             GameObject spider = Unit("Spider2");
-            Add<Rigidbody2D>(spider);
+            Body(spider);
             Spider2Controller jump = Add<Spider2Controller>(spider);
             jump.m_EnemyController = spider.GetComponent<EnemyController>();
             jump.m_Force = 2f;
@@ -380,9 +392,9 @@ namespace Example
         {
             GameObject boss = Unit("Volcano", 2, 10);
             boss.tag = GameController.C_TAG_BOSS;
-            Make("Spawn", boss, 0, -0.5f);
+            Spawn(boss);
             Make("Fire", boss, 0, 0.5f);
-            Add<BoxCollider2D>(Make("Switch", boss));
+            Box(Make("Switch", boss), C_SWITCH, 12, 1);
             VolcanoController volcano = Add<VolcanoController>(boss);
             volcano.m_BulletBazoka = m_Shell;
             volcano.m_BulletForce = 3f;
@@ -442,7 +454,7 @@ namespace Example
         public static GameObject Saw()
         {
             GameObject saw = Make("Saw");
-            Add<BoxCollider2D>(saw);
+            Box(saw, C_ENEMY_SHOT, 1, 1);
             Add<BladeController>(saw).m_AnimController = Frames("Spin", saw);
             return Template(saw);
         }
@@ -507,7 +519,7 @@ namespace Example
         public GameObject Crab()
         {
             CrabController crab = Boss<CrabController>("Crab");
-            Add<Rigidbody2D>(crab.gameObject);
+            Body(crab);
             crab.m_Foot = Make("Foot", crab).transform;
             foreach (string leg in new[] { "LFront", "LBack", "RFront", "RBack" }) Frames(leg, crab.m_Foot);
             crab.m_LFire = Make("LFire", crab, -1f, 0).transform;
@@ -550,10 +562,7 @@ namespace Example
         public static GameObject Platform(string name, float left, float right)
         {
             GameObject tile = Make(name);
-            tile.layer = C_GROUND;
-            BoxCollider2D box = Add<BoxCollider2D>(tile);
-            box.size = new Vector2(right - left, 1);
-            box.offset = new Vector2((left + right) / 2, -0.5f);
+            Box(tile, C_GROUND, right - left, 1, false).offset = new Vector2((left + right) / 2, -0.5f);
             Make("Left", tile, left, 0);
             Make("Right", tile, right, 0);
             Make("Center", tile, (left + right) / 2, 0);
@@ -565,6 +574,8 @@ namespace Example
         public static GameObject Voyayer(float left, float right)
         {
             GameObject tile = Make("Voyayer");
+            // The row as a whole, so that a sweep takes it with its lands.
+            Box(tile, C_GROUND, right - left, 1).offset = new Vector2((left + right) / 2, -0.5f);
             Make("Voyayer_02", tile, left, 0);
             Make("Voyayer_03", tile, right, 0);
             Make("Voyayer_12", tile, (left + right) / 2, 0);
@@ -573,9 +584,8 @@ namespace Example
             for (int i = 0; i < belt.m_Lands.Length; i++)
             {
                 GameObject land = Make("Land", tile, left + i * 2f, -0.5f);
-                land.layer = C_GROUND;
-                Add<Rigidbody2D>(land);
-                Add<BoxCollider2D>(land).size = new Vector2(2, 1);
+                Body(land);
+                Box(land, C_GROUND, 2, 1, false);
                 Add<SpriteRenderer>(land).bounds = new Bounds(new Vector3(2, 1, 0));
                 belt.m_Lands[i] = land;
             }

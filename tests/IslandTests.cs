@@ -216,10 +216,11 @@ namespace Tests
             Assert.True(CustomAds.isRewardLoaded());
         }
 
+        // Walks right until the next boss's fight starts by itself, as the boss switch meets it.
         HeliController NextBoss()
         {
             Run("axis Horizontal 1");
-            Until(() => Tagged("Helicopter").Length > 0);
+            Until(() => Tagged("Helicopter").Length > 0 && Game.m_BossState == GameController.C_BOSS_FIRE);
             Run("axis Horizontal 0", "frames 1");
             return Tagged("Helicopter")[0].GetComponent<HeliController>();
         }
@@ -228,8 +229,8 @@ namespace Tests
         public void BossesFightAndTheSecondClearsTheStage()
         {
             StartStage(1);
+            Weapon.m_BlindTime = 100000;
             HeliController heli = NextBoss();
-            Run($"touch BossSwitch {Host.PathOf(heli.transform)}/Switch");
             Assert.Equal("BossAttack", Get<SoundController>("SoundView").m_MusicAudio.clip.name);
             Assert.Equal(GameController.C_BOSS_FIRE, Game.m_BossState);
             Shoot(heli, heli.m_EnemyLife);
@@ -296,6 +297,7 @@ namespace Tests
         public void IslandSpawnsTilesUnitsOrbsAndBossAheadAndDropsThemBehind()
         {
             StartStage(1);
+            Weapon.m_BlindTime = 100000;
             var stage = Get<Island.StageController>("StageView");
             Transform land = stage.m_LandStage.transform;
             var tiles = new System.Collections.Generic.HashSet<Transform>();
@@ -317,10 +319,8 @@ namespace Tests
             Assert.Equal(3, tiles.Select(t => t.position.y).Distinct().Count());
             Assert.Contains(tiles, t => Enumerable.Range(0, t.childCount).Any(i => t.GetChild(i).GetComponent<EnemyController>() != null));
             Assert.True(Camera.main.transform.position.x > camera + 5);
-            Transform first = tiles.OrderBy(t => t.position.x).First();
-            Until(() => first == null || first.position.x < stage.m_LandTrash.position.x);
-            Run("frames 1");
-            Assert.True(first == null);
+            Until(() => tiles.Any(t => t == null));
+            Assert.DoesNotContain(tiles, t => t != null && t.position.x < stage.m_LandTrash.position.x);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Example;
@@ -59,8 +60,45 @@ namespace Tests
             shot.transform.parent = Weapon.m_TrashView;
             shot.GetComponent<BulletController>().m_Power = power;
             shot.GetComponent<BulletController>().m_Size = 1;
-            Run($"touch TrashView/Shot {Host.PathOf(target.transform)}");
+            // A contact reaches the shot once it has started, a frame after it is made.
+            Run("frames 1", $"touch TrashView/Shot {Host.PathOf(target.transform)}");
         }
+
+        // One frame of a climb, as a person plays it: standing, pick the lowest row within a jump
+        // above, walk until it is within a jump's reach and jump; in the air, steer over it.
+        protected void ClimbFrame(Transform land)
+        {
+            Transform player = Player.transform;
+            bool standing = Player.m_AnimState != PlayerController.C_PLAYER_JUMP && Math.Abs(player.GetComponent<Rigidbody2D>().velocity.y) < 0.01f;
+            if (standing)
+            {
+                float foot = player.position.y - 0.5f;
+                m_Target = Rows(land).Where(b => Top(b) > foot + 0.5f && Top(b) < foot + 4f).OrderBy(Top)
+                    .ThenBy(b => Math.Abs(Over(b, player.position.x) - player.position.x)).FirstOrDefault();
+            }
+            float dx = m_Target == null ? 0 : Over(m_Target, player.position.x) - player.position.x;
+            // Jump within reach, or at the end of the row underfoot rather than walk off it.
+            float x = player.position.x;
+            BoxCollider2D under = Rows(land).FirstOrDefault(r => Math.Abs(Top(r) - (player.position.y - 0.5f)) < 0.1f && x >= Left(r) && x <= Right(r));
+            bool edge = under != null && (dx > 0 ? x > Right(under) - 0.5f : x < Left(under) + 0.5f);
+            if (standing && m_Target != null && (Math.Abs(dx) < 1.5f || edge)) Run("press Jump");
+            Run($"axis Horizontal {(Math.Abs(dx) < 0.1f ? 0 : Math.Sign(dx))}", "frames 1", "release Jump");
+        }
+
+        BoxCollider2D m_Target;
+
+        // What can be stood on among the rows: solid boxes, the rows' own or their moving parts'.
+        static IEnumerable<BoxCollider2D> Rows(Transform land) => Enumerable.Range(0, land.childCount).Select(land.GetChild)
+            .SelectMany(t => Rows(t).Prepend(t.GetComponent<BoxCollider2D>())).Where(b => b != null && b.enabled && !b.isTrigger);
+
+        static float Left(BoxCollider2D box) => box.transform.position.x + box.offset.x - box.size.x / 2;
+
+        static float Right(BoxCollider2D box) => box.transform.position.x + box.offset.x + box.size.x / 2;
+
+        // The point of the row's top nearest to x, half a unit inside its ends.
+        static float Over(BoxCollider2D box, float x) => Math.Clamp(x, Left(box) + 0.5f, Right(box) - 0.5f);
+
+        static float Top(BoxCollider2D box) => box.transform.position.y + box.offset.y + box.size.y / 2;
 
         protected static string Text(string path) => Host.Find(path).GetComponent<Text>().text;
 

@@ -46,39 +46,27 @@ namespace Tests
         public void StageRunsFromTheShopToItsClear(int level, string viewName, Type[] classes, Type troop)
         {
             StartStage(level);
+            // Held blinking, as after a B gem, so that the run reaches the end.
+            Weapon.m_BlindTime = 100000;
             Transform view = Host.Find(viewName).transform;
+            Transform land = view.Find("LandStage"), trash = Camera.main.transform.Find("StageTrash");
             var seen = new HashSet<Type>();
             bool fired = false;
             bool climb = level % 10 == 3 || level % 10 >= 7 || level % 10 == 0;
-            Run(climb ? "press Jump" : "axis Horizontal 1");
-            Until(() =>
+            Transform sweep = Camera.main.transform.Find("StageSwitch");
+            SphereController orb = null;
+            // Walking right or climbing, with no typed contact, until the boss fight starts by itself.
+            void Play()
             {
+                if (climb) ClimbFrame(land);
+                else Run("axis Horizontal 1", "frames 1");
                 foreach (Transform t in Under(view))
                     seen.UnionWith(t.GetComponents<MonoBehaviour>().Select(c => c.GetType()));
                 fired |= PlayerLoop.SceneObjects.Any(g => g.GetComponent<EnemyFireController>() != null);
-                return classes.All(seen.Contains) && Tagged("Sphere").Length > 0 && Tagged("Helicopter").Length > 0;
-            }, 30000);
-            Assert.True(fired);
-            Transform land = view.Find("LandStage"), trash = Camera.main.transform.Find("StageTrash");
-            if (climb)
-            {
-                Assert.True(Camera.main.transform.position.y > 10);
-                Transform sweep = Camera.main.transform.Find("StageSwitch");
-                if (sweep != null)
-                {
-                    Transform lowest = Children(land).OrderBy(t => t.position.y).First();
-                    Run($"touch StageSwitch {Host.PathOf(lowest)}");
-                    Assert.DoesNotContain(Children(land), t => t.position.y < sweep.position.y);
-                }
-                else Assert.DoesNotContain(Children(land), t => t.position.y < trash.position.y);
+                orb ??= Tagged("Sphere").Select(g => g.GetComponent<SphereController>()).FirstOrDefault();
             }
-            else
-            {
-                Assert.True(Camera.main.transform.position.x > 10);
-                Assert.DoesNotContain(Children(land), t => t.position.x < trash.position.x);
-            }
-
-            SphereController orb = Tagged("Sphere")[0].GetComponent<SphereController>();
+            for (int i = 0; i < 30000 && Game.m_BossState != GameController.C_BOSS_FIRE; i++) Play();
+            Assert.Equal("BossAttack", Get<SoundController>("SoundView").m_MusicAudio.clip.name);
             Assert.Equal(level, orb.m_TargetStage);
             GameObject clear = Object.Instantiate(orb.m_BulletType.First(g => g.GetComponent<GemController>().m_BulletCode == "K"));
             clear.GetComponent<GemController>().m_TargetStage = orb.m_TargetStage;
@@ -87,16 +75,28 @@ namespace Tests
             Assert.DoesNotContain(Clearable(view), g => !climb || g.transform.position.y < Camera.main.transform.Find("LeftWall").position.y);
 
             GameObject boss = Tagged("Helicopter")[0];
-            Run($"touch BossSwitch {Host.PathOf(boss.transform)}/Switch", "frames 2");
-            Assert.Equal("BossAttack", Get<SoundController>("SoundView").m_MusicAudio.clip.name);
             // The boss's troops go under the stage's view, where its clear reaches them.
             if (troop != null) Until(() => Children(view).Any(t => t.GetComponents<MonoBehaviour>().Any(troop.IsInstanceOfType)), 3000);
             Shoot(boss.transform, 1000);
             Assert.Equal(2, Game.m_GameUnit);
-            Run(climb ? "frames 1" : "axis Horizontal 1");
-            Until(() => Tagged("Helicopter").Length > 0 && Clearable(view).Any());
+            for (int i = 0; i < 30000 && (Game.m_BossState != GameController.C_BOSS_FIRE || !classes.All(seen.Contains)); i++) Play();
+            Assert.Subset(seen, classes.ToHashSet());
+            Assert.True(fired);
+            if (climb)
+            {
+                Assert.True(Camera.main.transform.position.y > 10);
+                if (sweep != null) Assert.DoesNotContain(Children(land), t => t.position.y < sweep.position.y - 1);
+                else Assert.DoesNotContain(Children(land), t => t.position.y < trash.position.y);
+            }
+            else
+            {
+                Assert.True(Camera.main.transform.position.x > 10);
+                Assert.DoesNotContain(Children(land), t => t.position.x < trash.position.x);
+            }
+            Until(() => Clearable(view).Any());
             Run("axis Horizontal 0", "frames 1");
-            Shoot(Tagged("Helicopter")[0].transform, 1000);
+            // Unless the player's own fire has already brought it down.
+            foreach (GameObject last in Tagged("Helicopter").Take(1)) Shoot(last.transform, 1000);
             Run("frames 1");
             Assert.Equal(GameController.GAME_CONGA, Game.gameState);
             Assert.DoesNotContain(Clearable(view), g => !climb || g.transform.position.y < Camera.main.transform.Find("LeftWall").position.y);
