@@ -52,7 +52,7 @@ namespace Example
             fly.m_BulletType = m_EnemyBullet;
             fly.m_BulletSpeed = 4f;
             fly.m_AttackSpeed = 1f;
-            fly.m_AttackInterval = 0.5f;
+            fly.m_AttackInterval = 2f;
             fly.m_FirePost = Posts(unit, 3);
             fly.m_VertiOffset = 1.5f;
             fly.m_HorizOffset = 0.5f;
@@ -70,7 +70,7 @@ namespace Example
             gunner.m_BulletBazoka = m_Shell;
             gunner.m_BulletForce = 3f;
             gunner.m_AttackSpeed = 1f;
-            gunner.m_AttackInterval = 1f;
+            gunner.m_AttackInterval = 2f;
             gunner.m_MoveSpeed = 1f;
             return Template(unit);
         }
@@ -89,7 +89,7 @@ namespace Example
             bazooka.m_StateSpeed = 1f;
             bazooka.m_StateInterval = 1f;
             bazooka.m_AttackSpeed = 1f;
-            bazooka.m_AttackInterval = 0.5f;
+            bazooka.m_AttackInterval = 2f;
             return Template(unit);
         }
 
@@ -101,7 +101,7 @@ namespace Example
             Add<SpriteRenderer>(Make("Body", unit));
             Frames("Foot", unit);
             Wire(rifle, ("m_EnemySpeed", 1f), ("bulletPrefab", m_EnemyBullet), ("speedBullet", 4f), ("speedAttack", 1f),
-                ("m_AttackFreq", 0.5f), ("m_FirePost", Posts(unit, 3)));
+                ("m_AttackFreq", 2f), ("m_FirePost", Posts(unit, 3)));
             return Template(unit);
         }
 
@@ -128,7 +128,7 @@ namespace Example
             navy.bulletPrefab = m_EnemyBullet;
             navy.speedBullet = 4f;
             navy.speedAttack = 1f;
-            navy.m_AttackFreq = 0.5f;
+            navy.m_AttackFreq = 2f;
             navy.m_FollowInterval = 1f;
             navy.m_FollowSpeed = 1f;
             return Template(unit);
@@ -176,7 +176,7 @@ namespace Example
             heli.m_BulletType = m_EnemyBullet;
             heli.m_BulletSpeed = 3f;
             heli.m_SpeedAttack = 1f;
-            heli.m_AttackFreq = 0.5f;
+            heli.m_AttackFreq = 2f;
             heli.m_SpeedMove = 2f;
             heli.m_SpawnSpeed = 1f;
             heli.m_SpawnInterval = 0.5f;
@@ -416,7 +416,7 @@ namespace Example
             boat.m_SpawnSize = 8;
             boat.m_MoveSpeed = 1f;
             boat.m_AttackSpeed = 1f;
-            boat.m_AttackInterval = 1f;
+            boat.m_AttackInterval = 2f;
             boat.m_BulletType = m_Shell;
             boat.m_BulletForce = 3f;
             return boat.gameObject;
@@ -439,7 +439,7 @@ namespace Example
             worm.m_SpawnInterval = 1f;
             worm.m_SpawnSize = 3;
             worm.m_AttackSpeed = 1f;
-            worm.m_AttackInterval = 0.3f;
+            worm.m_AttackInterval = 1f;
             return worm.gameObject;
         }
 
@@ -473,7 +473,7 @@ namespace Example
             ninja.m_StateSpeed = 1f;
             ninja.m_StateInterval = 1f;
             ninja.m_AttackSpeed = 1f;
-            ninja.m_AttackInterval = 0.2f;
+            ninja.m_AttackInterval = 1f;
             return Template(unit);
         }
 
@@ -511,7 +511,7 @@ namespace Example
             wasp.m_LaserBullet = m_EnemyBullet;
             wasp.m_SpeedBullet = 3f;
             wasp.m_SpeedAttack = 1f;
-            wasp.m_AttackFreq = 0.5f;
+            wasp.m_AttackFreq = 2f;
             wasp.m_SpeedMove = 2f;
             return wasp.gameObject;
         }
@@ -528,7 +528,7 @@ namespace Example
             crab.m_SwordInterval = 2;
             crab.m_BulletForce = 3f;
             crab.m_SpeedAttack = 1f;
-            crab.m_AttackFreq = 0.5f;
+            crab.m_AttackFreq = 2f;
             crab.m_SpeedMove = 2f;
             return crab.gameObject;
         }
@@ -541,7 +541,7 @@ namespace Example
             zeus.m_SwordTmpl = Sword("Bolt");
             zeus.m_SwordInterval = 2;
             zeus.m_SpeedAttack = 1f;
-            zeus.m_AttackFreq = 0.5f;
+            zeus.m_AttackFreq = 2f;
             zeus.m_SpeedMove = 2f;
             return zeus.gameObject;
         }

@@ -48,9 +48,14 @@ namespace Tests
             Assert.Equal(PlayerController.C_SHOOT_STANDUP, Player.m_ShootState);
             Run("axis Vertical -1", "frames 2");
             Assert.Equal(PlayerController.C_PLAYER_LAND, Player.m_AnimState);
+            float ground = Player.transform.position.y;
             Run("axis Vertical 0", "frames 2", "press Jump", "frames 2");
             Assert.True(Player.GetComponent<Rigidbody2D>().velocity.y > 0);
             Assert.True(Player.m_JumpAnim.activeSelf);
+            // Gravity brings him back down onto the ground, where he stands.
+            Until(() => Player.GetComponent<Rigidbody2D>().velocity.y < 0);
+            Until(() => Player.m_IdleAnim.activeSelf, 200);
+            Assert.Equal(ground, Player.transform.position.y, 3);
         }
 
         [Theory]
@@ -103,20 +108,26 @@ namespace Tests
             int life = enemy.m_EnemyLife;
             Shoot(enemy, life - 1);
             Assert.True(enemy != null);
-            Shoot(enemy, 1);
+            // A shot that meets it in flight: the contact comes by itself.
+            GameObject shot = Object.Instantiate(Weapon.m_BulletType[0], enemy.transform.position + new Vector3(-1, 0.6f, 0), Quaternion.identity);
+            shot.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
+            shot.GetComponent<BulletController>().m_Power = 1;
+            shot.GetComponent<BulletController>().m_Size = 1;
+            Run("frames 10");
             Assert.True(enemy == null);
             Assert.Equal((10 * 2 * 2).ToString(), Text("Canvas/Score"));
             Assert.Equal(1, Game.m_TtlKilled);
             Assert.Contains(PlayerLoop.SceneObjects, g => g.GetComponent<EffectController>() != null);
         }
 
-        GemController Gem(string code)
+        // A gem that falls where the player stands: he picks it up as it meets him.
+        void Gem(string code)
         {
             var sphere = Get<Island.StageController>("StageView").m_WeaponTmpl.GetComponent<SphereController>();
-            GameObject gem = Object.Instantiate(sphere.m_BulletType.First(g => g.GetComponent<GemController>().m_BulletCode == code));
+            GameObject gem = Object.Instantiate(sphere.m_BulletType.First(g => g.GetComponent<GemController>().m_BulletCode == code),
+                Player.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
             gem.GetComponent<GemController>().m_TargetStage = 1;
-            Run("frames 1");
-            return gem.GetComponent<GemController>();
+            Until(() => gem == null, 100);
         }
 
         [Fact]
@@ -135,24 +146,24 @@ namespace Tests
         {
             StartStage(1);
             Run("frames 1");
-            Run($"touch {Host.PathOf(Gem("F").transform)} PlayerView");
+            Gem("F");
             Assert.Equal(WeaponController.FIRE_FTYPE, Weapon.m_BulletIndex);
-            Run($"touch {Host.PathOf(Gem("M").transform)} PlayerView");
+            Gem("M");
             Assert.Equal(WeaponController.FIRE_FTYPE, Weapon.m_BulletIndex);
             Assert.Equal(1, Game.GetBulletQty("M"));
-            Run($"touch {Host.PathOf(Gem("S").transform)} PlayerView");
+            Gem("S");
             Assert.Equal(WeaponController.FIRE_STYPE, Weapon.m_BulletIndex);
             Assert.Equal(1, Game.GetBulletQty("F"));
-            Run($"touch {Host.PathOf(Gem("R").transform)} PlayerView");
+            Gem("R");
             Assert.Equal(WeaponController.C_SPEED_2X, Weapon.m_BulletSpeed);
-            Run($"touch {Host.PathOf(Gem("H").transform)} PlayerView");
+            Gem("H");
             Assert.Equal("x4", Text("Canvas/Lives"));
             Run("frames 60");
-            Run($"touch {Host.PathOf(Gem("B").transform)} PlayerView");
+            Gem("B");
             Assert.InRange(Weapon.m_BlindTime, PlayerController.C_BLIND_TIME - 1, PlayerController.C_BLIND_TIME);
             Assert.True(Player.transform.Find("Armour").gameObject.activeSelf);
             Until(() => Tagged("Bazoka").Length > 0);
-            Run($"touch {Host.PathOf(Gem("K").transform)} PlayerView");
+            Gem("K");
             Run("frames 1");
             Assert.DoesNotContain(Tagged("Bazoka"), g => Host.PathOf(g.transform).StartsWith("StageView"));
         }

@@ -73,7 +73,8 @@ namespace Tests
             if (standing)
             {
                 float foot = player.position.y - 0.5f;
-                m_Target = Rows(land).Where(b => Top(b) > foot + 0.5f && Top(b) < foot + 4f).OrderBy(Top)
+                // Rows that stay put first: what moves may carry him off.
+                m_Target = Rows(land).Where(b => Top(b) > foot + 0.5f && Top(b) < foot + 4f).OrderBy(b => b.GetComponent<Rigidbody2D>() != null).ThenBy(Top)
                     .ThenBy(b => Math.Abs(Over(b, player.position.x) - player.position.x)).FirstOrDefault();
             }
             float dx = m_Target == null ? 0 : Over(m_Target, player.position.x) - player.position.x;
