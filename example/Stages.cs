@@ -98,9 +98,9 @@ namespace Example
         }
 
         // A climbing stage's view: its lanes ride with the camera (Lane1 right and low, Lane3 left
-        // and high) over the scene's first rows (the ground at Lane1, ledges at Lane2 and Lane3 reaching
-        // toward the middle, a jump apart), the boss switch lies across the view at the player's feet, and where the
-        // controller sweeps rows through it, a StageSwitch below the view.
+        // and high) over the scene's first rows (the ground at Lane1, ledges at Lane2 and Lane3
+        // reaching toward the middle, a jump apart); the boss switch lies across the view at the
+        // player's feet, and where the controller sweeps rows through it, a StageSwitch is below.
         public T Climb<T>(string name, float side = 5f, bool sweeps = true) where T : MonoBehaviour, new()
         {
             T stage = View<T>(name);
