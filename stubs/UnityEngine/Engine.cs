@@ -75,6 +75,7 @@ namespace UnityEngine
                 .Where(c => c.enabled && c.Overlaps(point, radius)).ToArray();
 
         const float C_SKIN = 0.05f;
+        const float C_FRICTION = 0.4f;
         static readonly HashSet<(Collider2D, Collider2D)> s_Touching = new HashSet<(Collider2D, Collider2D)>();
 
         // One fixed step: the bodies moved by MovePosition go first, so that what stands on them
@@ -104,7 +105,7 @@ namespace UnityEngine
                 body.velocity += gravity * body.gravityScale * dt;
                 t.position += (Vector3)(body.velocity * dt);
                 if (body.angularVelocity != 0) t.Rotate(0, 0, body.angularVelocity * dt);
-                if (body.gravityScale > 0 && body.velocity.y <= 0) Land(body, body.velocity.y * dt, shapes, supports);
+                if (body.gravityScale > 0 && body.velocity.y <= 0) Land(body, dt, shapes, supports);
             }
             foreach (Shape s in shapes) s.box = s.collider.box;
             shapes.Sort((a, b) => a.box.min.x.CompareTo(b.box.min.x));
@@ -133,9 +134,11 @@ namespace UnityEngine
         }
 
         // A falling body's solid collider that came down into a solid one that does not fall stops on
-        // top of it (the highest, where several), its downward speed gone, and stands on it.
-        static void Land(Rigidbody2D body, float fall, List<Shape> shapes, List<Shape> supports)
+        // top of it (the highest, where several), its downward speed gone, and stands on it; the
+        // friction of Unity's default material slows what slides there.
+        static void Land(Rigidbody2D body, float dt, List<Shape> shapes, List<Shape> supports)
         {
+            float fall = body.velocity.y * dt;
             float lift = 0;
             Collider2D ground = null;
             foreach (Shape own in shapes.Where(s => s.body == body && !s.collider.isTrigger))
@@ -156,6 +159,7 @@ namespace UnityEngine
             if (ground == null) return;
             body.transform.position += new Vector3(0, lift, 0);
             body.velocity.y = 0;
+            body.velocity.x = Math.Sign(body.velocity.x) * Math.Max(0, Math.Abs(body.velocity.x) - C_FRICTION * -gravity.y * body.gravityScale * dt);
             // It rides what a body moves (a lift, a belt), not what a script puts elsewhere.
             body.m_Ground = ground.attachedRigidbody != null ? ground : null;
             body.m_GroundAt = ground.transform.position;
