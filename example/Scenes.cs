@@ -48,10 +48,13 @@ namespace Example
             var go = new GameObject(name);
             s_Made.Add(go);
             if (tag != null) go.tag = tag;
-            if (parent != null) go.transform.parent = parent is GameObject g ? g.transform : ((Component)parent).transform;
+            if (parent != null) go.transform.parent = Owner(parent).transform;
             go.transform.localPosition = new Vector3(x, y, 0);
             return go;
         }
+
+        // The game object itself, or the one a component is on.
+        public static GameObject Owner(Object o) => o is GameObject g ? g : ((Component)o).gameObject;
 
         public static T Add<T>(GameObject go) where T : Component, new() => go.AddComponent<T>();
 

@@ -55,7 +55,7 @@ namespace Example
         // A collider on a physics layer: solid, or a trigger that only reports contacts.
         public static T Collider<T>(Object owner, int layer, bool trigger = true) where T : Collider2D, new()
         {
-            GameObject go = owner is GameObject g ? g : ((Component)owner).gameObject;
+            GameObject go = Owner(owner);
             go.layer = layer;
             T collider = Add<T>(go);
             collider.isTrigger = trigger;
@@ -72,7 +72,7 @@ namespace Example
         // A body that falls (gravity 1), or one that moves only as its velocity or its scripts say (0).
         public static Rigidbody2D Body(Object owner, float gravity = 0)
         {
-            Rigidbody2D body = Add<Rigidbody2D>(owner is GameObject g ? g : ((Component)owner).gameObject);
+            Rigidbody2D body = Add<Rigidbody2D>(Owner(owner));
             body.gravityScale = gravity;
             return body;
         }
@@ -197,6 +197,11 @@ namespace Example
 
             m_EnemyBullet = Bullet<EnemyFireController>("EnemyBullet");
             m_Shell = Bullet<EnemyFireController>("Shell", C_ENEMY_SHOT, 1);
+        }
+
+        // The layer collision matrix is the project's setting: set once, for every scene.
+        static Stages()
+        {
             foreach (var (a, b) in Enumerable.Range(0, 32).SelectMany(a => Enumerable.Range(a, 32 - a), (a, b) => (a, b)))
                 Physics2D.IgnoreLayerCollision(a, b, !C_MEETS.Contains((a, b)) && !C_MEETS.Contains((b, a)));
         }
