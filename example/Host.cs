@@ -142,7 +142,11 @@ namespace Example
             return t.parent == null ? name : PathOf(t.parent) + "/" + name;
         }
 
-        // Prints the screen: scene, camera, texts, panels, music, the live tagged objects and the saved preferences.
+        // A live hazard that hurts on contact: a saw, a sword or bolt and a flame until they go out, a bomb.
+        static bool Hazard(GameObject g) => g.GetComponent<BladeController>() || g.GetComponent<BombController>()
+            || ((g.GetComponent<Enemy.SwordController>() || g.GetComponent<Enemy.FlameController>()) && g.GetComponent<SpriteRenderer>().enabled);
+
+        // Prints the screen: scene, camera, texts, panels, music, the rows that hold, the hazards, the live tagged objects and the saved preferences.
         void Show()
         {
             var live = PlayerLoop.SceneObjects.Where(g => g.activeInHierarchy).ToList();
@@ -155,9 +159,19 @@ namespace Example
                 m_Out.WriteLine($"  button {PathOf(g.transform)}: {(g.activeInHierarchy ? "shown" : "hidden")}{(g.GetComponent<Button>().enabled ? "" : ", off")}");
             foreach (AudioSource s in live.Select(g => g.GetComponent<AudioSource>()).Where(s => s != null))
                 m_Out.WriteLine($"  audio {PathOf(s.transform)}: clip {s.clip?.name ?? "-"}{(s.isPlaying ? " playing" : "")}, volume {s.volume:0.##}, last {s.lastPlayed?.name ?? "-"}");
+            // What holds: the solid rows of the ground layer in the camera's view, by their ends and top.
+            Transform topLeft = Camera.main?.transform.Find("LeftWall"), bottomRight = Camera.main?.transform.Find("RightWall");
+            var solid = live.Where(g => g.layer == Stages.C_GROUND && topLeft).SelectMany(g => g.GetComponents<BoxCollider2D>()).Where(b => b.enabled && !b.isTrigger);
+            foreach (BoxCollider2D box in solid)
+            {
+                Vector3 at = box.transform.position;
+                float left = at.x + box.offset.x - box.size.x / 2, right = left + box.size.x, top = at.y + box.offset.y + box.size.y / 2;
+                if (right > topLeft.position.x && left < bottomRight.position.x && top > bottomRight.position.y && top - box.size.y < topLeft.position.y)
+                    m_Out.WriteLine($"  ground {PathOf(box.transform)} from {left:0.00} to {right:0.00} top {top:0.00}");
+            }
             foreach (GameObject g in live)
             {
-                string kind = C_SHOWN_TAGS.Contains(g.tag) ? g.tag : g.GetComponent<GemController>() ? "gem"
+                string kind = Hazard(g) ? "hazard" : C_SHOWN_TAGS.Contains(g.tag) ? g.tag : g.GetComponent<GemController>() ? "gem"
                     : g.GetComponent<BulletController>() ? "bullet" : g.GetComponent<EnemyFireController>() ? "enemy-bullet"
                     : g.GetComponent<EffectController>() ? "effect" : null;
                 if (kind == null) continue;
@@ -165,7 +179,8 @@ namespace Example
                 string anims = string.Join(" ", Enumerable.Range(0, g.transform.childCount).Select(g.transform.GetChild)
                     .Where(c => c.gameObject.activeSelf && c.gameObject.name.EndsWith("Anim")).Select(c => c.gameObject.name));
                 m_Out.WriteLine($"  {kind} {PathOf(g.transform)} at {g.transform.position}"
-                    + (body && body.velocity != Vector2.zero ? $" velocity {body.velocity}" : "") + (anims != "" ? " " + anims : ""));
+                    + (body && body.velocity != Vector2.zero ? $" velocity {body.velocity}" : "") + (anims != "" ? " " + anims : "")
+                    + (g.tag == "Player" && g.transform.Find("Armour").gameObject.activeSelf ? " blinking" : ""));
             }
             m_Out.WriteLine("  prefs " + string.Join(", ", PlayerPrefs.s_Values.Select(p => $"{p.Key}={p.Value}")));
         }

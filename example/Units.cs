@@ -293,8 +293,10 @@ namespace Example
             Box(flame, C_ENEMY_SHOT, 1, 1);
             Add<SpriteRenderer>(flame);
             Enemy.FlameController burn = Add<Enemy.FlameController>(flame);
+            // It burns once: long enough for a walking player to reach the row it stands on.
+            burn.m_FlameAnim = Arts("Flame", 10);
             burn.m_FlameSpeed = 1f;
-            burn.m_FlameInterval = 0.3f;
+            burn.m_FlameInterval = 1f;
             return Template(flame);
         }
 
@@ -321,8 +323,9 @@ namespace Example
 
         public static GameObject LaserTurret()
         {
+            // Its root and Spawn at its foot: a row places it by either on its top.
             GameObject unit = Unit("Turret", 1, 2);
-            Spawn(unit);
+            Make("Spawn", unit);
             LaserTurretController turret = Add<LaserTurretController>(unit);
             turret.m_EnemyController = unit.GetComponent<EnemyController>();
             turret.m_Laser = Laser(unit);
@@ -413,7 +416,8 @@ namespace Example
             boat.m_Fire = boat.transform.Find("Fire");
             boat.m_SpawnSpeed = 1f;
             boat.m_SpawnInterval = 0.5f;
-            boat.m_SpawnSize = 8;
+            // A supply of troops that outlasts the fight: the boat drops them until it sinks.
+            boat.m_SpawnSize = 1000;
             boat.m_MoveSpeed = 1f;
             boat.m_AttackSpeed = 1f;
             boat.m_AttackInterval = 2f;
@@ -538,7 +542,10 @@ namespace Example
             ZeusController zeus = Boss<ZeusController>("Zeus");
             zeus.m_Foot = Frames("Foot", zeus).transform;
             zeus.m_FirePost = zeus.transform.Find("Fire");
+            // His bolt strikes from his Fire point (0.6 under him, at the camera's height) down to the ground.
+            float reach = -0.6f - C_FLOOR;
             zeus.m_SwordTmpl = Sword("Bolt");
+            Box(zeus.m_SwordTmpl, C_ENEMY_SHOT, 0.3f, reach).offset = new Vector2(0, -reach / 2);
             zeus.m_SwordInterval = 2;
             zeus.m_SpeedAttack = 1f;
             zeus.m_AttackFreq = 2f;

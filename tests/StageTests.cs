@@ -104,5 +104,51 @@ namespace Tests
             Run("frames 75");
             Assert.True(Shown("Canvas/pnlReset"));
         }
+
+        // Where the player died: the effect that his death leaves.
+        static Vector3 DeathAt => PlayerLoop.SceneObjects.Last(g => g.name.StartsWith("PlayerDead")).transform.position;
+
+        [Fact]
+        public void ShowListsTheRowsTheHazardsAndTheBlinking()
+        {
+            StartStage(6);
+            Run("show");
+            string screen = m_Output.ToString();
+            Assert.Contains("Player PlayerView at (-4.00, -2.50) IdleAnim blinking", screen);
+            Assert.Matches(@"ground \S+ from -8\.00 to 8\.00 top -3\.00", screen);
+            Assert.Matches(@"hazard JungleView/LandStage/\S+/Flame\(Clone\) at", screen);
+        }
+
+        [Fact]
+        public void JungleFlameAndZeusBoltTakeALife()
+        {
+            StartStage(6);
+            Run("axis Horizontal 1");
+            Until(() => Text("Canvas/Lives") == "x2");
+            // A flame that still burns where he died; then on to Zeus, waiting for the flames on his way to burn out.
+            static bool Burning(float x, float y, float from, float to) => PlayerLoop.SceneObjects.Any(g => g.GetComponent<Enemy.FlameController>()
+                && g.GetComponent<SpriteRenderer>().enabled && Math.Abs(g.transform.position.y - y) < 1 && g.transform.position.x - x is var d && d > from && d < to);
+            Assert.True(Burning(DeathAt.x, DeathAt.y - 0.5f, -1.2f, 1.2f));
+            Vector3 Foot() => Player.transform.position - new Vector3(0, 0.5f, 0);
+            for (int i = 0; i < 5000 && Game.m_BossState != GameController.C_BOSS_FIRE; i++)
+                Run($"axis Horizontal {(Burning(Foot().x, Foot().y, 0, 1.6f) ? 0 : 1)}", "frames 1");
+            for (int i = 0; i < 5000 && Text("Canvas/Lives") == "x2"; i++)
+                Run($"axis Horizontal {Math.Sign(Tagged("Helicopter")[0].transform.position.x - Player.transform.position.x)}", "frames 1");
+            Assert.Equal("x1", Text("Canvas/Lives"));
+            Assert.Contains(PlayerLoop.SceneObjects, g => g.name.StartsWith("Bolt") && Math.Abs(g.transform.position.x - DeathAt.x) < 0.5f);
+        }
+
+        [Fact]
+        public void ShipTurretOnThePlayersRowFallsToHisShots()
+        {
+            StartStage(5);
+            Run("axis Horizontal 1");
+            GameObject turret = null;
+            Until(() => (turret = Tagged("Bazoka").FirstOrDefault(g => g.name.StartsWith("Turret") && g.transform.parent.gameObject.name.StartsWith("Ground"))) != null);
+            // It stands on his row, at the height of his shots, which take it down before he gets there.
+            float x = turret.transform.position.x;
+            Until(() => turret == null, 1000);
+            Assert.True(Player.transform.position.x < x);
+        }
     }
 }
