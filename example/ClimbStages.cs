@@ -11,7 +11,8 @@ namespace Example
         void Energy()
         {
             Energy.EnergyController stage = Climb<Energy.EnergyController>("EnergyView");
-            stage.m_StageTmpl = new[] { Platform("Ledge", 0, 4), Platform("Ledge", 0, 3), Platform("Floor", -5, 5) };
+            // The side rows reach past the middle, so that every level has a row there.
+            stage.m_StageTmpl = new[] { Platform("Ledge", 0, 6), Platform("Ledge", 0, 5.5f), Platform("Floor", -5, 5) };
             stage.m_DustTmpl = new[] { Prop("Dust") };
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };
             stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Navy(), Rifleman<RifleController>("Rifleman"), BladeMan() };
@@ -54,7 +55,7 @@ namespace Example
 
         void Skyfall()
         {
-            Skyfall.SkyfallController stage = Climb<Skyfall.SkyfallController>("SkyfallView", 3f);
+            Skyfall.SkyfallController stage = Climb<Skyfall.SkyfallController>("SkyfallView", 3f, x: -0.45f);
             stage.m_LeftTmpl = Platform("Cloud", 0, 3);
             stage.m_RightTmpl = Platform("Cloud", 0, 1.5f);
             stage.m_CenterTmpl = Platform("Island", -6, 0);
@@ -63,6 +64,7 @@ namespace Example
             stage.m_Enemy2Tmpl = new[] { Rifleman<Rifle2Controller>("Rifleman2"), Ninja(), BladeMan() };
             stage.m_BossTmpl = Crab();
             stage.m_BossInterval = 1;
+            stage.m_EnemyLot = 2;
             Follow<Skyfall.CameraController>().m_WaterBack = Transforms(Pieces("Sky", 8f, 0, false, null, true));
             LoopController clouds = Add<LoopController>(Make("Clouds", null, 0, 3f));
             clouds.lands = Transforms(Pieces("Cloud", 8f, 3f, false, clouds));
@@ -76,7 +78,7 @@ namespace Example
         void Royalty()
         {
             Royalty.RoyaltyController stage = Climb<Royalty.RoyaltyController>("RoyaltyView");
-            stage.m_StageTmpl = new[] { Voyayer(0, 4), Voyayer(0, 3), Voyayer(-5, 5) };
+            stage.m_StageTmpl = new[] { Voyayer(0, 6), Voyayer(0, 5.5f), Voyayer(-5, 5) };
             stage.m_DustTmpl = new[] { Prop("Dust") };
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };
             stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Rifleman<RifleController>("Rifleman"), BladeMan() };
@@ -87,22 +89,25 @@ namespace Example
         void Turbin()
         {
             Turbin.TurbinController stage = Climb<Turbin.TurbinController>("TurbinView");
-            stage.m_StageTmpl = new[] { Platform("Plate", 0, 4), Platform("Plate", 0, 3), Platform("Floor", 0, 10) };
+            stage.m_StageTmpl = new[] { Platform("Plate", 0, 6), Platform("Plate", 0, 5.5f), Platform("Floor", 0, 10) };
             GameObject circle = Make("Circle");
+            Box(circle, C_ROW, 5, 4.5f);
             CircleController turn = Add<CircleController>(circle);
             turn.m_TurbinCircle = Make("Turbin", circle).transform;
             turn.m_TwinCircle = new[] { Make("Arm", turn.m_TurbinCircle, -1.5f, 0).transform, Make("Arm", turn.m_TurbinCircle, 1.5f, 0).transform };
             turn.m_TwinFloor = new[] { Step(circle), Step(circle) };
-            turn.m_Speed = 1f;
+            // Slow enough that a step rises under 1 a second, from which a player can still jump.
+            turn.m_Speed = 0.5f;
             stage.m_CircleTmpl = Template(circle);
             GameObject slider = Make("SliderRow");
+            Box(slider, C_ROW, 12, 1);
             SliderController slide = Add<SliderController>(slider);
             slide.m_Left = Make("Left", slider, -4f, 0).transform;
             slide.m_Right = Make("Right", slider, 4f, 0).transform;
             slide.m_Slider = Make("Slider", slider).transform;
             Body(slide.m_Slider);
-            Box(slide.m_Slider, C_GROUND, 2, 0.5f, false);
-            slide.m_Speed = 1f;
+            Box(slide.m_Slider, C_GROUND, 4, 0.5f, false);
+            slide.m_Speed = 0.5f;
             stage.m_SliderTmpl = Template(slider);
             stage.m_EnemyTmpl = new[] { Saw(), LaserTurret() };
             stage.m_Enemy2Tmpl = new[] { Ninja(), Spider("Robot"), Rifleman<RifleController>("Rifleman"), BladeMan() };

@@ -21,9 +21,11 @@ namespace Example
         public const int C_SWITCH = 14;
         public const int C_SWEEP = 15;
         public const int C_GEM = 16;
+        // A row's outline where its solid parts move: only the sweep meets it, and takes the row whole.
+        public const int C_ROW = 17;
         // The project's layer collision matrix: the pairs of layers that meet; all others ignore each other.
         static readonly (int, int)[] C_MEETS = { (C_PLAYER, C_ENEMY), (C_PLAYER, C_ENEMY_SHOT), (C_PLAYER, C_GEM), (C_FEET, C_GROUND),
-            (C_FEET, C_WATER), (C_ENEMY, C_SHOT), (C_ENEMY, C_GROUND), (C_ENEMY_SHOT, C_GROUND), (C_SWITCH, C_SWITCH), (C_SWEEP, C_GROUND), (C_GEM, C_GROUND) };
+            (C_FEET, C_WATER), (C_ENEMY, C_SHOT), (C_ENEMY, C_GROUND), (C_ENEMY_SHOT, C_GROUND), (C_SWITCH, C_SWITCH), (C_SWEEP, C_GROUND), (C_SWEEP, C_ROW), (C_GEM, C_GROUND) };
         public const float C_FLOOR = -3f;
 
         public GameController m_Game;
@@ -100,18 +102,22 @@ namespace Example
         // A climbing stage's view: its lanes ride with the camera (Lane1 right and low, Lane3 left
         // and high) over the scene's first rows (the ground at Lane1, ledges at Lane2 and Lane3
         // reaching toward the middle, a jump apart); the boss switch lies across the view at the
-        // player's feet, and where the controller sweeps rows through it, a StageSwitch is below.
-        public T Climb<T>(string name, float side = 5f, bool sweeps = true) where T : MonoBehaviour, new()
+        // player's feet, and where the controller sweeps rows through it, a StageSwitch is below,
+        // low enough that a row one lane under Lane1 stays for a player who drops a lane, and the
+        // row he stands on stays while a jump lifts the camera. He respawns over x, where every
+        // level has a row, just under the height that lifts the camera.
+        public T Climb<T>(string name, float side = 5f, bool sweeps = true, float x = 0) where T : MonoBehaviour, new()
         {
             T stage = View<T>(name);
             Wire(stage, ("m_Lane1", Make("Lane1", m_Camera, side, C_FLOOR).transform), ("m_Lane2", Make("Lane2", m_Camera, 0, C_FLOOR + 2).transform),
                 ("m_Lane3", Make("Lane3", m_Camera, -side, C_FLOOR + 4).transform));
+            Wall("PlayerSpawn").localPosition = new Vector3(x, C_FLOOR + 2.6f, 0);
             foreach (Transform lane in new[] { Wall("Lane2"), Wall("Lane3") })
                 Box(Make("Ledge", stage.transform.Find("LandStage"), lane.position.x * 0.6f, lane.position.y - 0.5f), C_GROUND, 4, 1, false);
             m_BossSwitch.GetComponent<BoxCollider2D>().size = new Vector2(16, 0.5f);
             m_BossSwitch.position = new Vector3(0, C_FLOOR, 0);
             if (!sweeps) return stage;
-            GameObject sweep = Make("StageSwitch", m_Camera, 0, -6f);
+            GameObject sweep = Make("StageSwitch", m_Camera, 0, C_FLOOR - 5);
             Box(sweep, C_SWEEP, 16, 0.5f);
             Body(sweep);
             Add<StageSwitchController>(sweep).m_GameController = m_Game;
@@ -248,7 +254,7 @@ namespace Example
             WeaponController weapon = Add<WeaponController>(m_Player);
             Serialized(player, "m_WhatIsWater", (LayerMask)(1 << C_WATER));
             player.speedMove = 3f;
-            player.jumpForce = 450f;
+            player.jumpForce = 500f;
             player.m_BlindInterval = 0.04f;
             player.m_GameController = weapon.m_GameController = m_Game;
             player.m_WeaponController = weapon;

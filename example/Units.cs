@@ -432,7 +432,9 @@ namespace Example
             worm.m_SpawnEnemy = spawn;
             worm.m_AnimBody = Add<SpriteRenderer>(Make("Body", worm));
             worm.m_Body = worm.GetComponent<BoxCollider2D>();
+            // It spits down from its head, 2 over its centre, at the player on the floor that it rises from.
             worm.m_Fire = worm.transform.Find("Fire").gameObject;
+            worm.m_Fire.transform.localPosition = new Vector3(0, 2, 0);
             worm.m_BulletType = m_EnemyBullet;
             worm.m_BulletForce = 3f;
             worm.m_AnimSpeed = 1f;
@@ -577,7 +579,9 @@ namespace Example
             return Template(tile);
         }
 
-        // A Royalty platform: conveyor lands run by VoyayerController, with its three markers.
+        // A Royalty platform: conveyor lands run by VoyayerController, with its three markers. Its
+        // wrap is undone by its own MovePosition, so the belt drifts: it reaches 4 past each end of
+        // the row and runs slowly, so that the row stays under a player who climbs at a person's pace.
         public static GameObject Voyayer(float left, float right)
         {
             GameObject tile = Make("Voyayer");
@@ -587,17 +591,17 @@ namespace Example
             Make("Voyayer_03", tile, right, 0);
             Make("Voyayer_12", tile, (left + right) / 2, 0);
             VoyayerController belt = Add<VoyayerController>(tile);
-            belt.m_Lands = new GameObject[3];
+            belt.m_Lands = new GameObject[(int)System.Math.Ceiling((right - left + 6) / 1.96f) + 1];
             for (int i = 0; i < belt.m_Lands.Length; i++)
             {
-                GameObject land = Make("Land", tile, left + i * 2f, -0.5f);
+                GameObject land = Make("Land", tile, left - 3 + i * 2f, -0.5f);
                 Body(land);
                 Box(land, C_GROUND, 2, 1, false);
                 Add<SpriteRenderer>(land).bounds = new Bounds(new Vector3(2, 1, 0));
                 belt.m_Lands[i] = land;
             }
             belt.m_Motors = new[] { Make("Motor", tile, left, -0.5f).transform, Make("Motor", tile, right, -0.5f).transform };
-            belt.m_LoopSpeed = 0.5f;
+            belt.m_LoopSpeed = 0.1f;
             belt.m_MotorSpeed = 1f;
             return Template(tile);
         }

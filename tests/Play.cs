@@ -69,20 +69,23 @@ namespace Tests
         protected void ClimbFrame(Transform land)
         {
             Transform player = Player.transform;
-            bool standing = Player.m_AnimState != PlayerController.C_PLAYER_JUMP && Math.Abs(player.GetComponent<Rigidbody2D>().velocity.y) < 0.01f;
             float foot = player.position.y - 0.5f, x = player.position.x;
+            BoxCollider2D under = Rows(land).FirstOrDefault(r => Math.Abs(Top(r) - foot) < 0.1f && x >= Left(r) && x <= Right(r));
+            // On a row, or on the scene's ground; a rising step may leave him in his jump pose.
+            bool standing = (under != null || Player.m_AnimState != PlayerController.C_PLAYER_JUMP) && Math.Abs(player.GetComponent<Rigidbody2D>().velocity.y) < 0.01f;
             if (standing)
             {
                 // Rows that stay put first: what moves may carry him off.
-                m_Target = Rows(land).Where(b => Top(b) > foot + 0.5f && Top(b) < foot + 4f).OrderBy(b => b.GetComponent<Rigidbody2D>() != null).ThenBy(Top)
+                m_Target = Rows(land).Where(b => Top(b) > foot + 0.5f && Top(b) < foot + 4.5f).OrderBy(b => b.GetComponent<Rigidbody2D>() != null).ThenBy(Top)
                     .ThenBy(b => Math.Abs(Over(b, x) - x)).FirstOrDefault();
             }
             float dx = m_Target == null ? 0 : Over(m_Target, x) - x;
             // Jump within reach, or at the end of the row underfoot rather than walk off it.
-            BoxCollider2D under = Rows(land).FirstOrDefault(r => Math.Abs(Top(r) - foot) < 0.1f && x >= Left(r) && x <= Right(r));
             bool edge = under != null && (dx > 0 ? x > Right(under) - 0.5f : x < Left(under) + 0.5f);
-            if (standing && m_Target != null && (Math.Abs(dx) < 1.5f || edge)) Run("press Jump");
-            Run($"axis Horizontal {(Math.Abs(dx) < 0.1f ? 0 : Math.Sign(dx))}", "frames 1", "release Jump");
+            // On what moves he keeps still until it brings the target within reach.
+            bool wait = standing && under?.GetComponent<Rigidbody2D>() != null && Math.Abs(dx) >= 1.5f;
+            if (standing && m_Target != null && (Math.Abs(dx) < 1.5f || edge) && !wait) Run("press Jump");
+            Run($"axis Horizontal {(Math.Abs(dx) < 0.1f || wait ? 0 : Math.Sign(dx))}", "frames 1", "release Jump");
         }
 
         BoxCollider2D m_Target;

@@ -45,6 +45,8 @@ namespace Tests
         [MemberData(nameof(Stages))]
         public void StageRunsFromTheShopToItsClear(int level, string viewName, Type[] classes, Type troop)
         {
+            // Holding his fire, so that the bosses live until their troops come.
+            Run("pref Fire 0");
             StartStage(level);
             // Held blinking, as after a B gem, so that the run reaches the end.
             Weapon.m_BlindTime = 100000;
