@@ -104,8 +104,8 @@ namespace Example
         // reaching toward the middle, a jump apart); the boss switch lies across the view at the
         // player's feet, and where the controller sweeps rows through it, a StageSwitch is below,
         // low enough that a row one lane under Lane1 stays for a player who drops a lane, and the
-        // row he stands on stays while a jump lifts the camera. He respawns over x, where every
-        // level has a row, just under the height that lifts the camera.
+        // row he jumps from stays while the camera follows the jump up to two lanes. He respawns
+        // over x, where every level has a row, just under the height that lifts the camera.
         public T Climb<T>(string name, float side = 5f, bool sweeps = true, float x = 0) where T : MonoBehaviour, new()
         {
             T stage = View<T>(name);
@@ -117,7 +117,7 @@ namespace Example
             m_BossSwitch.GetComponent<BoxCollider2D>().size = new Vector2(16, 0.5f);
             m_BossSwitch.position = new Vector3(0, C_FLOOR, 0);
             if (!sweeps) return stage;
-            GameObject sweep = Make("StageSwitch", m_Camera, 0, C_FLOOR - 5);
+            GameObject sweep = Make("StageSwitch", m_Camera, 0, C_FLOOR - 6);
             Box(sweep, C_SWEEP, 16, 0.5f);
             Body(sweep);
             Add<StageSwitchController>(sweep).m_GameController = m_Game;

@@ -580,8 +580,8 @@ namespace Example
         }
 
         // A Royalty platform: conveyor lands run by VoyayerController, with its three markers. Its
-        // wrap is undone by its own MovePosition, so the belt drifts: it reaches 4 past each end of
-        // the row and runs slowly, so that the row stays under a player who climbs at a person's pace.
+        // wrap is undone by its own MovePosition, so the belt drifts: it runs slowly enough (under 2
+        // a minute) that the row stays under a player who climbs at a person's pace.
         public static GameObject Voyayer(float left, float right)
         {
             GameObject tile = Make("Voyayer");
@@ -591,17 +591,17 @@ namespace Example
             Make("Voyayer_03", tile, right, 0);
             Make("Voyayer_12", tile, (left + right) / 2, 0);
             VoyayerController belt = Add<VoyayerController>(tile);
-            belt.m_Lands = new GameObject[(int)System.Math.Ceiling((right - left + 6) / 1.96f) + 1];
+            belt.m_Lands = new GameObject[(int)System.Math.Ceiling((right - left) / 1.96f) + 1];
             for (int i = 0; i < belt.m_Lands.Length; i++)
             {
-                GameObject land = Make("Land", tile, left - 3 + i * 2f, -0.5f);
+                GameObject land = Make("Land", tile, left + i * 2f, -0.5f);
                 Body(land);
                 Box(land, C_GROUND, 2, 1, false);
                 Add<SpriteRenderer>(land).bounds = new Bounds(new Vector3(2, 1, 0));
                 belt.m_Lands[i] = land;
             }
             belt.m_Motors = new[] { Make("Motor", tile, left, -0.5f).transform, Make("Motor", tile, right, -0.5f).transform };
-            belt.m_LoopSpeed = 0.1f;
+            belt.m_LoopSpeed = 0.03f;
             belt.m_MotorSpeed = 1f;
             return Template(tile);
         }
