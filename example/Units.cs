@@ -279,7 +279,7 @@ namespace Example
             knife.m_StateSpeed = 1f;
             knife.m_StateInterval = 2f;
             knife.m_AttackSpeed = 1f;
-            knife.m_AttackInterval = 1f;
+            knife.m_AttackInterval = 2f;
             knife.m_FollowSpeed = 1f;
             knife.m_FollowInterval = 1f;
             knife.m_JumpForce = 300f;
@@ -479,7 +479,7 @@ namespace Example
             ninja.m_StateSpeed = 1f;
             ninja.m_StateInterval = 1f;
             ninja.m_AttackSpeed = 1f;
-            ninja.m_AttackInterval = 1f;
+            ninja.m_AttackInterval = 2f;
             return Template(unit);
         }
 
