@@ -142,6 +142,13 @@ namespace Example
             return t.parent == null ? name : PathOf(t.parent) + "/" + name;
         }
 
+        // A box's left and right ends and its top, where it stands in the scene.
+        public static (float left, float right, float top) Edges(BoxCollider2D box)
+        {
+            Vector3 at = box.transform.position + (Vector3)box.offset;
+            return (at.x - box.size.x / 2, at.x + box.size.x / 2, at.y + box.size.y / 2);
+        }
+
         // A live hazard that hurts on contact: a saw, a sword or bolt and a flame until they go out, a bomb.
         static bool Hazard(GameObject g) => g.GetComponent<BladeController>() || g.GetComponent<BombController>()
             || ((g.GetComponent<Enemy.SwordController>() || g.GetComponent<Enemy.FlameController>()) && g.GetComponent<SpriteRenderer>().enabled);
@@ -161,11 +168,10 @@ namespace Example
                 m_Out.WriteLine($"  audio {PathOf(s.transform)}: clip {s.clip?.name ?? "-"}{(s.isPlaying ? " playing" : "")}, volume {s.volume:0.##}, last {s.lastPlayed?.name ?? "-"}");
             // What holds: the solid rows of the ground layer in the camera's view, by their ends and top.
             Transform topLeft = Camera.main?.transform.Find("LeftWall"), bottomRight = Camera.main?.transform.Find("RightWall");
-            var solid = live.Where(g => g.layer == Stages.C_GROUND && topLeft).SelectMany(g => g.GetComponents<BoxCollider2D>()).Where(b => b.enabled && !b.isTrigger);
+            var solid = topLeft ? live.Where(g => g.layer == Stages.C_GROUND).SelectMany(g => g.GetComponents<BoxCollider2D>()).Where(b => b.enabled && !b.isTrigger) : Enumerable.Empty<BoxCollider2D>();
             foreach (BoxCollider2D box in solid)
             {
-                Vector3 at = box.transform.position;
-                float left = at.x + box.offset.x - box.size.x / 2, right = left + box.size.x, top = at.y + box.offset.y + box.size.y / 2;
+                var (left, right, top) = Edges(box);
                 if (right > topLeft.position.x && left < bottomRight.position.x && top > bottomRight.position.y && top - box.size.y < topLeft.position.y)
                     m_Out.WriteLine($"  ground {PathOf(box.transform)} from {left:0.00} to {right:0.00} top {top:0.00}");
             }

@@ -94,14 +94,14 @@ namespace Tests
         static IEnumerable<BoxCollider2D> Rows(Transform land) => Enumerable.Range(0, land.childCount).Select(land.GetChild)
             .SelectMany(t => Rows(t).Prepend(t.GetComponent<BoxCollider2D>())).Where(b => b != null && b.enabled && !b.isTrigger);
 
-        static float Left(BoxCollider2D box) => box.transform.position.x + box.offset.x - box.size.x / 2;
+        static float Left(BoxCollider2D box) => Host.Edges(box).left;
 
-        static float Right(BoxCollider2D box) => box.transform.position.x + box.offset.x + box.size.x / 2;
+        static float Right(BoxCollider2D box) => Host.Edges(box).right;
 
         // The point of the row's top nearest to x, half a unit inside its ends.
         static float Over(BoxCollider2D box, float x) => Math.Clamp(x, Left(box) + 0.5f, Right(box) - 0.5f);
 
-        static float Top(BoxCollider2D box) => box.transform.position.y + box.offset.y + box.size.y / 2;
+        static float Top(BoxCollider2D box) => Host.Edges(box).top;
 
         protected static string Text(string path) => Host.Find(path).GetComponent<Text>().text;
 
