@@ -159,7 +159,8 @@ namespace Example
             Add<Camera>(cam).orthographicSize = 4f;
             Make("LeftWall", cam, -7.1f, 4f);
             Make("RightWall", cam, 7.1f, -4f);
-            Make("StageTrash", cam, -9f, -6f);
+            // What a side stage drops left of it, by a row's left end, is out of view: rows are 6 wide at most.
+            Make("StageTrash", cam, -13.5f, -6f);
             Make("StageSpawn", cam, 9f, 6f);
             Make("BossSpawn", cam, 5f, 0);
             Make("PlayerSpawn", cam, -4f, C_FLOOR + 0.5f);

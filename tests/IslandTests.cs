@@ -330,7 +330,10 @@ namespace Tests
             Assert.Equal(3, tiles.Select(t => t.position.y).Distinct().Count());
             Assert.Contains(tiles, t => Enumerable.Range(0, t.childCount).Any(i => t.GetChild(i).GetComponent<EnemyController>() != null));
             Assert.True(Camera.main.transform.position.x > camera + 5);
+            // A tile goes once it is out of view, its right end left of the view's left edge.
+            var ends = tiles.Select(t => (tile: t, right: Host.Edges(t.GetComponent<BoxCollider2D>()).right)).ToList();
             Until(() => tiles.Any(t => t == null));
+            Assert.All(ends.Where(e => e.tile == null), e => Assert.True(e.right < Camera.main.transform.Find("LeftWall").position.x));
             Assert.DoesNotContain(tiles, t => t != null && t.position.x < stage.m_LandTrash.position.x);
         }
     }
