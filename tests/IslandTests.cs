@@ -336,5 +336,20 @@ namespace Tests
             Assert.All(ends.Where(e => e.tile == null), e => Assert.True(e.right < Camera.main.transform.Find("LeftWall").position.x));
             Assert.DoesNotContain(tiles, t => t != null && t.position.x < stage.m_LandTrash.position.x);
         }
+
+        [Fact]
+        public void WalkingOffARowsEndHeStandsReadyToJumpOrDrops()
+        {
+            StartStage(1);
+            Weapon.m_BlindTime = 100000;
+            Rigidbody2D body = Player.GetComponent<Rigidbody2D>();
+            Run("axis Horizontal 1");
+            // Never held up at the end with his ground check finding nothing, where a jump is refused.
+            Until(() =>
+            {
+                Assert.False(body.velocity.y == 0 && Player.m_AnimState == PlayerController.C_PLAYER_JUMP);
+                return body.velocity.y < 0;
+            });
+        }
     }
 }

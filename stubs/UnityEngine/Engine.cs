@@ -144,12 +144,15 @@ namespace UnityEngine
             foreach (Shape own in shapes.Where(s => s.body == body && !s.collider.isTrigger))
             {
                 var (min, max) = own.collider.box;
+                // A round foot slides off a corner: it rests only with its centre over the support.
+                float mid = (min.x + max.x) / 2;
                 foreach (Shape s in supports)
                 {
                     if (s.body == body || !Meet(own.collider, s.collider)) continue;
                     var (cmin, cmax) = s.box;
                     bool above = min.y - fall >= cmax.y - C_SKIN || (min.y + max.y) / 2 > (cmin.y + cmax.y) / 2;
-                    if (max.x > cmin.x && min.x < cmax.x && min.y < cmax.y && above && cmax.y - min.y > lift)
+                    bool over = own.collider is CircleCollider2D ? mid >= cmin.x && mid <= cmax.x : max.x > cmin.x && min.x < cmax.x;
+                    if (over && min.y < cmax.y && above && cmax.y - min.y > lift)
                     {
                         lift = cmax.y - min.y;
                         ground = s.collider;
