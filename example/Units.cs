@@ -301,10 +301,10 @@ namespace Example
         }
 
         // A hazard that a unit switches on and off: it hurts the player and stays.
-        static GameObject Laser(Object unit)
+        static GameObject Laser(Object unit, float height = 2)
         {
-            GameObject laser = Make("Laser", unit, 0, 1f);
-            Box(laser, C_ENEMY_SHOT, 0.3f, 2);
+            GameObject laser = Make("Laser", unit, 0, height / 2);
+            Box(laser, C_ENEMY_SHOT, 0.3f, height);
             Add<EnemyFireController>(laser).m_IsDestroy = true;
             laser.SetActive(false);
             return laser;
@@ -315,7 +315,8 @@ namespace Example
             GameObject unit = Make("Lightning");
             Make("Spawn", unit, 0, -0.6f);
             Enemy.LightingController light = Add<Enemy.LightingController>(unit);
-            light.m_Laser = Laser(unit);
+            // Its beam fills the gap up to the row above, which lies two over the row it stands on.
+            light.m_Laser = Laser(unit, 1);
             light.m_StateInterval = 1f;
             light.m_StateSpeed = 1f;
             return Template(unit);

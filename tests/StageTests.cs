@@ -152,5 +152,40 @@ namespace Tests
             Until(() => turret == null, 1000);
             Assert.True(Player.transform.position.x < x);
         }
+
+        [Fact]
+        public void ShipLightningHurtsOnItsOwnRowAndNotOnTheDeckAbove()
+        {
+            StartStage(5);
+            Weapon.m_BlindTime = 100000;
+            Run("pref Fire 0", "axis Horizontal 1");
+            // A deck in view one row over the hull, and a spot on it a unit from any Lightning.
+            const float hull = Example.Stages.C_FLOOR;
+            var lights = PlayerLoop.SceneObjects.Select(g => g.GetComponent<Enemy.LightingController>()).Where(l => l);
+            var decks = PlayerLoop.SceneObjects.Where(g => g.layer == Example.Stages.C_GROUND).SelectMany(g => g.GetComponents<BoxCollider2D>()).Select(Host.Edges);
+            float x = float.NaN;
+            Until(() => decks.Where(e => e.top == hull + 2 && e.right < Camera.main.transform.Find("RightWall").position.x)
+                .SelectMany(e => Enumerable.Range(1, 12).Select(i => e.left + i * (e.right - e.left) / 13))
+                .Where(p => !lights.Any(l => Math.Abs(l.transform.position.x - p) < 1)).Select(p => x = p).Any());
+            Run("axis Horizontal 0");
+            // A Lightning of the stage's placed on the hull under it, by its root as ShipController places it.
+            GameObject template = Get<Ship.ShipController>("ShipView").m_EnemyTmpl.First(t => t.GetComponent<Enemy.LightingController>());
+            Enemy.LightingController light = Object.Instantiate(template, new Vector3(x, hull, 0), Quaternion.identity).GetComponent<Enemy.LightingController>();
+            // The troops about it shot, so that only its beam can hurt him.
+            foreach (GameObject troop in Tagged("Bazoka").Where(g => Math.Abs(g.transform.position.x - x) < 4)) Shoot(troop.transform, 1000);
+            Weapon.m_BlindTime = 0;
+            // Standing on the deck over it while it comes on.
+            Player.transform.position = new Vector3(x, hull + 2.5f, 0);
+            Until(() => light.m_Laser.activeSelf, 200);
+            Run("frames 10");
+            Assert.Equal("x3", Text("Canvas/Lives"));
+            // Walking into its beam on the hull.
+            Player.transform.position = new Vector3(x - 1.5f, hull + 0.5f, 0);
+            Until(() => !light.m_Laser.activeSelf, 200);
+            Until(() => light.m_Laser.activeSelf, 200);
+            Run("axis Horizontal 1");
+            Until(() => Text("Canvas/Lives") == "x2", 50);
+            Assert.InRange(DeathAt.x, x - 1, x);
+        }
     }
 }
