@@ -149,8 +149,8 @@ namespace Example
             return (at.x - box.size.x / 2, at.x + box.size.x / 2, at.y + box.size.y / 2);
         }
 
-        // A live hazard that hurts on contact: a saw, a sword or bolt and a flame until they go out, a bomb.
-        static bool Hazard(GameObject g) => g.GetComponent<BladeController>() || g.GetComponent<BombController>()
+        // A live hazard that hurts on contact: a saw, a sword or bolt and a flame until they go out, a bomb, a Lightning lit or dark.
+        static bool Hazard(GameObject g) => g.GetComponent<BladeController>() || g.GetComponent<BombController>() || g.GetComponent<Enemy.LightingController>()
             || ((g.GetComponent<Enemy.SwordController>() || g.GetComponent<Enemy.FlameController>()) && g.GetComponent<SpriteRenderer>().enabled);
 
         // Prints the screen: scene, camera, texts, panels, music, the rows that hold, the hazards, the live tagged objects and the saved preferences.
@@ -166,13 +166,13 @@ namespace Example
                 m_Out.WriteLine($"  button {PathOf(g.transform)}: {(g.activeInHierarchy ? "shown" : "hidden")}{(g.GetComponent<Button>().enabled ? "" : ", off")}");
             foreach (AudioSource s in live.Select(g => g.GetComponent<AudioSource>()).Where(s => s != null))
                 m_Out.WriteLine($"  audio {PathOf(s.transform)}: clip {s.clip?.name ?? "-"}{(s.isPlaying ? " playing" : "")}, volume {s.volume:0.##}, last {s.lastPlayed?.name ?? "-"}");
-            // What holds: the solid rows of the ground layer in the camera's view, by their ends and top.
+            // What holds: the solid rows of the ground layer in the camera's view, by their ends and top, one on its bottom edge (to the print's hundredth) included.
             Transform topLeft = Camera.main?.transform.Find("LeftWall"), bottomRight = Camera.main?.transform.Find("RightWall");
             var solid = topLeft ? live.Where(g => g.layer == Stages.C_GROUND).SelectMany(g => g.GetComponents<BoxCollider2D>()).Where(b => b.enabled && !b.isTrigger) : Enumerable.Empty<BoxCollider2D>();
             foreach (BoxCollider2D box in solid)
             {
                 var (left, right, top) = Edges(box);
-                if (right > topLeft.position.x && left < bottomRight.position.x && top > bottomRight.position.y && top - box.size.y < topLeft.position.y)
+                if (right > topLeft.position.x && left < bottomRight.position.x && top > bottomRight.position.y - 0.005f && top - box.size.y < topLeft.position.y)
                     m_Out.WriteLine($"  ground {PathOf(box.transform)} from {left:0.00} to {right:0.00} top {top:0.00}");
             }
             foreach (GameObject g in live)
