@@ -250,6 +250,7 @@ namespace Example
         {
             m_Player = Make("PlayerView", null, -4f, C_FLOOR + 0.5f, "Player");
             Body(m_Player, 1);
+            // His box, from his feet to 0.6 over his middle.
             Box(m_Player, C_PLAYER, 0.6f, 1.1f, false).offset = new Vector2(0, 0.05f);
             PlayerController player = Add<PlayerController>(m_Player);
             WeaponController weapon = Add<WeaponController>(m_Player);
