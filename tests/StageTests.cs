@@ -119,6 +119,15 @@ namespace Tests
             Assert.Contains("Player PlayerView at (-4.00, -2.50) IdleAnim blinking", screen);
             Assert.Matches(@"ground \S+ from -8\.00 to 8\.00 top -3\.00", screen);
             Assert.Matches(@"hazard JungleView/LandStage/\S+/Flame\(Clone\) at", screen);
+            // On Ship: a Lightning while its beam is dark, and the hull with the view's bottom edge on its top.
+            StartStage(5);
+            Enemy.LightingController dark = PlayerLoop.SceneObjects.Select(g => g.GetComponent<Enemy.LightingController>()).First(l => l && !l.m_Laser.activeSelf);
+            Camera.main.transform.position += new Vector3(0, Example.Stages.C_FLOOR - Camera.main.transform.Find("RightWall").position.y, 0);
+            m_Output.GetStringBuilder().Clear();
+            Run("show");
+            screen = m_Output.ToString();
+            Assert.Contains($"hazard {Host.PathOf(dark.transform)} at", screen);
+            Assert.Matches(@"ground \S+ from \S+ to \S+ top -3\.00", screen);
         }
 
         [Fact]
