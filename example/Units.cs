@@ -131,7 +131,7 @@ namespace Example
             navy.m_AttackFreq = 2f;
             navy.m_FollowInterval = 1f;
             navy.m_FollowSpeed = 1f;
-            return Template(unit);
+            return Template(Footed(unit));
         }
 
         public GameObject BladeMan()
@@ -149,6 +149,16 @@ namespace Example
             GameObject unit = Unit(name, type);
             Body(unit, 1);
             unit.GetComponent<BoxCollider2D>().offset = Vector2.zero;
+            return unit;
+        }
+
+        // A lander that a row places by its root (City's Riders, the Tank's troops): its root moved
+        // down to its foot, as Unit's is; a row that places it by its JumpCheck puts it as before.
+        static GameObject Footed(GameObject unit)
+        {
+            unit.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.6f);
+            for (int i = 0; i < unit.transform.childCount; i++)
+                unit.transform.GetChild(i).localPosition += new Vector3(0, 0.6f, 0);
             return unit;
         }
 
@@ -250,7 +260,7 @@ namespace Example
             rider.m_JumpForce = 300f;
             rider.m_FollowInterval = 1f;
             rider.m_FollowSpeed = 1f;
-            return Template(unit);
+            return Template(Footed(unit));
         }
 
         public GameObject Sword(string name = "Sword")

@@ -150,6 +150,22 @@ namespace Tests
         }
 
         [Fact]
+        public void CityRiderAndTankTroopStandOnTheRowTheyArePutOn()
+        {
+            Run("pref Fire 0");
+            StartStage(2);
+            City.CityController city = Get<City.CityController>("CityView");
+            // By their roots on the street's top: a Rider as City puts one on a row, a troop as the
+            // Tank drops one at its Spawn, which City sets on the street.
+            const float street = Example.Stages.C_FLOOR;
+            GameObject rider = Object.Instantiate(city.m_EnemyTmpl.First(t => t.GetComponent<RiderController>()), new Vector3(3, street, 0), Quaternion.identity);
+            GameObject troop = Object.Instantiate(city.m_BossTmpl.GetComponent<TankController>().m_ParaEnemy, new Vector3(5, street, 0), Quaternion.identity);
+            Run("frames 50");
+            Assert.Equal(street, rider.transform.position.y, 2);
+            Assert.Equal(street, troop.transform.position.y, 2);
+        }
+
+        [Fact]
         public void ShipTurretOnThePlayersRowFallsToHisShots()
         {
             StartStage(5);
