@@ -99,7 +99,7 @@ public class FlyController : MonoBehaviour
             if (m_AttackCounter < 0.0f)
             {
                 m_AttackCounter = m_AttackInterval;
-                if (transform.position.x >= m_TopLeft.position.x || transform.position.x <= m_BottomRight.position.x)
+                if (transform.position.x >= m_TopLeft.position.x && transform.position.x <= m_BottomRight.position.x)
                 {
                     var t_Vector = new Vector2(m_EnemyDirect, 0.0f);
                     if (m_AnimKey == EnemyController.C_FIRE_HOZUP)

@@ -356,7 +356,7 @@ public class ParachuteController : MonoBehaviour
 			{
 				m_AttackDist = m_AttackFreq;
 
-				if (transform.position.x >= m_LeftWall.position.x || transform.position.x <= m_RightWall.position.x)
+				if (transform.position.x >= m_LeftWall.position.x && transform.position.x <= m_RightWall.position.x)
 				{
 					int firePost;
 

@@ -117,7 +117,7 @@ public class RifleController : MonoBehaviour
 			{
 				m_AttackDist = m_AttackFreq;
 
-				if (transform.position.x >= m_LeftWall.position.x || transform.position.x <= m_RightWall.position.x)
+				if (transform.position.x >= m_LeftWall.position.x && transform.position.x <= m_RightWall.position.x)
 				{
 					Vector2 direct = new Vector2(m_EnemyDirect, 0);
 

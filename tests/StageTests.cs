@@ -166,6 +166,22 @@ namespace Tests
         }
 
         [Fact]
+        public void RiflemenBeyondTheViewHoldTheirFire()
+        {
+            // Snow opens with riflemen on its rows just past the right edge; the player stands still.
+            StartStage(4);
+            float edge = Camera.main.transform.Find("RightWall").position.x;
+            var riflemen = PlayerLoop.SceneObjects.Where(g => g.GetComponent<RifleController>()).ToList();
+            Assert.NotEmpty(riflemen);
+            for (int i = 0; i < 300; i++)
+            {
+                Run("frames 1");
+                Assert.DoesNotContain(PlayerLoop.SceneObjects, g => g.GetComponent<EnemyFireController>() && g.transform.parent == Weapon.m_TrashView);
+            }
+            Assert.All(riflemen, g => Assert.True(g.transform.position.x > edge));
+        }
+
+        [Fact]
         public void ShipTurretOnThePlayersRowFallsToHisShots()
         {
             StartStage(5);
