@@ -94,7 +94,7 @@ public class BoatController : VehicleController
                 m_EnemyCounter--;
                 m_SpawnSize--;
             }
-            if(m_EnemyCounter <= 0)
+            if(m_EnemyCounter <= 0 || m_SpawnSize <= 0)
             {
                 m_EnemyState = C_ENEMY_MOVE;
             }

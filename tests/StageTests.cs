@@ -182,6 +182,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ShipBoatMovesOnWhenItsTroopsRunOutMidLot()
+        {
+            StartStage(5);
+            Ship.ShipController ship = Get<Ship.ShipController>("ShipView");
+            BoatController boat = Object.Instantiate(ship.m_BossTmpl, ship.m_LaneStage[1].position, Quaternion.identity).GetComponent<BoatController>();
+            boat.SendMessage("SetTargetStage", 5);
+            // Two troops left: the lot of four is cut short.
+            boat.m_SpawnSize = 2;
+            Until(() => boat.m_SpawnSize == 0, 2000);
+            float x = boat.transform.position.x;
+            Until(() => boat.transform.position.x < x - 1, 500);
+        }
+
+        [Fact]
         public void ShipTurretOnThePlayersRowFallsToHisShots()
         {
             StartStage(5);
