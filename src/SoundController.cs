@@ -59,15 +59,17 @@ public class SoundController : MonoBehaviour {
 		m_MusicVolume = PlayerPrefs.GetFloat ("Music", 1.0f);
 		m_SFXVolume = PlayerPrefs.GetFloat ("SFX", 1.0f);
 		m_MusicAudio.volume = m_MasterVolume<m_MusicVolume ? m_MasterVolume:m_MusicVolume;
-		m_MainAudio.volume = m_MasterVolume<m_SFXVolume ? m_MasterVolume:m_SFXVolume;
+		m_MainAudio.volume = m_SFXVolume = m_MasterVolume<m_SFXVolume ? m_MasterVolume:m_SFXVolume;
 	}
 	public void SFX(float p_SFXVolume){
 		PlayerPrefs.SetFloat ("SFX", p_SFXVolume);
 		m_SFXVolume = p_SFXVolume;
+		m_MainAudio.volume = m_SFXVolume = m_MasterVolume<m_SFXVolume ? m_MasterVolume:m_SFXVolume;
 	}
 	public void Music(float p_MusicVolume){
 		PlayerPrefs.SetFloat ("Music", p_MusicVolume);
 		m_MusicVolume = p_MusicVolume;
+		m_MusicAudio.volume = m_MasterVolume<m_MusicVolume ? m_MasterVolume:m_MusicVolume;
 	}
 	public void GameOver(){
 		m_MusicAudio.Stop();

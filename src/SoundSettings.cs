@@ -25,6 +25,9 @@ public class SoundSettings : MonoBehaviour {
 	}
 	public void Music(float p_MusicVolume){
 		PlayerPrefs.SetFloat ("Music", p_MusicVolume);
+		float p_MasterVolume = PlayerPrefs.GetFloat ("Master", 1.0f);
+
+		m_MusicAudio.volume = p_MasterVolume<p_MusicVolume ? p_MasterVolume:p_MusicVolume;
 	}
 
 	public void PlayBtnClick(){

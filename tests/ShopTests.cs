@@ -102,11 +102,14 @@ namespace Tests
         public void SoundSettingsSaveAndSetTheMusicVolume()
         {
             OpenShop(0);
-            Run("tap SoundSettings Music 0.3", "tap SoundSettings SFX 0.7", "tap SoundSettings Master 0.5");
+            AudioSource music = Get<AudioSource>("Canvas/SoundSettings");
+            // The music slider takes effect as it moves, as the master slider does.
+            Run("tap SoundSettings Music 0.3");
+            Assert.Equal(0.3f, music.volume);
+            Run("tap SoundSettings SFX 0.7", "tap SoundSettings Master 0.5");
             Assert.Equal(0.3f, PlayerPrefs.GetFloat("Music"));
             Assert.Equal(0.7f, PlayerPrefs.GetFloat("SFX"));
             Assert.Equal(0.5f, PlayerPrefs.GetFloat("Master"));
-            AudioSource music = Get<AudioSource>("Canvas/SoundSettings");
             Assert.Equal(0.3f, music.volume);
             Run("tap SoundSettings Master 0.2");
             Assert.Equal(0.2f, music.volume);
