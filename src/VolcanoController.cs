@@ -52,9 +52,10 @@ public class VolcanoController: MonoBehaviour {
 			}
 		}
 		else if(m_EnemyState == C_VOLCANO_ATTACK) {
-			// While the body is above the LeftWall height or below the RightWall height, firing
-			// waits and the state stays attack.
+			// While the body is above the LeftWall height or below the RightWall height, it holds
+			// its fire and moves on for another stretch.
 			if(transform.position.y > m_LeftWall.position.y || transform.position.y < m_RightWall.position.y) {
+				m_EnemyState = C_VOLCANO_MOVE;
 				return;
 			}
 			//fire bazookas
