@@ -29,7 +29,7 @@ public class CustomAds : MonoBehaviour {
 		rewardBasedVideo.LoadAd(request, Constants.rewardUnitId);
 	}
 	public static bool isRewardLoaded() {
-		return isRewardedRequest;
+		return isRewardedRequest && rewardBasedVideo.IsLoaded();
 	}
 	public static void showRewardedVideo() {
 		isRewardedRequest = false;

@@ -208,6 +208,7 @@ public class ParachuteController : MonoBehaviour
 						GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, m_JumpForce));
 
 						m_FollowCounter = m_FollowInterval;
+						break;
 					}
 				}
 			}
@@ -254,14 +255,14 @@ public class ParachuteController : MonoBehaviour
 				{
 					m_SwimAnim.SetActive(true);
 					Vector3 pos = m_Shoot.position;
-					pos.y = m_FirePost[C_POST_HOZ].position.y;
+					pos.y = m_FirePost[C_POST_SWIM_HOZ].position.y;
 					m_Shoot.position = pos;
 				}
 				else if (jumpCheck)
 				{
 					m_MoveAnim.SetActive(true);
 					Vector3 pos = m_Shoot.position;
-					pos.y = m_FirePost[C_POST_SWIM_HOZ].position.y;
+					pos.y = m_FirePost[C_POST_HOZ].position.y;
 					m_Shoot.position = pos;
 					m_MoveAnim.transform.Find("Foot").GetComponent<FrameAnimation>().m_Enable = false;
 				}

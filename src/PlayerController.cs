@@ -109,7 +109,7 @@ public class PlayerController : MonoBehaviour
     {
         if (m_WeaponController.m_BlindTime > 0)
         {
-            m_BlindFreq += Time.fixedDeltaTime;
+            m_BlindFreq += Time.deltaTime;
 
             if(m_BlindFreq >= m_BlindInterval)
             {

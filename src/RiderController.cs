@@ -126,6 +126,7 @@ public class RiderController : MonoBehaviour
 						GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, m_JumpForce));
 
 						m_FollowCounter = m_FollowInterval;
+						break;
 					}
 				}
 			}

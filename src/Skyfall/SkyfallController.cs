@@ -293,7 +293,7 @@ namespace Skyfall {
                            m_StageNext[rand_size].transform.Find("Right").position,
                             Random.Range(0.0f, 1.0f));
                             int enemy_count = Random.Range(0, m_Enemy2Tmpl.Length);
-                            post.z = m_EnemyTmpl[enemy_count].transform.position.z;
+                            post.z = m_Enemy2Tmpl[enemy_count].transform.position.z;
 
                             switch (enemy_count)
                             {

@@ -358,6 +358,10 @@ namespace Turbin
                         {
                             this.m_SideSingle++;
                         }
+                        else
+                        {
+                            this.m_SideSingle = 0;
+                        }
                         // Excludes the last, full-width template; the opposite half uses index
                         // Length - 2 - num4, so with five templates 0 pairs with 3 and 1 with 2.
                         int num4 = UnityEngine.Random.Range(0, this.m_StageTmpl.Length - 1);
