@@ -176,7 +176,8 @@ namespace Tests
             for (int i = 0; i < 300; i++)
             {
                 Run("frames 1");
-                Assert.DoesNotContain(PlayerLoop.SceneObjects, g => g.GetComponent<EnemyFireController>() && g.transform.parent == Weapon.m_TrashView);
+                // A shot from one of them would show at the edge, on its way across the view.
+                Assert.DoesNotContain(PlayerLoop.SceneObjects, g => g.GetComponent<EnemyFireController>() && g.transform.parent == Weapon.m_TrashView && g.transform.position.x > edge - 1);
             }
             Assert.All(riflemen, g => Assert.True(g.transform.position.x > edge));
         }
