@@ -5,7 +5,7 @@
  * platforms also get enemies, periodic weapon orbs and, now and then, a boss section. Update reads
  * m_GameController's state, StageState flag and spawn totals, and parents everything but bosses
  * under m_LandStage so one height sweep can discard it. OnEnemyClear kills tagged enemies once the
- * game state reaches 4, and whenever a clear gem aimed at stage 10 is collected.
+ * game state reaches GAME_CONGA, and whenever a clear gem aimed at stage 10 is collected.
  */
 using UnityEngine;
 
@@ -52,7 +52,7 @@ namespace Turbin
 
         private const int C_ENEMY_TYPE_BLADE = 3;
 
-        private const int C_ENEMY_TYPE_RUNNER = 2;
+        private const int C_ENEMY_TYPE_RIFLE = 2;
 
         private const int C_ENEMY_TYPE_ROBOT = 1;
 
@@ -186,16 +186,16 @@ namespace Turbin
             this.m_LaneSpace = (this.m_Lane3.position.y - this.m_Lane1.position.y) / 2f;
             this.m_LaneTop = this.m_Lane3.position.y + this.m_LaneSpace * C_ENEMY_POST_RIGHT;
             // Integer Random.Range excludes its upper bound, so this is 4 or 5.
-            this.m_GroundSpawn = UnityEngine.Random.Range(4, 6);
-            this.m_SideSpawn = 3;
+            this.m_GroundSpawn = UnityEngine.Random.Range(C_GROUND_LOWER, C_GROUND_UPPER);
+            this.m_SideSpawn = C_SIDE_RIGHT;
             this.m_StageNext = new GameObject[2];
             this.m_TurbinCounter = this.m_TurbinInterval;
         }
 
         private void Update()
         {
-            // Game state 4 stops all building; the clear runs only on the first such frame.
-            if (this.m_GameController.gameState == 4)
+            // GAME_CONGA stops all building; the clear runs only on the first such frame.
+            if (this.m_GameController.gameState == GameController.GAME_CONGA)
             {
                 if (!this.m_StageClear)
                 {
@@ -227,21 +227,21 @@ namespace Turbin
                 this.m_LaneTop += this.m_LaneSpace;
                 // Counts platforms placed in this row and multiplies the enemy quota; obstacle
                 // rows leave it at 0, so they get no enemies, orbs or boss progress.
-                int num = 0;
+                int stageSize = 0;
                 if (this.m_GroundSpawn <= 0)
                 {
                     // Full-width row: the last template is shifted so its "Left" marker lands on
                     // m_Lane3's x, and the next row is forced to both sides.
-                    Vector3 position = this.m_StageTmpl[this.m_StageTmpl.Length - 1].transform.position;
-                    position.y = this.m_LaneTop;
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[this.m_StageTmpl.Length - 1], position, Quaternion.identity);
-                    position.x += this.m_Lane3.position.x - gameObject.transform.Find("Left").position.x;
-                    gameObject.transform.position = position;
-                    gameObject.transform.parent = this.m_LandStage.transform;
-                    this.m_StageNext[num] = gameObject;
-                    num++;
-                    this.m_GroundSpawn = UnityEngine.Random.Range(4, 6);
-                    this.m_SideSpawn = 2;
+                    Vector3 spawn = this.m_StageTmpl[this.m_StageTmpl.Length - 1].transform.position;
+                    spawn.y = this.m_LaneTop;
+                    GameObject stage = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[this.m_StageTmpl.Length - 1], spawn, Quaternion.identity);
+                    spawn.x += this.m_Lane3.position.x - stage.transform.Find("Left").position.x;
+                    stage.transform.position = spawn;
+                    stage.transform.parent = this.m_LandStage.transform;
+                    this.m_StageNext[stageSize] = stage;
+                    stageSize++;
+                    this.m_GroundSpawn = UnityEngine.Random.Range(C_GROUND_LOWER, C_GROUND_UPPER);
+                    this.m_SideSpawn = C_SIDE_CENTER;
                     this.m_SideSingle = 0;
                 }
                 else
@@ -253,82 +253,82 @@ namespace Turbin
                         this.m_SideSingle = 2;
                         this.m_TurbinCounter = this.m_TurbinInterval;
                         // One or two obstacles, then a coin flip between circles and sliders.
-                        int num2 = UnityEngine.Random.Range(1, 3);
-                        int num3 = 0;
+                        int obstacleCount = UnityEngine.Random.Range(1, 3);
+                        int side = 0;
                         if (UnityEngine.Random.Range(0, 2) == 0)
                         {
                             // The first circle's side follows m_SideSpawn, random when the
                             // previous row had both sides; after that circles alternate sides.
-                            if (this.m_SideSpawn == 2)
+                            if (this.m_SideSpawn == C_SIDE_CENTER)
                             {
-                                num3 = UnityEngine.Random.Range(0, 2);
+                                side = UnityEngine.Random.Range(0, 2);
                             }
-                            else if (this.m_SideSpawn == 3)
+                            else if (this.m_SideSpawn == C_SIDE_RIGHT)
                             {
-                                num3 = 1;
+                                side = 1;
                             }
-                            else if (this.m_SideSpawn == 1)
+                            else if (this.m_SideSpawn == C_SIDE_LEFT)
                             {
-                                num3 = 0;
+                                side = 0;
                             }
-                            for (int j = 0; j < num2; j++)
+                            for (int j = 0; j < obstacleCount; j++)
                             {
                                 // Circles stack with growing gaps of 0.75 and then 1.3125
                                 // m_LaneSpace; with m_LaneSpace 2 that is 1.5 then 2.625, plus 1.5
                                 // after the loop.
-                                this.m_LaneTop += this.m_LaneSpace * C_ENEMY_POST_RIGHT * (1f + (float)j * C_ENEMY_POST_RIGHT);
-                                Vector3 position2 = this.m_CircleTmpl.transform.position;
-                                position2.y = this.m_LaneTop;
-                                if (num3 == 0)
+                                this.m_LaneTop += this.m_LaneSpace * C_ENEMY_POST_RIGHT * (1f + j * C_ENEMY_POST_RIGHT);
+                                Vector3 circle = this.m_CircleTmpl.transform.position;
+                                circle.y = this.m_LaneTop;
+                                if (side == 0)
                                 {
                                     // 32% or 68% of the way from m_Lane3's x to m_Lane1's x, e.g.
                                     // -0.72 or 0.72 for lanes at -2 and 2; m_SideSpawn records the
                                     // side used last.
-                                    position2.x = this.m_Lane3.position.x + (this.m_Lane1.position.x - this.m_Lane3.position.x) * 0.32f;
-                                    num3 = 1;
-                                    this.m_SideSpawn = 1;
+                                    circle.x = this.m_Lane3.position.x + (this.m_Lane1.position.x - this.m_Lane3.position.x) * 0.32f;
+                                    side = 1;
+                                    this.m_SideSpawn = C_SIDE_LEFT;
                                 }
                                 else
                                 {
-                                    position2.x = this.m_Lane3.position.x + (this.m_Lane1.position.x - this.m_Lane3.position.x) * 0.68f;
-                                    num3 = 0;
-                                    this.m_SideSpawn = 3;
+                                    circle.x = this.m_Lane3.position.x + (this.m_Lane1.position.x - this.m_Lane3.position.x) * 0.68f;
+                                    side = 0;
+                                    this.m_SideSpawn = C_SIDE_RIGHT;
                                 }
-                                GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.m_CircleTmpl, position2, Quaternion.identity);
-                                gameObject2.transform.parent = this.m_LandStage.transform;
+                                GameObject circleObj = UnityEngine.Object.Instantiate<GameObject>(this.m_CircleTmpl, circle, Quaternion.identity);
+                                circleObj.transform.parent = this.m_LandStage.transform;
                             }
                             this.m_LaneTop += this.m_LaneSpace * C_ENEMY_POST_RIGHT;
                         }
                         else
                         {
-                            for (int k = 0; k < num2; k++)
+                            for (int k = 0; k < obstacleCount; k++)
                             {
                                 // The first slider shares the current height; a second is raised
                                 // one m_LaneSpace.
-                                this.m_LaneTop += this.m_LaneSpace * (float)k;
-                                Vector3 position3 = this.m_SliderTmpl.transform.position;
-                                position3.y = this.m_LaneTop;
-                                position3.x = (this.m_Lane1.position.x + this.m_Lane3.position.x) / 2f;
-                                GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject>(this.m_SliderTmpl, position3, Quaternion.identity);
-                                // num3 is still 0 on entry here, so sliders take direction 1, then
+                                this.m_LaneTop += this.m_LaneSpace * k;
+                                Vector3 slider = this.m_SliderTmpl.transform.position;
+                                slider.y = this.m_LaneTop;
+                                slider.x = (this.m_Lane1.position.x + this.m_Lane3.position.x) / 2f;
+                                GameObject sliderObj = UnityEngine.Object.Instantiate<GameObject>(this.m_SliderTmpl, slider, Quaternion.identity);
+                                // side is still 0 on entry here, so sliders take direction 1, then
                                 // -1.
-                                if (num3 == 0)
+                                if (side == 0)
                                 {
-                                    gameObject3.GetComponent<SliderController>().m_Direct = 1;
-                                    num3 = 1;
+                                    sliderObj.GetComponent<SliderController>().m_Direct = 1;
+                                    side = 1;
                                 }
                                 else
                                 {
-                                    gameObject3.GetComponent<SliderController>().m_Direct = -1;
-                                    num3 = 0;
+                                    sliderObj.GetComponent<SliderController>().m_Direct = -1;
+                                    side = 0;
                                 }
                                 // Shifts the instance so its "Slider" child, not its pivot, sits
                                 // at the midpoint between the lanes.
-                                position3.x += (this.m_Lane1.position.x + this.m_Lane3.position.x) / 2f - gameObject3.transform.Find("Slider").position.x;
-                                gameObject3.transform.position = position3;
-                                gameObject3.transform.parent = this.m_LandStage.transform;
+                                slider.x += (this.m_Lane1.position.x + this.m_Lane3.position.x) / 2f - sliderObj.transform.Find("Slider").position.x;
+                                sliderObj.transform.position = slider;
+                                sliderObj.transform.parent = this.m_LandStage.transform;
                             }
-                            this.m_SideSpawn = 2;
+                            this.m_SideSpawn = C_SIDE_CENTER;
                         }
                     }
                     else
@@ -339,22 +339,22 @@ namespace Turbin
                         // side only that side or both.
                         if (this.m_SideSingle >= 2)
                         {
-                            this.m_SideSpawn = 2;
+                            this.m_SideSpawn = C_SIDE_CENTER;
                             this.m_SideSingle = 0;
                         }
-                        else if (this.m_SideSpawn == 2)
+                        else if (this.m_SideSpawn == C_SIDE_CENTER)
                         {
-                            this.m_SideSpawn = UnityEngine.Random.Range(1, 4);
+                            this.m_SideSpawn = UnityEngine.Random.Range(C_SIDE_LEFT, C_SIDE_RIGHT + 1);
                         }
-                        else if (this.m_SideSpawn == 3)
+                        else if (this.m_SideSpawn == C_SIDE_RIGHT)
                         {
-                            this.m_SideSpawn = UnityEngine.Random.Range(2, 4);
+                            this.m_SideSpawn = UnityEngine.Random.Range(C_SIDE_CENTER, C_SIDE_RIGHT + 1);
                         }
-                        else if (this.m_SideSpawn == 1)
+                        else if (this.m_SideSpawn == C_SIDE_LEFT)
                         {
-                            this.m_SideSpawn = UnityEngine.Random.Range(1, 3);
+                            this.m_SideSpawn = UnityEngine.Random.Range(C_SIDE_LEFT, C_SIDE_CENTER + 1);
                         }
-                        if (this.m_SideSpawn != 2)
+                        if (this.m_SideSpawn != C_SIDE_CENTER)
                         {
                             this.m_SideSingle++;
                         }
@@ -363,131 +363,131 @@ namespace Turbin
                             this.m_SideSingle = 0;
                         }
                         // Excludes the last, full-width template; the opposite half uses index
-                        // Length - 2 - num4, so with five templates 0 pairs with 3 and 1 with 2.
-                        int num4 = UnityEngine.Random.Range(0, this.m_StageTmpl.Length - 1);
-                        if (this.m_SideSpawn == 3 || this.m_SideSpawn == 2)
+                        // Length - 2 - randomTmpl, so with five templates 0 pairs with 3 and 1 with 2.
+                        int randomTmpl = UnityEngine.Random.Range(0, this.m_StageTmpl.Length - 1);
+                        if (this.m_SideSpawn == C_SIDE_RIGHT || this.m_SideSpawn == C_SIDE_CENTER)
                         {
-                            Vector3 position4 = this.m_StageTmpl[num4].transform.position;
-                            position4.y = this.m_LaneTop;
-                            GameObject gameObject4 = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[num4], position4, Quaternion.identity);
+                            Vector3 spawnRight = this.m_StageTmpl[randomTmpl].transform.position;
+                            spawnRight.y = this.m_LaneTop;
+                            GameObject stageRight = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[randomTmpl], spawnRight, Quaternion.identity);
                             // This half's "Right" marker is aligned to m_Lane1's x.
-                            position4.x += this.m_Lane1.position.x - gameObject4.transform.Find("Right").position.x;
-                            gameObject4.transform.position = position4;
-                            gameObject4.transform.parent = this.m_LandStage.transform;
-                            this.m_StageNext[num] = gameObject4;
-                            num++;
+                            spawnRight.x += this.m_Lane1.position.x - stageRight.transform.Find("Right").position.x;
+                            stageRight.transform.position = spawnRight;
+                            stageRight.transform.parent = this.m_LandStage.transform;
+                            this.m_StageNext[stageSize] = stageRight;
+                            stageSize++;
                         }
-                        if (this.m_SideSpawn == 1 || this.m_SideSpawn == 2)
+                        if (this.m_SideSpawn == C_SIDE_LEFT || this.m_SideSpawn == C_SIDE_CENTER)
                         {
-                            Vector3 position5 = this.m_StageTmpl[this.m_StageTmpl.Length - 2 - num4].transform.position;
-                            position5.y = this.m_LaneTop;
-                            GameObject gameObject5 = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[this.m_StageTmpl.Length - 2 - num4], position5, Quaternion.identity);
-                            position5.x += this.m_Lane3.position.x - gameObject5.transform.Find("Left").position.x;
-                            gameObject5.transform.position = position5;
-                            gameObject5.transform.parent = this.m_LandStage.transform;
-                            this.m_StageNext[num] = gameObject5;
-                            num++;
+                            Vector3 spawnLeft = this.m_StageTmpl[this.m_StageTmpl.Length - 2 - randomTmpl].transform.position;
+                            spawnLeft.y = this.m_LaneTop;
+                            GameObject stageLeft = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[this.m_StageTmpl.Length - 2 - randomTmpl], spawnLeft, Quaternion.identity);
+                            spawnLeft.x += this.m_Lane3.position.x - stageLeft.transform.Find("Left").position.x;
+                            stageLeft.transform.position = spawnLeft;
+                            stageLeft.transform.parent = this.m_LandStage.transform;
+                            this.m_StageNext[stageSize] = stageLeft;
+                            stageSize++;
                         }
                     }
                 }
-                if (num > 0)
+                if (stageSize > 0)
                 {
                     // Row enemy quota, also added to the game's total spawn count; e.g. m_GameUnit
                     // 1, m_EnemyLot 2 and two platforms give 4.
-                    int num5 = this.m_GameController.m_GameUnit * this.m_EnemyLot * num;
-                    this.m_GameController.m_TtlSpawn += num5;
-                    for (int l = 0; l < num; l++)
+                    int enemyLot = this.m_GameController.m_GameUnit * this.m_EnemyLot * stageSize;
+                    this.m_GameController.m_TtlSpawn += enemyLot;
+                    for (int l = 0; l < stageSize; l++)
                     {
                         // Each platform may first get a standing enemy on a coin flip, which uses
                         // up one of the quota.
                         if (UnityEngine.Random.Range(0, 2) == 0)
                         {
-                            num5--;
-                            int num6 = UnityEngine.Random.Range(0, this.m_EnemyTmpl.Length);
+                            enemyLot--;
+                            int randomEnemy = UnityEngine.Random.Range(0, this.m_EnemyTmpl.Length);
                             // Width from the platform's markers; enemies stand 25% to 75% of it
                             // from "Left", so a width of 4 gives offsets 1 to 3.
-                            float num7 = Mathf.Abs(this.m_StageNext[l].transform.Find("Right").position.x - this.m_StageNext[l].transform.Find("Left").position.x);
-                            Vector3 position6 = this.m_StageNext[l].transform.Find("Left").position;
-                            position6.x += UnityEngine.Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * num7;
-                            if (num6 != 0)
+                            float size = Mathf.Abs(this.m_StageNext[l].transform.Find("Right").position.x - this.m_StageNext[l].transform.Find("Left").position.x);
+                            Vector3 post = this.m_StageNext[l].transform.Find("Left").position;
+                            post.x += UnityEngine.Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * size;
+                            if (randomEnemy != C_ENEMY_TYPE_SAW)
                             {
-                                if (num6 == 1)
+                                if (randomEnemy == C_ENEMY_TYPE_TURRET)
                                 {
-                                    Vector3 position7 = this.m_EnemyTmpl[num6].transform.position;
-                                    position7.y = position6.y;
-                                    position7.x = position6.x;
-                                    GameObject gameObject6 = UnityEngine.Object.Instantiate<GameObject>(this.m_EnemyTmpl[num6], position7, Quaternion.identity);
-                                    gameObject6.transform.parent = this.m_StageNext[l].transform;
+                                    Vector3 turret = this.m_EnemyTmpl[randomEnemy].transform.position;
+                                    turret.y = post.y;
+                                    turret.x = post.x;
+                                    GameObject turretObj = UnityEngine.Object.Instantiate<GameObject>(this.m_EnemyTmpl[randomEnemy], turret, Quaternion.identity);
+                                    turretObj.transform.parent = this.m_StageNext[l].transform;
                                 }
                             }
                             else
                             {
-                                Vector3 position8 = this.m_EnemyTmpl[num6].transform.position;
-                                position8.y = position6.y;
-                                position8.x = position6.x;
-                                GameObject gameObject7 = UnityEngine.Object.Instantiate<GameObject>(this.m_EnemyTmpl[num6], position8, Quaternion.identity);
-                                gameObject7.transform.parent = this.m_StageNext[l].transform;
+                                Vector3 saw = this.m_EnemyTmpl[randomEnemy].transform.position;
+                                saw.y = post.y;
+                                saw.x = post.x;
+                                GameObject sawObj = UnityEngine.Object.Instantiate<GameObject>(this.m_EnemyTmpl[randomEnemy], saw, Quaternion.identity);
+                                sawObj.transform.parent = this.m_StageNext[l].transform;
                             }
                         }
                     }
                     // The remaining quota goes to m_Enemy2Tmpl entries on randomly chosen
                     // platforms of this row, so one platform may get several.
-                    if (num5 > 0)
+                    if (enemyLot > 0)
                     {
-                        for (int m = 0; m < num5; m++)
+                        for (int m = 0; m < enemyLot; m++)
                         {
-                            int num8 = UnityEngine.Random.Range(0, this.m_Enemy2Tmpl.Length);
-                            int num9 = UnityEngine.Random.Range(0, num);
-                            float num10 = Mathf.Abs(this.m_StageNext[num9].transform.Find("Right").position.x - this.m_StageNext[num9].transform.Find("Left").position.x);
-                            Vector3 position9 = this.m_StageNext[num9].transform.Find("Left").position;
-                            switch (num8)
+                            int randomEnemyKind = UnityEngine.Random.Range(0, this.m_Enemy2Tmpl.Length);
+                            int spawnStage = UnityEngine.Random.Range(0, stageSize);
+                            float size = Mathf.Abs(this.m_StageNext[spawnStage].transform.Find("Right").position.x - this.m_StageNext[spawnStage].transform.Find("Left").position.x);
+                            Vector3 post = this.m_StageNext[spawnStage].transform.Find("Left").position;
+                            switch (randomEnemyKind)
                             {
-                                case 0:
+                                case C_ENEMY_TYPE_NINJA:
                                     {
-                                        Vector3 position10 = this.m_Enemy2Tmpl[num8].transform.position;
-                                        position10.y = position9.y;
-                                        position10.x = position9.x + UnityEngine.Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * num10;
-                                        GameObject gameObject8 = UnityEngine.Object.Instantiate<GameObject>(this.m_Enemy2Tmpl[num8], position10, Quaternion.identity);
-                                        gameObject8.transform.parent = this.m_StageNext[num9].transform;
+                                        Vector3 ninja = this.m_Enemy2Tmpl[randomEnemyKind].transform.position;
+                                        ninja.y = post.y;
+                                        ninja.x = post.x + UnityEngine.Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * size;
+                                        GameObject ninjaObj = UnityEngine.Object.Instantiate<GameObject>(this.m_Enemy2Tmpl[randomEnemyKind], ninja, Quaternion.identity);
+                                        ninjaObj.transform.parent = this.m_StageNext[spawnStage].transform;
                                         break;
                                     }
-                                case 1:
+                                case C_ENEMY_TYPE_ROBOT:
                                     {
-                                        Vector3 position11 = this.m_Enemy2Tmpl[num8].transform.position;
-                                        position11.y = position9.y;
+                                        Vector3 robot = this.m_Enemy2Tmpl[randomEnemyKind].transform.position;
+                                        robot.y = post.y;
                                         // Robots start at the 25% point and patrol between 25% and
                                         // 75%; "Left" at x -2 with width 4 gives a start and left
                                         // post of -1 and a right post of 1.
-                                        position11.x = position9.x + num10 * C_ENEMY_POST_LEFT;
-                                        GameObject gameObject9 = UnityEngine.Object.Instantiate<GameObject>(this.m_Enemy2Tmpl[num8], position11, Quaternion.identity);
-                                        gameObject9.GetComponent<SpiderController>().m_RightPost = position9.x + num10 * C_ENEMY_POST_RIGHT;
-                                        gameObject9.GetComponent<SpiderController>().m_LeftPost = position9.x + num10 * C_ENEMY_POST_LEFT;
-                                        gameObject9.transform.parent = this.m_StageNext[num9].transform;
+                                        robot.x = post.x + size * C_ENEMY_POST_LEFT;
+                                        GameObject robotObj = UnityEngine.Object.Instantiate<GameObject>(this.m_Enemy2Tmpl[randomEnemyKind], robot, Quaternion.identity);
+                                        robotObj.GetComponent<SpiderController>().m_RightPost = post.x + size * C_ENEMY_POST_RIGHT;
+                                        robotObj.GetComponent<SpiderController>().m_LeftPost = post.x + size * C_ENEMY_POST_LEFT;
+                                        robotObj.transform.parent = this.m_StageNext[spawnStage].transform;
                                         break;
                                     }
-                                case 2:
+                                case C_ENEMY_TYPE_RIFLE:
                                     {
-                                        Vector3 position12 = this.m_Enemy2Tmpl[num8].transform.position;
-                                        position12.y = position9.y;
-                                        position12.x = position9.x + UnityEngine.Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * num10;
-                                        GameObject gameObject10 = UnityEngine.Object.Instantiate<GameObject>(this.m_Enemy2Tmpl[num8], position12, Quaternion.identity);
-                                        gameObject10.GetComponent<RifleController>().m_RightPost = position9.x + num10 * C_ENEMY_POST_RIGHT;
-                                        gameObject10.GetComponent<RifleController>().m_LeftPost = position9.x + num10 * C_ENEMY_POST_LEFT;
-                                        gameObject10.transform.parent = this.m_StageNext[num9].transform;
+                                        Vector3 rifle = this.m_Enemy2Tmpl[randomEnemyKind].transform.position;
+                                        rifle.y = post.y;
+                                        rifle.x = post.x + UnityEngine.Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * size;
+                                        GameObject rifleObj = UnityEngine.Object.Instantiate<GameObject>(this.m_Enemy2Tmpl[randomEnemyKind], rifle, Quaternion.identity);
+                                        rifleObj.GetComponent<RifleController>().m_RightPost = post.x + size * C_ENEMY_POST_RIGHT;
+                                        rifleObj.GetComponent<RifleController>().m_LeftPost = post.x + size * C_ENEMY_POST_LEFT;
+                                        rifleObj.transform.parent = this.m_StageNext[spawnStage].transform;
                                         break;
                                     }
-                                case 3:
+                                case C_ENEMY_TYPE_BLADE:
                                     {
-                                        Vector3 position13 = this.m_Enemy2Tmpl[num8].transform.position;
+                                        Vector3 blade = this.m_Enemy2Tmpl[randomEnemyKind].transform.position;
                                         // Blade enemies start in the first quarter and get the
                                         // platform's own "Left" and "Right" transforms as posts
                                         // instead of fixed x values.
-                                        position13.x = position9.x + UnityEngine.Random.Range(0f, C_ENEMY_POST_LEFT) * num10;
-                                        position13.y = position9.y;
-                                        GameObject gameObject11 = UnityEngine.Object.Instantiate<GameObject>(this.m_Enemy2Tmpl[num8], position13, Quaternion.identity);
-                                        gameObject11.GetComponent<BladeManController>().m_RightPost = this.m_StageNext[num9].transform.Find("Right");
-                                        gameObject11.GetComponent<BladeManController>().m_LeftPost = this.m_StageNext[num9].transform.Find("Left");
-                                        gameObject11.transform.parent = this.m_StageNext[num9].transform;
+                                        blade.x = post.x + UnityEngine.Random.Range(0f, C_ENEMY_POST_LEFT) * size;
+                                        blade.y = post.y;
+                                        GameObject bladeObj = UnityEngine.Object.Instantiate<GameObject>(this.m_Enemy2Tmpl[randomEnemyKind], blade, Quaternion.identity);
+                                        bladeObj.GetComponent<BladeManController>().m_RightPost = this.m_StageNext[spawnStage].transform.Find("Right");
+                                        bladeObj.GetComponent<BladeManController>().m_LeftPost = this.m_StageNext[spawnStage].transform.Find("Left");
+                                        bladeObj.transform.parent = this.m_StageNext[spawnStage].transform;
                                         break;
                                     }
                             }
@@ -498,14 +498,14 @@ namespace Turbin
                     if (this.m_GemCounter == this.m_GemInterval)
                     {
                         this.m_GemCounter = 0;
-                        Vector3 position14 = this.m_WeaponTmpl.transform.position;
-                        position14.x = this.m_RightWall.position.x;
-                        position14.y = this.m_Lane3.position.y;
+                        Vector3 weapon = this.m_WeaponTmpl.transform.position;
+                        weapon.x = this.m_RightWall.position.x;
+                        weapon.y = this.m_Lane3.position.y;
                         // Target stage 10 routes a clear gem dropped by this orb back to this
                         // controller's OnEnemyClear.
-                        GameObject gameObject12 = UnityEngine.Object.Instantiate<GameObject>(this.m_WeaponTmpl, position14, Quaternion.identity);
-                        gameObject12.GetComponent<SphereController>().m_TargetStage = 10;
-                        gameObject12.transform.parent = this.m_LandStage.transform;
+                        GameObject weaponObj = UnityEngine.Object.Instantiate<GameObject>(this.m_WeaponTmpl, weapon, Quaternion.identity);
+                        weaponObj.GetComponent<SphereController>().m_TargetStage = 10;
+                        weaponObj.transform.parent = this.m_LandStage.transform;
                     }
                     this.m_BossCounter++;
                     if (this.m_BossCounter > this.m_BossInterval)
@@ -514,53 +514,53 @@ namespace Turbin
                         // full-width floor with the boss on it, two inactive lift platforms above,
                         // then a full-width top.
                         this.m_LaneTop += this.m_LaneSpace;
-                        Vector3 position15 = this.m_StageTmpl[this.m_StageTmpl.Length - 1].transform.position;
-                        position15.y = this.m_LaneTop;
-                        GameObject gameObject13 = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[this.m_StageTmpl.Length - 1], position15, Quaternion.identity);
-                        position15.x += this.m_Lane3.position.x - gameObject13.transform.Find("Left").position.x;
-                        gameObject13.transform.position = position15;
-                        gameObject13.transform.parent = this.m_LandStage.transform;
-                        Vector3 position16 = this.m_BossTmpl.transform.position;
-                        position16.y = this.m_LaneTop;
-                        position16.x = (this.m_Lane1.position.x + this.m_Lane3.position.x) / 2f;
-                        GameObject gameObject14 = UnityEngine.Object.Instantiate<GameObject>(this.m_BossTmpl, position16, Quaternion.identity);
+                        Vector3 spawn = this.m_StageTmpl[this.m_StageTmpl.Length - 1].transform.position;
+                        spawn.y = this.m_LaneTop;
+                        GameObject stage = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[this.m_StageTmpl.Length - 1], spawn, Quaternion.identity);
+                        spawn.x += this.m_Lane3.position.x - stage.transform.Find("Left").position.x;
+                        stage.transform.position = spawn;
+                        stage.transform.parent = this.m_LandStage.transform;
+                        Vector3 boss = this.m_BossTmpl.transform.position;
+                        boss.y = this.m_LaneTop;
+                        boss.x = (this.m_Lane1.position.x + this.m_Lane3.position.x) / 2f;
+                        GameObject bossObj = UnityEngine.Object.Instantiate<GameObject>(this.m_BossTmpl, boss, Quaternion.identity);
                         // Moves the boss so its "Spawn" child, not its pivot, sits at the floor
                         // height.
-                        position16.y += this.m_LaneTop - gameObject14.transform.Find("Spawn").position.y;
-                        gameObject14.transform.position = position16;
-                        gameObject14.transform.SendMessage("SetTargetStage", 10);
+                        boss.y += this.m_LaneTop - bossObj.transform.Find("Spawn").position.y;
+                        bossObj.transform.position = boss;
+                        bossObj.transform.SendMessage("SetTargetStage", 10);
                         // Bosses hang under this object instead of m_LandStage, so the height
                         // sweep skips them and OnEnemyClear's second pass reaches them.
-                        gameObject14.transform.parent = base.transform;
-                        GameObject[] array = new GameObject[2];
+                        bossObj.transform.parent = base.transform;
+                        GameObject[] bossLift = new GameObject[2];
                         this.m_LaneTop += this.m_LaneSpace;
-                        position15 = this.m_StageTmpl[0].transform.position;
-                        position15.y = this.m_LaneTop;
-                        gameObject13 = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[0], position15, Quaternion.identity);
-                        position15.x += this.m_Lane3.position.x - gameObject13.transform.Find("Left").position.x;
-                        gameObject13.transform.position = position15;
-                        gameObject13.transform.parent = this.m_LandStage.transform;
+                        spawn = this.m_StageTmpl[0].transform.position;
+                        spawn.y = this.m_LaneTop;
+                        stage = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[0], spawn, Quaternion.identity);
+                        spawn.x += this.m_Lane3.position.x - stage.transform.Find("Left").position.x;
+                        stage.transform.position = spawn;
+                        stage.transform.parent = this.m_LandStage.transform;
                         // Lift platforms start inactive and are passed to the boss through
                         // SetLiftStage as a two-element array, lower one first.
-                        gameObject13.SetActive(false);
-                        array[0] = gameObject13;
+                        stage.SetActive(false);
+                        bossLift[0] = stage;
                         this.m_LaneTop += this.m_LaneSpace;
-                        position15 = this.m_StageTmpl[0].transform.position;
-                        position15.y = this.m_LaneTop;
-                        gameObject13 = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[0], position15, Quaternion.identity);
-                        position15.x += this.m_Lane3.position.x - gameObject13.transform.Find("Left").position.x;
-                        gameObject13.transform.position = position15;
-                        gameObject13.transform.parent = this.m_LandStage.transform;
-                        gameObject13.SetActive(false);
-                        array[1] = gameObject13;
-                        gameObject14.transform.SendMessage("SetLiftStage", array);
+                        spawn = this.m_StageTmpl[0].transform.position;
+                        spawn.y = this.m_LaneTop;
+                        stage = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[0], spawn, Quaternion.identity);
+                        spawn.x += this.m_Lane3.position.x - stage.transform.Find("Left").position.x;
+                        stage.transform.position = spawn;
+                        stage.transform.parent = this.m_LandStage.transform;
+                        stage.SetActive(false);
+                        bossLift[1] = stage;
+                        bossObj.transform.SendMessage("SetLiftStage", bossLift);
                         this.m_LaneTop += this.m_LaneSpace;
-                        position15 = this.m_StageTmpl[this.m_StageTmpl.Length - 1].transform.position;
-                        position15.y = this.m_LaneTop;
-                        gameObject13 = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[this.m_StageTmpl.Length - 1], position15, Quaternion.identity);
-                        position15.x += this.m_Lane3.position.x - gameObject13.transform.Find("Left").position.x;
-                        gameObject13.transform.position = position15;
-                        gameObject13.transform.parent = this.m_LandStage.transform;
+                        spawn = this.m_StageTmpl[this.m_StageTmpl.Length - 1].transform.position;
+                        spawn.y = this.m_LaneTop;
+                        stage = UnityEngine.Object.Instantiate<GameObject>(this.m_StageTmpl[this.m_StageTmpl.Length - 1], spawn, Quaternion.identity);
+                        spawn.x += this.m_Lane3.position.x - stage.transform.Find("Left").position.x;
+                        stage.transform.position = spawn;
+                        stage.transform.parent = this.m_LandStage.transform;
                         this.m_BossCounter = 0;
                     }
                 }
