@@ -61,21 +61,21 @@ public class SphereController : MonoBehaviour
         this.m_PictureController.SpawnExpl(base.transform.position);
         this.m_IsDestroyed = true;
         Object.Destroy(base.GetComponent<Collider2D>());
-        // Rolls 1 to 17; num2 moves to the first bound the roll does not exceed, so 10, above 9
-        // and at most 11, gives index 3, while 1 to 3 stay at index 0.
-        int num = UnityEngine.Random.Range(1, C_BULLET_CASH);
-        int num2 = 0;
+        // Rolls 1 to 17; bulletType moves to the first bound the roll does not exceed, so 10, above
+        // 9 and at most 11, gives index 3, while 1 to 3 stay at index 0.
+        int roll = UnityEngine.Random.Range(1, C_BULLET_CASH);
+        int bulletType = 0;
         for (int i = 1; i < this.c_BulletCash.Length; i++)
         {
-            if (num > this.c_BulletCash[num2] && num <= this.c_BulletCash[i])
+            if (roll > this.c_BulletCash[bulletType] && roll <= this.c_BulletCash[i])
             {
-                num2 = i;
+                bulletType = i;
             }
         }
-        GameObject gameObject = Object.Instantiate<GameObject>(this.m_BulletType[num2], base.gameObject.transform.position, Quaternion.identity);
-        gameObject.GetComponent<GemController>().m_TargetStage = this.m_TargetStage;
+        GameObject gem = Object.Instantiate<GameObject>(this.m_BulletType[bulletType], base.gameObject.transform.position, Quaternion.identity);
+        gem.GetComponent<GemController>().m_TargetStage = this.m_TargetStage;
         // Pushes the gem with equal x and y force of m_Force.
-        gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(this.m_Force, this.m_Force));
+        gem.GetComponent<Rigidbody2D>().AddForce(new Vector2(this.m_Force, this.m_Force));
         base.GetComponent<SpriteRenderer>().enabled = false;
     }
 

@@ -302,11 +302,11 @@ namespace Ship {
 
                     //敵が1体以上いるか
                     if (m_LandStage.transform.GetChild(surface).childCount > 0) {
-                        for (int num = m_LandStage.transform.GetChild(surface).childCount - 1; num >= 0; num--) {
+                        for (int enemy = m_LandStage.transform.GetChild(surface).childCount - 1; enemy >= 0; enemy--) {
 
                             //タグがバズーカならば
-                            if (m_LandStage.transform.GetChild(surface).GetChild(num).tag == "Bazoka") {
-                                m_LandStage.transform.GetChild(surface).GetChild(num).GetComponent<EnemyController>().OnEnemyDead(100);
+                            if (m_LandStage.transform.GetChild(surface).GetChild(enemy).tag == "Bazoka") {
+                                m_LandStage.transform.GetChild(surface).GetChild(enemy).GetComponent<EnemyController>().OnEnemyDead(100);
                             }
                         }
                     }

@@ -444,16 +444,16 @@ namespace Skyfall {
                     //敵が1体以上いるか
                     if (m_LandStage.transform.GetChild(surface).childCount > 0)
                     {
-                        for (int num = m_LandStage.transform.GetChild(surface).childCount - 1; num >= 0; num--)
+                        for (int enemy = m_LandStage.transform.GetChild(surface).childCount - 1; enemy >= 0; enemy--)
                         {
 
                             //タグがバズーカならば
-                            if (m_LandStage.transform.GetChild(surface).GetChild(num).tag == "Bazoka")
+                            if (m_LandStage.transform.GetChild(surface).GetChild(enemy).tag == "Bazoka")
                             {
                                 //デッドゾーンより上にいる場合のみ破壊する
-                                if (m_LandStage.transform.GetChild(surface).GetChild(num).position.y < m_LeftWall.position.y)
+                                if (m_LandStage.transform.GetChild(surface).GetChild(enemy).position.y < m_LeftWall.position.y)
                                 {
-                                    m_LandStage.transform.GetChild(surface).GetChild(num).GetComponent<EnemyController>().OnEnemyDead(100);
+                                    m_LandStage.transform.GetChild(surface).GetChild(enemy).GetComponent<EnemyController>().OnEnemyDead(100);
                                 }
                             }
                         }
