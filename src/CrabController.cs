@@ -67,7 +67,7 @@ public class CrabController : VehicleController
     {
         if (m_EnemyState == C_BOSS_HIDE)
         {
-            if (m_GameControl.m_BossState == 3)
+            if (m_GameControl.m_BossState == GameController.C_BOSS_FIRE)
             {
                 GetComponent<BoxCollider2D>().enabled = true;
                 m_EnemyState = 2;

@@ -73,8 +73,8 @@ public class EnemyController : MonoBehaviour
 
     public void OnEnemyDead(int p_BulletPower)
     {
-        if (m_GameController.gameState != 2 &&
-            m_GameController.gameState != 4)
+        if (m_GameController.gameState != GameController.GAME_START &&
+            m_GameController.gameState != GameController.GAME_CONGA)
         {
             return;
         }

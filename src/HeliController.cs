@@ -102,7 +102,7 @@ public class HeliController : VehicleController
             t_HeliMove.x += m_FireDirect * t_MoveStep;
             transform.position = t_HeliMove;
 
-            if (m_GameControl.gameState == 2)
+            if (m_GameControl.gameState == C_GAME_PLAY)
             {
                 m_SpawnDist -= Time.deltaTime * m_SpawnSpeed;
                 if (m_SpawnDist < 0.0f && m_SpawnSize > 0)

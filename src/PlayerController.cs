@@ -99,7 +99,7 @@ public class PlayerController : MonoBehaviour
 
         m_JumpCheck = true;
 
-        m_GameController.gameState = 2;
+        m_GameController.gameState = GameController.GAME_START;
 
         m_WeaponController.m_BlindTime = C_SPAWN_TIME;
         m_Armour.SetActive(true);
@@ -204,7 +204,7 @@ public class PlayerController : MonoBehaviour
         m_flyCheck = flyCheck;
         m_SwimCheck = swimCheck;
 
-        if(m_GameController.gameState == 4)
+        if(m_GameController.gameState == GameController.GAME_CONGA)
         {
             if (m_JumpCheck)
                 m_AnimState = C_PLAYER_IDLE;

@@ -217,7 +217,7 @@ public class WeaponController : MonoBehaviour
 
     public void OnFire()
     {
-        if (m_GameController.gameState != 2)
+        if (m_GameController.gameState != GameController.GAME_START)
             return;
 
         if ((m_PlayerController.m_AnimState == PlayerController.C_PLAYER_SWIM) && ((m_PlayerController.m_ShootState == PlayerController.C_SHOOT_STANDDOWN) || (m_PlayerController.m_ShootState == PlayerController.C_SHOOT_MOVEDOWN)))

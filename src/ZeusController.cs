@@ -39,7 +39,7 @@ public class ZeusController : VehicleController {
 	// Update is called once per frame
 	void Update () {
 		if (m_EnemyState == C_BOSS_HIDE) {
-			if (m_GameControl.m_BossState == 3) {
+			if (m_GameControl.m_BossState == GameController.C_BOSS_FIRE) {
 				GetComponent<BoxCollider2D>().enabled = true;
 				m_EnemyState = 2;
 				m_MoveRange = Mathf.Abs(m_RightWall.position.x - m_LeftWall.position.x);

@@ -2,8 +2,8 @@
  * Scrolls the main camera right toward a target x that only ever grows as the player advances,
  * stepping at m_CamSpeed without passing it. While catching up, backdrop pieces drift at half the
  * camera's step, and backdrop or ground pieces left of m_LeftWall by a full spacing jump to the
- * right end of their row. Once FixedUpdate turns m_BossState from 2 to 3, the target stops
- * following the player.
+ * right end of their row. Once FixedUpdate turns m_BossState from C_BOSS_ATTACK to C_BOSS_FIRE,
+ * the target stops following the player.
  */
 using UnityEngine;
 
@@ -43,11 +43,11 @@ namespace City
 
         void FixedUpdate()
         {
-            if (m_GameController.m_BossState == 2)
+            if (m_GameController.m_BossState == GameController.C_BOSS_ATTACK)
             {
                 // Setting 3 here makes this run once and stops Update from raising the target
                 // again; e.g. target 10, spawn 30 gives 20.
-                m_GameController.m_BossState = 3;
+                m_GameController.m_BossState = GameController.C_BOSS_FIRE;
                 m_CameraPost.x += (m_GameController.m_BossSpawn.x - m_CameraPost.x) / 2;
             }
         }
@@ -125,7 +125,7 @@ namespace City
             }
 
             // Runs even when the camera has caught up.
-            if (m_GameController.m_BossState == 3)
+            if (m_GameController.m_BossState == GameController.C_BOSS_FIRE)
                 return;
 
             if(m_PlayerBody.position.x > m_BossSwitch.position.x)

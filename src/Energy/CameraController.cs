@@ -21,15 +21,15 @@ namespace Energy
 			m_LaneOffset = m_Lane3.position.y - m_Lane2.position.y;
 		}
 		void FixedUpdate() {
-			if (m_GameController.m_BossState == 2) {
-				m_GameController.m_BossState = 3;
+			if (m_GameController.m_BossState == GameController.C_BOSS_ATTACK) {
+				m_GameController.m_BossState = GameController.C_BOSS_FIRE;
 				float aLift = m_GameController.m_BossSpawn.y - (m_Lane2.position.y + (m_CameraPost.y - Camera.main.transform.position.y));
 				m_CameraPost.y += aLift;
 			}
 		}
 		// Update is called once per frame
 		void Update () {
-			if (m_GameController.gameState != 2) {
+			if (m_GameController.gameState != GameController.GAME_START) {
 				return;
 			}
 			Vector3 pos = Camera.main.transform.position;
@@ -68,7 +68,7 @@ namespace Energy
 				vHorizon.y = traBottom.position.y - m_BackDist;
 			}
 			traHorizon.position = vHorizon;
-			if (m_GameController.m_BossState == 3) {
+			if (m_GameController.m_BossState == GameController.C_BOSS_FIRE) {
 				return;
 			}
 			if (m_PlayerPost.position.y > m_BossSwitch.position.y) {

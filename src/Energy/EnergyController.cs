@@ -57,7 +57,7 @@ namespace Energy {
 		}
 		// Update is called once per frame
 		void Update () {
-			if (m_GameController.gameState == 4) {
+			if (m_GameController.gameState == GameController.GAME_CONGA) {
 				if (m_StageClear == false) {
 					OnEnemyClear();
 					m_StageClear = true;

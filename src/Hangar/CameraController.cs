@@ -30,12 +30,12 @@ namespace Hangar{
 
 		// Update is called once per frame
 		void  FixedUpdate () {
-			if (m_GameController.m_BossState == 2) {
-				m_GameController.m_BossState = 3;
+			if (m_GameController.m_BossState == GameController.C_BOSS_ATTACK) {
+				m_GameController.m_BossState = GameController.C_BOSS_FIRE;
 			}
 		}
 		void Update () {
-			if (m_GameController.gameState != 2) {
+			if (m_GameController.gameState != GameController.GAME_START) {
 				return;
 			}
 			Vector3 currCamPost = Camera.main.transform.position;
@@ -65,7 +65,7 @@ namespace Hangar{
 				lastBack.transform.position = post;
 			}
 
-			if (m_GameController.m_BossState == 3) {
+			if (m_GameController.m_BossState == GameController.C_BOSS_FIRE) {
 				return;
 			}
 			float liftMove = Time.deltaTime * m_LiftSpeed;

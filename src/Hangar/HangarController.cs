@@ -78,7 +78,7 @@ namespace Hangar
 		
 		// Update is called once per frame
 		void Update () {
-			if(m_GameController.gameState == 4) {
+			if(m_GameController.gameState == GameController.GAME_CONGA) {
 				if(!m_StageClear) {
 					OnEnemyClear();
 					m_StageClear = true;

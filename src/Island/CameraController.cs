@@ -19,15 +19,15 @@ namespace Island
 		}
 		
 		void FixedUpdate() {
-			if(m_GameController.m_BossState == 2) {
-				m_GameController.m_BossState = 3;
+			if(m_GameController.m_BossState == GameController.C_BOSS_ATTACK) {
+				m_GameController.m_BossState = GameController.C_BOSS_FIRE;
 				m_CameraPost.x += (m_GameController.m_BossSpawn.x - m_CameraPost.x)/2.0f;
 			}
 		}
 		
 		// Update is called once per frame
 		void Update () {
-			if(m_GameController.gameState!= 2) return;
+			if(m_GameController.gameState!= GameController.GAME_START) return;
 			
 			Vector3 currentPos = Camera.main.transform.position;
 			if(currentPos.x < m_CameraPost.x) {
@@ -43,7 +43,7 @@ namespace Island
 				Camera.main.transform.position = currentPos;
 			}
 			
-			if(m_GameController.m_BossState == 3) return;
+			if(m_GameController.m_BossState == GameController.C_BOSS_FIRE) return;
 			
 			if(m_PlayerPost.position.x > m_BossSwitch.position.x) {
 				Vector3 boss = m_BossSwitch.position;

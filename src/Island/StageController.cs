@@ -54,7 +54,7 @@ namespace Island
 		
 		// Update is called once per frame
 		void Update () {
-			if(m_GameController.gameState == 4) {
+			if(m_GameController.gameState == GameController.GAME_CONGA) {
 				if(!m_StageClear) {
 					OnEnemyClear();
 					m_StageClear = true;

@@ -33,9 +33,9 @@ namespace Jungle
         // Update is called once per frame
         private void FixedUpdate()
         {
-            if (m_GameController.m_BossState == 2)
+            if (m_GameController.m_BossState == GameController.C_BOSS_ATTACK)
             {
-                m_GameController.m_BossState = 3;
+                m_GameController.m_BossState = GameController.C_BOSS_FIRE;
             }
         }
         void Update()
@@ -113,7 +113,7 @@ namespace Jungle
             // --------------------------------------------------
 
             // もうボスだったら中止。
-            if (m_GameController.m_BossState == 3)
+            if (m_GameController.m_BossState == GameController.C_BOSS_FIRE)
                 return;
 
             // ボスゾーン座標へプレイヤーに付けて移動する。

@@ -19,8 +19,8 @@ namespace Royalty {
     	}
     	
     	void FixedUpdate(){
-    		if(m_GameController.m_BossState == 2){
-    			m_GameController.m_BossState = 3;
+    		if(m_GameController.m_BossState == GameController.C_BOSS_ATTACK){
+    			m_GameController.m_BossState = GameController.C_BOSS_FIRE;
     			float dist = m_GameController.m_BossSpawn.y - (m_Lane2.position.y + (m_CameraPost.y - Camera.main.transform.position.y));
     			m_CameraPost.y += dist;
     		}
@@ -63,7 +63,7 @@ namespace Royalty {
     		}
     		ShiftTop.position = st;
     		
-    		if(m_GameController.m_BossState == 3)return;
+    		if(m_GameController.m_BossState == GameController.C_BOSS_FIRE)return;
     		
     		if(m_PlayerPost.position.y > m_BossSwitch.position.y){
     			Vector3 sw = m_BossSwitch.position;

@@ -17,8 +17,8 @@ namespace Ship {
     	}
     	
     	void FixedUpdate(){
-    		if(m_GameController.m_BossState == 2){
-    			m_GameController.m_BossState = 3;
+    		if(m_GameController.m_BossState == GameController.C_BOSS_ATTACK){
+    			m_GameController.m_BossState = GameController.C_BOSS_FIRE;
     			m_CameraPost.x += ((m_GameController.m_BossSpawn.x - m_CameraPost.x)/2);
     		}
     	}
@@ -50,7 +50,7 @@ namespace Ship {
     			}
     		}
     
-    		if(m_GameController.m_BossState == 3)return;
+    		if(m_GameController.m_BossState == GameController.C_BOSS_FIRE)return;
     		
     		if(m_PlayerBody.position.x > m_BossSwitch.position.x){
     			Vector3 sw = m_BossSwitch.position;
