@@ -13,12 +13,12 @@ public class CroachController : MonoBehaviour
 
         if (transform.position.x < m_EnemyController.m_PlayerPost.position.x)
         {
-            m_EnemyDirect = (int)EnemyController.C_DIRECT_RIGHT;
+            m_EnemyDirect = EnemyController.C_DIRECT_RIGHT;
             gameObject.transform.Rotate(0f, 180f, 0f);
         }
         else
         {
-            m_EnemyDirect = (int)EnemyController.C_DIRECT_LEFT;
+            m_EnemyDirect = EnemyController.C_DIRECT_LEFT;
         }
     }
     void Update()

@@ -243,7 +243,7 @@ public class KnifeController : MonoBehaviour
                         swordPost.x = m_SwordPost.position.x;
                         swordPost.y = m_SwordPost.position.y;
                         GameObject sword = Instantiate(m_SwordTmpl, swordPost, Quaternion.identity);
-                        Vector2 dir = new Vector2((float)m_EnemyDirect, 0);
+                        Vector2 dir = new Vector2(m_EnemyDirect, 0);
                         sword.GetComponent<Rigidbody2D>().velocity = m_SwordSpeed * dir;
                         if(m_EnemyDirect == -1)
                         {

@@ -224,28 +224,28 @@ namespace Ship {
                             if (lot > 0) {
                                 for (int count = 0; count < lot; count++) {
 
-                                    int enemy_count = Random.Range(0, m_Enemy2Tmpl.Length);
-                                    Vector3 post = m_Enemy2Tmpl[enemy_count].transform.position;
+                                    int enemy_type = Random.Range(0, m_Enemy2Tmpl.Length);
+                                    Vector3 post = m_Enemy2Tmpl[enemy_type].transform.position;
 
-                                    if (enemy_count == C_ENEMY_TYPE_RIFLE) {
+                                    if (enemy_type == C_ENEMY_TYPE_RIFLE) {
                                         post.x = left.x + Random.Range(0f, C_ENEMY_POST_LEFT * dist);
                                         post.y = left.y;
-                                        GameObject enemy = Instantiate(m_Enemy2Tmpl[enemy_count], post, Quaternion.identity);
+                                        GameObject enemy = Instantiate(m_Enemy2Tmpl[enemy_type], post, Quaternion.identity);
                                         enemy.GetComponent<RifleController>().m_RightPost = post.x + (dist * C_ENEMY_MOVE_RANGE);
                                         enemy.GetComponent<RifleController>().m_LeftPost = post.x;
                                         enemy.transform.parent = group.transform;
                                     }
-                                    else if (enemy_count == C_ENEMY_TYPE_BLADE) {
+                                    else if (enemy_type == C_ENEMY_TYPE_BLADE) {
                                         post.x = left.x + Random.Range(0, C_ENEMY_POST_LEFT) * dist;
                                         post.y = left.y;
-                                        GameObject enemy = Instantiate(m_Enemy2Tmpl[enemy_count], post, Quaternion.identity);
+                                        GameObject enemy = Instantiate(m_Enemy2Tmpl[enemy_type], post, Quaternion.identity);
                                         enemy.GetComponent<BladeManController>().m_RightPost = group.transform.Find("Right");
                                         enemy.GetComponent<BladeManController>().m_LeftPost = group.transform.Find("Left");
                                         enemy.transform.parent = group.transform;
                                     }
                                     else {
                                         post.x = left.x + dist * Random.Range(0.25f, C_ENEMY_POST_RIGHT);
-                                        GameObject enemy = Instantiate(m_Enemy2Tmpl[enemy_count], post, Quaternion.identity);
+                                        GameObject enemy = Instantiate(m_Enemy2Tmpl[enemy_type], post, Quaternion.identity);
                                         post.y += left.y - enemy.transform.Find("JumpCheck").position.y;
                                         enemy.transform.position = post;
                                         enemy.transform.parent = group.transform;

@@ -264,7 +264,7 @@ namespace Skyfall {
                             post.z = m_EnemyTmpl[enemy_type].transform.position.z;
                             switch (enemy_type)
                             {
-                                case (int)C_ENEMY_TYPE_BAKA:
+                                case C_ENEMY_TYPE_BAKA:
                                     GameObject gunner = Instantiate(m_EnemyTmpl[enemy_type], post, Quaternion.identity);
                                     post.y -= gunner.transform.Find("Spawn").position.y - post.y;
                                     gunner.transform.position = post;
@@ -272,7 +272,7 @@ namespace Skyfall {
                                     gunner.GetComponent<GunnerController>().m_LeftPost = m_StageNext[rand].transform.Find("Left");
                                     gunner.transform.parent = m_StageNext[rand].transform;
                                     break;
-                                case (int)C_ENEMY_TYPE_HOLE:
+                                case C_ENEMY_TYPE_HOLE:
                                     GameObject hole = Instantiate(m_EnemyTmpl[enemy_type], post, Quaternion.identity);
                                     hole.transform.parent = m_StageNext[rand].transform;
                                     break;
@@ -292,23 +292,23 @@ namespace Skyfall {
                             Vector3 post = Vector3.Lerp(m_StageNext[rand_size].transform.Find("Left").position,
                            m_StageNext[rand_size].transform.Find("Right").position,
                             Random.Range(0.0f, 1.0f));
-                            int enemy_count = Random.Range(0, m_Enemy2Tmpl.Length);
-                            post.z = m_Enemy2Tmpl[enemy_count].transform.position.z;
+                            int enemy_type = Random.Range(0, m_Enemy2Tmpl.Length);
+                            post.z = m_Enemy2Tmpl[enemy_type].transform.position.z;
 
-                            switch (enemy_count)
+                            switch (enemy_type)
                             {
-                                case (int)C_ENEMY_TYPE_NINJA1:
-                                    GameObject ninja1 = Instantiate(m_Enemy2Tmpl[enemy_count], post, Quaternion.identity);
+                                case C_ENEMY_TYPE_NINJA1:
+                                    GameObject ninja1 = Instantiate(m_Enemy2Tmpl[enemy_type], post, Quaternion.identity);
                                     ninja1.transform.parent = m_StageNext[rand_size].transform;
                                     break;
-                                case (int)C_ENEMY_TYPE_RIFLE2:
-                                    GameObject rifle2 = Instantiate(m_Enemy2Tmpl[enemy_count], post, Quaternion.identity);
+                                case C_ENEMY_TYPE_RIFLE2:
+                                    GameObject rifle2 = Instantiate(m_Enemy2Tmpl[enemy_type], post, Quaternion.identity);
                                     rifle2.GetComponent<Rifle2Controller>().m_RightPost = m_StageNext[rand_size].transform.Find("Right");
                                     rifle2.GetComponent<Rifle2Controller>().m_LeftPost = m_StageNext[rand_size].transform.Find("Left");
                                     rifle2.transform.parent = m_StageNext[rand_size].transform;
                                     break;
-                                case (int)C_ENEMY_TYPE_BLADE:
-                                    GameObject blade = Instantiate(m_Enemy2Tmpl[enemy_count], post, Quaternion.identity);
+                                case C_ENEMY_TYPE_BLADE:
+                                    GameObject blade = Instantiate(m_Enemy2Tmpl[enemy_type], post, Quaternion.identity);
                                     blade.GetComponent<BladeManController>().m_RightPost = m_StageNext[rand_size].transform.Find("Right");
                                     blade.GetComponent<BladeManController>().m_LeftPost = m_StageNext[rand_size].transform.Find("Left");
                                     blade.transform.parent = m_StageNext[rand_size].transform;
