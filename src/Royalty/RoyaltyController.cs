@@ -134,7 +134,7 @@ namespace Royalty {
     			m_GameController.m_TtlSpawn += v_EnemyLot;
     			for(int a = 0;a < v_StageSize;a++){
     				int randomTrigger;
-    				if(Random.Range(0,0x2) == 0){
+    				if(Random.Range(0,2) == 0){
     					randomTrigger = 1;
     				}else{
     					randomTrigger = 0;
