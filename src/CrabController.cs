@@ -70,7 +70,7 @@ public class CrabController : VehicleController
             if (m_GameControl.m_BossState == GameController.C_BOSS_FIRE)
             {
                 GetComponent<BoxCollider2D>().enabled = true;
-                m_EnemyState = 2;
+                m_EnemyState = C_ENEMY_MOVE;
 
                 m_MoveRange = Mathf.Abs(m_RightWall.position.x - m_LeftWall.position.x);
                 m_MoveDist = Random.Range(C_MOVE_LOWER, C_MOVE_UPPER) * m_MoveRange;
@@ -80,13 +80,13 @@ public class CrabController : VehicleController
                 }
             }
         }
-        else if (m_EnemyState == 2)
+        else if (m_EnemyState == C_ENEMY_MOVE)
         {
             var t_MoveStep = Time.deltaTime * m_SpeedMove;
             m_MoveDist -= t_MoveStep;
             if (m_MoveDist < 0.0f)
             {
-                m_EnemyState = 1;
+                m_EnemyState = C_ENEMY_IDLE;
                 m_AttackDist = m_AttackFreq;
                 for (int count = 0; count < m_SkelAnim.Length; count++)
                 {
@@ -112,7 +112,7 @@ public class CrabController : VehicleController
                 gameObject.transform.GetComponent<Rigidbody2D>().MovePosition(t_BossPost);
             }
         }
-        else if (m_EnemyState == 1)
+        else if (m_EnemyState == C_ENEMY_IDLE)
         {
             m_AttackDist -= Time.deltaTime * m_SpeedAttack;
             if (m_AttackDist < 0.0f)
@@ -147,7 +147,7 @@ public class CrabController : VehicleController
                 m_AttackDist = m_AttackFreq;
                 if (m_SwordCounter <= 0)
                 {
-                    m_EnemyState = 2;
+                    m_EnemyState = C_ENEMY_MOVE;
                     m_MoveDist = Random.Range(C_MOVE_LOWER, C_MOVE_UPPER) * m_MoveRange;
                     for (int count = 0; count < m_SkelAnim.Length; count++)
                     {

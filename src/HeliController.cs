@@ -53,7 +53,7 @@ public class HeliController : VehicleController
         m_SpawnStop = Camera.main.transform.Find("StageTrash");
         m_SpawnStart = Camera.main.transform.Find("StageSpawn");
 
-        m_EnemyState = 1;
+        m_EnemyState = C_ENEMY_IDLE;
         m_FireDirect = C_FIRE_AHEAD;
         m_MoveRange = m_RightWall.position.x - m_LeftWall.position.x;
 

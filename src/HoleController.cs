@@ -39,7 +39,7 @@ public class HoleController : MonoBehaviour
         m_AnimCounter = m_AnimInterval;
         m_AnimKey     = 0;
 
-        m_EnemyController.m_EnemyState = 14;
+        m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_IDLE;
         m_FireDirect = -1;
         gameObject.transform.Rotate(0, 180, 0);                
     }
@@ -48,7 +48,7 @@ public class HoleController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(m_EnemyController.m_EnemyState == 12)
+        if(m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_DEAD)
         {
             return;
         }
@@ -62,7 +62,7 @@ public class HoleController : MonoBehaviour
             return;
         }
 
-        if(m_EnemyController.m_EnemyState == 14)
+        if(m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_IDLE)
         {
             m_StateCounter -= Time.deltaTime * m_StateSpeed;
 
@@ -92,13 +92,13 @@ public class HoleController : MonoBehaviour
                 else
                 {
                     m_FinalTaget = m_EnemyController.m_PlayerPost.position;
-                    m_EnemyController.m_EnemyState = 11;
+                    m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_FIRE;
                     m_AnimCounter = m_AnimInterval;
                 }
             }
         }
 
-        if(m_EnemyController.m_EnemyState == 11)
+        if(m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_FIRE)
         {
             m_AnimCounter -= Time.deltaTime * m_AnimSpeed;
             if(m_AnimCounter < 0.0f)
@@ -114,7 +114,7 @@ public class HoleController : MonoBehaviour
 
                     m_AnimKey = 0;
                     m_StateCounter = m_StateInterval;
-                    m_EnemyController.m_EnemyState = 14;
+                    m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_IDLE;
                 }
 
                 m_EnemySprite.sprite = m_AnimAttack[m_AnimKey];

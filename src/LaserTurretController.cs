@@ -11,14 +11,14 @@ public class LaserTurretController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        m_EnemyController.m_EnemyState = 14;
+        m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_IDLE;
         m_StateCounter = UnityEngine.Random.Range(0.25f, 1.0f) * m_StateInterval;
     }
 
     // -------------------------------------------------
     void Update()
     {
-        if(m_EnemyController.m_EnemyState == 12)
+        if(m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_DEAD)
         {
             return;
         }
@@ -26,14 +26,14 @@ public class LaserTurretController : MonoBehaviour
         m_StateCounter -= Time.deltaTime * m_StateSpeed;
         if(m_StateCounter < 0.0f)
         {
-            if(m_EnemyController.m_EnemyState == 14)
+            if(m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_IDLE)
             {
-                m_EnemyController.m_EnemyState = 11;
+                m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_FIRE;
                 m_Laser.SetActive(true);
             }
             else
             {
-                m_EnemyController.m_EnemyState = 14;
+                m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_IDLE;
                 m_Laser.SetActive(false);
             }
             m_StateCounter = m_StateInterval;

@@ -12,7 +12,7 @@ public class LazerController : MonoBehaviour
     void Start()
     {
         m_EnemyController = GetComponent<EnemyController>();
-        m_EnemyController.m_EnemyState = 14;
+        m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_IDLE;
 
         m_GameController = GameObject.Find("GameView").GetComponent<GameController>();
         m_EnemyController.m_EnemyLife    *= m_GameController.m_GameEnemy * m_GameController.m_GameUnit;
@@ -28,21 +28,21 @@ public class LazerController : MonoBehaviour
     // -------------------------------------------------
     void Update()
     {
-        if(m_EnemyController.m_EnemyState == 12)
+        if(m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_DEAD)
         {
             return;
         }
 
-        if(m_EnemyController.m_EnemyState == 14 &&
-           m_CellController.m_EnemyState == 1)
+        if(m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_IDLE &&
+           m_CellController.m_EnemyState == VehicleController.C_ENEMY_IDLE)
         {
-            m_EnemyController.m_EnemyState = 11;
+            m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_FIRE;
             m_Fire.SetActive(true);
         }
-        else if(m_EnemyController.m_EnemyState == 11 &&
-                m_CellController.m_EnemyState == 2)
+        else if(m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_FIRE &&
+                m_CellController.m_EnemyState == VehicleController.C_ENEMY_MOVE)
         {
-            m_EnemyController.m_EnemyState = 14;
+            m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_IDLE;
             m_Fire.SetActive(false);
         }
     }

@@ -57,7 +57,7 @@ public class Rifle2Controller : MonoBehaviour
 
 		m_SpawnStop = Camera.main.transform.Find("StageTrash");
 
-		m_EnemyController.m_EnemyState = 13;
+		m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_MOVE;
 		m_AttackDist = m_AttackFreq;
 	}
 	
@@ -74,17 +74,17 @@ public class Rifle2Controller : MonoBehaviour
 		m_MoveDist -= distance;
 		if (m_MoveDist < 0)
 		{
-			if (m_EnemyController.m_EnemyState == 11)
+			if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_FIRE)
 			{
 				m_AnimKey = FIRE_HOZ;
 				transform.Find("Body").GetComponent<SpriteRenderer>().sprite = m_Anim[m_AnimKey];
 				transform.Find("Foot").GetComponent<FrameAnimation>().m_Enable = true;
 
-				m_EnemyController.m_EnemyState = 13;
+				m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_MOVE;
 			}
-			else if (m_EnemyController.m_EnemyState == 13)
+			else if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_MOVE)
 			{
-				m_EnemyController.m_EnemyState = 11;
+				m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_FIRE;
 				transform.Find("Foot").GetComponent<FrameAnimation>().m_Enable = false;
 			}
 
@@ -96,7 +96,7 @@ public class Rifle2Controller : MonoBehaviour
 			}
 		}
 
-		if (m_EnemyController.m_EnemyState == 11)
+		if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_FIRE)
 		{
 			m_EnemyController.OnChange();
 
@@ -142,7 +142,7 @@ public class Rifle2Controller : MonoBehaviour
 				}
 			}
 		}
-		else if (m_EnemyController.m_EnemyState == 13)
+		else if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_MOVE)
 		{
 			if (transform.position.x + distance > m_RightPost.position.x && m_EnemyDirect == 1)
 			{

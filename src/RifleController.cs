@@ -55,7 +55,7 @@ public class RifleController : MonoBehaviour
 
 		m_SpawnStop = Camera.main.transform.Find("StageTrash");
 
-		m_EnemyController.m_EnemyState = 13;
+		m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_MOVE;
 		m_AttackDist = m_AttackFreq;
 	}
 	
@@ -72,17 +72,17 @@ public class RifleController : MonoBehaviour
 		m_MoveDist -= distance;
 		if (m_MoveDist < 0)
 		{
-			if (m_EnemyController.m_EnemyState == 11)
+			if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_FIRE)
 			{
 				m_AnimKey = FIRE_HOZ;
 				transform.Find("Body").GetComponent<SpriteRenderer>().sprite = m_Anim[m_AnimKey];
 				transform.Find("Foot").GetComponent<FrameAnimation>().m_Enable = true;
 
-				m_EnemyController.m_EnemyState = 13;
+				m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_MOVE;
 			}
-			else if (m_EnemyController.m_EnemyState == 13)
+			else if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_MOVE)
 			{
-				m_EnemyController.m_EnemyState = 11;
+				m_EnemyController.m_EnemyState = EnemyController.C_ENEMY_FIRE;
 				transform.Find("Foot").GetComponent<FrameAnimation>().m_Enable = false;
 			}
 
@@ -94,7 +94,7 @@ public class RifleController : MonoBehaviour
 			}
 		}
 
-		if (m_EnemyController.m_EnemyState == 11)
+		if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_FIRE)
 		{
 			m_EnemyController.OnChange();
 
@@ -140,7 +140,7 @@ public class RifleController : MonoBehaviour
 				}
 			}
 		}
-		else if (m_EnemyController.m_EnemyState == 13)
+		else if (m_EnemyController.m_EnemyState == EnemyController.C_ENEMY_MOVE)
 		{
 			if (transform.position.x + distance > m_RightPost && m_EnemyDirect == 1)
 			{

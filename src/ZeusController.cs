@@ -41,16 +41,16 @@ public class ZeusController : VehicleController {
 		if (m_EnemyState == C_BOSS_HIDE) {
 			if (m_GameControl.m_BossState == GameController.C_BOSS_FIRE) {
 				GetComponent<BoxCollider2D>().enabled = true;
-				m_EnemyState = 2;
+				m_EnemyState = C_ENEMY_MOVE;
 				m_MoveRange = Mathf.Abs(m_RightWall.position.x - m_LeftWall.position.x);
 				m_MoveDist = Random.Range(C_MOVE_LOWER,C_MOVE_UPPER) * m_MoveRange;
 				m_Foot.GetComponent<FrameAnimation>().m_Enable = true;
 			}
-		} else if (m_EnemyState == 2) {
+		} else if (m_EnemyState == C_ENEMY_MOVE) {
 			float fMove = Time.deltaTime * m_SpeedMove;
 			m_MoveDist -= fMove;
 			if (m_MoveDist < 0) {
-				m_EnemyState = 1;
+				m_EnemyState = C_ENEMY_IDLE;
 				m_AttackDist = m_AttackFreq;
 				m_Foot.GetComponent<FrameAnimation>().m_Enable = false;
 			} else {
@@ -65,7 +65,7 @@ public class ZeusController : VehicleController {
 				vPos.x += m_FireDirect * fMove;
 				transform.position = vPos;
 			}
-		} else if (m_EnemyState == 1) {
+		} else if (m_EnemyState == C_ENEMY_IDLE) {
 			m_AttackDist -= Time.deltaTime * m_SpeedAttack;
 			if (m_AttackDist < 0) {
 				m_SwordCounter = m_SwordInterval;
@@ -87,7 +87,7 @@ public class ZeusController : VehicleController {
 				objNeedle.transform.parent = m_TrashView;
 				m_AttackDist = m_AttackFreq;
 				if (m_SwordCounter <= 0) {
-					m_EnemyState = 2;
+					m_EnemyState = C_ENEMY_MOVE;
 					m_MoveDist = Random.Range(C_MOVE_LOWER,C_MOVE_UPPER) * m_MoveRange;
 					m_Foot.GetComponent<FrameAnimation>().m_Enable = true;
 				}

@@ -13,14 +13,14 @@ namespace Enemy
         // Start is called before the first frame update
         void Start()
         {
-            m_EnemyState = 14;
+            m_EnemyState = EnemyController.C_ENEMY_IDLE;
             m_StateCounter = UnityEngine.Random.Range(0.25f, 1.0f) * m_StateInterval;
         }
 
         // -------------------------------------------------
         void Update()
         {
-            if(m_EnemyState == 12)
+            if(m_EnemyState == EnemyController.C_ENEMY_DEAD)
             {
                 return;
             }
@@ -28,14 +28,14 @@ namespace Enemy
             m_StateCounter -= Time.deltaTime * m_StateSpeed;
             if(m_StateCounter < 0.0f)
             {
-                if(m_EnemyState == 14)
+                if(m_EnemyState == EnemyController.C_ENEMY_IDLE)
                 {
-                    m_EnemyState = 11;
+                    m_EnemyState = EnemyController.C_ENEMY_FIRE;
                     m_Laser.SetActive(true);
                 }
                 else
                 {
-                    m_EnemyState = 14;
+                    m_EnemyState = EnemyController.C_ENEMY_IDLE;
                     m_Laser.SetActive(false);
                 }
                 m_StateCounter = m_StateInterval;
