@@ -66,43 +66,43 @@ public class GemController : MonoBehaviour
                     this.m_SoundController.EnemyClear();
                     // Each stage number maps to a named view object and its controller; 10 is the
                     // TurbinView handled by TurbinController.
-                    if (this.m_TargetStage == 1)
+                    if (this.m_TargetStage == LevelController.C_STAGE_ISLAND)
                     {
                         GameObject.Find("StageView").GetComponent<Island.StageController>().OnEnemyClear();
                     }
-                    else if (this.m_TargetStage == 2)
+                    else if (this.m_TargetStage == LevelController.C_STAGE_CITY)
                     {
                         GameObject.Find("CityView").GetComponent<City.CityController>().OnEnemyClear();
                     }
-                    else if (this.m_TargetStage == 3)
+                    else if (this.m_TargetStage == LevelController.C_STAGE_ENERGY)
                     {
                         GameObject.Find("EnergyView").GetComponent<Energy.EnergyController>().OnEnemyClear();
                     }
-                    else if (this.m_TargetStage == 4)
+                    else if (this.m_TargetStage == LevelController.C_STAGE_SNOW)
                     {
                         GameObject.Find("SnowView").GetComponent<Snow.SnowController>().OnEnemyClear();
                     }
-                    else if (this.m_TargetStage == 5)
+                    else if (this.m_TargetStage == LevelController.C_STAGE_SHIP)
                     {
                         GameObject.Find("ShipView").GetComponent<Ship.ShipController>().OnEnemyClear();
                     }
-                    else if (this.m_TargetStage == 6)
+                    else if (this.m_TargetStage == LevelController.C_STAGE_JUNGLE)
                     {
                         GameObject.Find("JungleView").GetComponent<Jungle.JungleController>().OnEnemyClear();
                     }
-                    else if (this.m_TargetStage == 7)
+                    else if (this.m_TargetStage == LevelController.C_STAGE_HANGAR)
                     {
                         GameObject.Find("HangarView").GetComponent<Hangar.HangarController>().OnEnemyClear();
                     }
-                    else if (this.m_TargetStage == 8)
+                    else if (this.m_TargetStage == LevelController.C_STAGE_SKYFALL)
                     {
                         GameObject.Find("SkyfallView").GetComponent<Skyfall.SkyfallController>().OnEnemyClear();
                     }
-                    else if (this.m_TargetStage == 9)
+                    else if (this.m_TargetStage == LevelController.C_STAGE_ROYALTY)
                     {
                         GameObject.Find("RoyaltyView").GetComponent<Royalty.RoyaltyController>().OnEnemyClear();
                     }
-                    else if (this.m_TargetStage == 10)
+                    else if (this.m_TargetStage == LevelController.C_STAGE_TURBIN)
                     {
                         GameObject.Find("TurbinView").GetComponent<Turbin.TurbinController>().OnEnemyClear();
                     }

@@ -89,34 +89,34 @@ public class VehicleController: MonoBehaviour {
 	/// Stages 1 to 10 map to their named stage views; any other value returns null.
 	/// </summary>
 	protected Transform GetStageSpawn() {
-		if(m_TargetStage == 1) {
+		if(m_TargetStage == LevelController.C_STAGE_ISLAND) {
 			return GameObject.Find("StageView").transform;
 		}
-		else if(m_TargetStage == 2) {
+		else if(m_TargetStage == LevelController.C_STAGE_CITY) {
 			return GameObject.Find("CityView").transform;
 		}
-		else if(m_TargetStage == 3) {
+		else if(m_TargetStage == LevelController.C_STAGE_ENERGY) {
 			return GameObject.Find("EnergyView").transform;
 		}
-		else if(m_TargetStage == 4) {
+		else if(m_TargetStage == LevelController.C_STAGE_SNOW) {
 			return GameObject.Find("SnowView").transform;
 		}
-		else if(m_TargetStage == 5) {
+		else if(m_TargetStage == LevelController.C_STAGE_SHIP) {
 			return GameObject.Find("ShipView").transform;
 		}
-		else if(m_TargetStage == 6) {
+		else if(m_TargetStage == LevelController.C_STAGE_JUNGLE) {
 			return GameObject.Find("JungleView").transform;
 		}
-		else if(m_TargetStage == 7) {
+		else if(m_TargetStage == LevelController.C_STAGE_HANGAR) {
 			return GameObject.Find("HangarView").transform;
 		}
-		else if(m_TargetStage == 8) {
+		else if(m_TargetStage == LevelController.C_STAGE_SKYFALL) {
 			return GameObject.Find("SkyfallView").transform;
 		}
-		else if(m_TargetStage == 9) {
+		else if(m_TargetStage == LevelController.C_STAGE_ROYALTY) {
 			return GameObject.Find("RoyaltyView").transform;
 		}
-		else if(m_TargetStage == 10) {
+		else if(m_TargetStage == LevelController.C_STAGE_TURBIN) {
 			return GameObject.Find("TurbinView").transform;
 		}
 		else {

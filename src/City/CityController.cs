@@ -221,7 +221,7 @@ namespace City
                             posSphere.x = m_LandSpawn.position.x;
                             posSphere.y = m_LaneStage[Random.Range(1, m_LaneStage.Length)].position.y;
                             GameObject sphereTmp = Instantiate(m_WeaponTmpl, posSphere, Quaternion.identity);
-                            sphereTmp.GetComponent<SphereController>().m_TargetStage = 2;
+                            sphereTmp.GetComponent<SphereController>().m_TargetStage = LevelController.C_STAGE_CITY;
                             sphereTmp.transform.parent = m_LandStage.transform;
                         }
                         tmpStage.transform.parent = m_LandStage.transform;
@@ -236,7 +236,7 @@ namespace City
                             GameObject tmp2 = Instantiate(m_BossTmpl, pos2, Quaternion.identity);
                             pos2.y += m_LaneStage[0].position.y - tmp2.transform.Find("Spawn").position.y;
                             tmp2.transform.position = pos2;
-                            tmp2.transform.SendMessage("SetTargetStage", 2);
+                            tmp2.transform.SendMessage("SetTargetStage", LevelController.C_STAGE_CITY);
                             tmp2.transform.parent = transform;
                             m_BossCounter = 0;
                         }

@@ -210,7 +210,7 @@ namespace Energy {
 						vGemPost.x = m_RightWall.position.x;
 						vGemPost.y = m_Lane3.position.y + C_ENEMY_POST_Y;
 						GameObject objGem = Instantiate(m_WeaponTmpl, vGemPost, Quaternion.identity);
-						objGem.GetComponent<SphereController>().m_TargetStage = 3;
+						objGem.GetComponent<SphereController>().m_TargetStage = LevelController.C_STAGE_ENERGY;
 						objGem.transform.parent = m_LandStage.transform;
 						
 					}
@@ -229,7 +229,7 @@ namespace Energy {
 						vBossPost.x += ((m_Lane3.position.x + m_Lane1.position.x) / 2 - objBoss.transform.Find("Line").position.x);
 						vBossPost.y += ( m_LaneTop - objBoss.transform.Find("Spawn").position.y);
 						objBoss.transform.position = vBossPost;
-						objBoss.transform.SendMessage("SetTargetStage",3);
+						objBoss.transform.SendMessage("SetTargetStage",LevelController.C_STAGE_ENERGY);
 						objBoss.transform.parent = transform;
 						m_LaneTop += m_LaneSpace;
 						GameObject[] arrLift = new GameObject[2];

@@ -274,7 +274,7 @@ namespace Hangar
 						postWeapon.y = m_Lane2.position.y + C_ENEMY_POST_Y;
 						
 						GameObject weapon = Instantiate(m_WeaponTmpl, postWeapon, Quaternion.identity) as GameObject;
-						weapon.GetComponent<SphereController>().m_TargetStage = 7;
+						weapon.GetComponent<SphereController>().m_TargetStage = LevelController.C_STAGE_HANGAR;
 						weapon.transform.parent = m_LandStage.transform;
 					}
 					
@@ -285,7 +285,7 @@ namespace Hangar
 						Vector3 bossPost = m_BossTmpl.transform.position;
 						bossPost.x = m_Lane1.position.x;
 						GameObject boss = Instantiate(m_BossTmpl, bossPost, Quaternion.identity) as GameObject;
-						boss.transform.SendMessage("SetTargetStage",7);
+						boss.transform.SendMessage("SetTargetStage",LevelController.C_STAGE_HANGAR);
 						bossPost.y += m_LaneTop - boss.transform.Find("Spawn").position.y;
 						boss.transform.position = bossPost;
 						boss.transform.parent = transform;

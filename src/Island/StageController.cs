@@ -96,7 +96,7 @@ namespace Island
 							postWeapon.y = m_LaneStage[UnityEngine.Random.Range(1,m_LaneStage.Length)].position.y;
 							
 							GameObject weapon = Instantiate(m_WeaponTmpl, postWeapon, Quaternion.identity) as GameObject;
-							weapon.GetComponent<SphereController>().m_TargetStage = 1;
+							weapon.GetComponent<SphereController>().m_TargetStage = LevelController.C_STAGE_ISLAND;
 							weapon.transform.parent = m_LandStage.transform;
 						}
 						
@@ -262,7 +262,7 @@ namespace Island
 							bossStage.y += m_LaneStage[2].position.y - bossTmpl.transform.Find("Spawn").position.y;
 							bossTmpl.transform.position = bossStage;
 							
-							bossTmpl.GetComponent<HeliController>().m_TargetStage = 1;
+							bossTmpl.GetComponent<HeliController>().m_TargetStage = LevelController.C_STAGE_ISLAND;
 							bossTmpl.transform.parent = transform;
 							
 							m_BossCounter = 0;

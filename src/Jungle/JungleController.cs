@@ -229,7 +229,7 @@ namespace Jungle
                             // 出現。
                             GameObject jewel = Instantiate(m_WeaponTmpl, post1, Quaternion.identity);
                             SphereController jscript = jewel.GetComponent<SphereController>();
-                            jscript.m_TargetStage = 6;
+                            jscript.m_TargetStage = LevelController.C_STAGE_JUNGLE;
                             jewel.transform.parent = m_LandStage.transform;
                         }
 
@@ -249,7 +249,7 @@ namespace Jungle
 
                             GameObject boss = Instantiate(m_BossTmpl, pos, Quaternion.identity);
 
-                            boss.transform.SendMessage("SetTargetStage", 6);
+                            boss.transform.SendMessage("SetTargetStage", LevelController.C_STAGE_JUNGLE);
                             boss.transform.parent = this.transform;
 
                             m_BossCounter = 0;

@@ -219,7 +219,7 @@ namespace Royalty {
     					weapon.x = m_RightWall.position.x;
     					weapon.y = m_Lane2.position.y + C_ENEMY_POST_Y;
     					GameObject weaponObj = (GameObject)Instantiate(m_WeaponTmpl,weapon,Quaternion.identity);
-    					weaponObj.GetComponent<SphereController>().m_TargetStage = 9;
+    					weaponObj.GetComponent<SphereController>().m_TargetStage = LevelController.C_STAGE_ROYALTY;
     					weaponObj.transform.parent = m_LandStage.transform;
     				}
     				m_BossCounter++;
@@ -234,7 +234,7 @@ namespace Royalty {
     					Vector3 boss = m_Lane2.position;
     					boss.y = m_LaneTop;
     					GameObject bossObj = (GameObject)Instantiate(m_BossTmpl,boss,Quaternion.identity);
-    					bossObj.transform.SendMessage("SetTargetStage",9);
+    					bossObj.transform.SendMessage("SetTargetStage",LevelController.C_STAGE_ROYALTY);
     					boss.y += m_LaneTop - bossObj.transform.Find("Spawn").position.y;
     					bossObj.transform.position = boss;
     					bossObj.transform.parent = transform;

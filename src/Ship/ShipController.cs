@@ -268,7 +268,7 @@ namespace Ship {
                                 post.y = m_LaneStage[Random.Range(1,m_LaneStage.Length)].position.y;
 
                                 GameObject gem = Instantiate(m_WeaponTmpl, post, Quaternion.identity);
-                                gem.GetComponent<SphereController>().m_TargetStage = C_LANE_SIZE * 1 + (C_LANE_SIZE - 1);
+                                gem.GetComponent<SphereController>().m_TargetStage = LevelController.C_STAGE_SHIP;
                                 gem.transform.parent = m_LandStage.transform;
                             }
 
@@ -282,7 +282,7 @@ namespace Ship {
                             if (m_BossCounter > m_BossInterval) {
                                 Vector3 boss_post = m_LaneStage[1].position;
                                 GameObject boss = Instantiate(m_BossTmpl, boss_post, Quaternion.identity);
-                                boss.transform.SendMessage("SetTargetStage", C_LANE_SIZE * 1 + (C_LANE_SIZE - 1));
+                                boss.transform.SendMessage("SetTargetStage", LevelController.C_STAGE_SHIP);
                                 boss.transform.parent = this.transform;
                                 m_BossCounter = 0;
                             }

@@ -333,7 +333,7 @@ namespace Skyfall {
                         post.y = m_Lane3.position.y + C_ENEMY_POST_Y;
 
                         GameObject gem = Instantiate(m_WeaponTmpl, post, Quaternion.identity);
-                        gem.GetComponent<SphereController>().m_TargetStage = 4 * 2;
+                        gem.GetComponent<SphereController>().m_TargetStage = LevelController.C_STAGE_SKYFALL;
                         gem.transform.parent = m_LandStage.transform;
                     }
 
@@ -342,7 +342,7 @@ namespace Skyfall {
                     {
                         Vector3 boss_post = m_Lane1.position;
                         GameObject boss = Instantiate(m_BossTmpl, boss_post, Quaternion.identity);
-                        boss.transform.SendMessage("SetTargetStage", 4 * 2);
+                        boss.transform.SendMessage("SetTargetStage", LevelController.C_STAGE_SKYFALL);
                         boss_post.y += m_LaneTop - boss.transform.Find("Spawn").position.y;
                         boss.transform.position = boss_post;
                         boss.transform.parent = this.transform;

@@ -504,7 +504,7 @@ namespace Turbin
                         // Target stage 10 routes a clear gem dropped by this orb back to this
                         // controller's OnEnemyClear.
                         GameObject weaponObj = UnityEngine.Object.Instantiate<GameObject>(this.m_WeaponTmpl, weapon, Quaternion.identity);
-                        weaponObj.GetComponent<SphereController>().m_TargetStage = 10;
+                        weaponObj.GetComponent<SphereController>().m_TargetStage = LevelController.C_STAGE_TURBIN;
                         weaponObj.transform.parent = this.m_LandStage.transform;
                     }
                     this.m_BossCounter++;
@@ -528,7 +528,7 @@ namespace Turbin
                         // height.
                         boss.y += this.m_LaneTop - bossObj.transform.Find("Spawn").position.y;
                         bossObj.transform.position = boss;
-                        bossObj.transform.SendMessage("SetTargetStage", 10);
+                        bossObj.transform.SendMessage("SetTargetStage", LevelController.C_STAGE_TURBIN);
                         // Bosses hang under this object instead of m_LandStage, so the height
                         // sweep skips them and OnEnemyClear's second pass reaches them.
                         bossObj.transform.parent = base.transform;
