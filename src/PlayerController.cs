@@ -371,8 +371,8 @@ public class PlayerController : MonoBehaviour
         Vector3 playerPos = gameObject.transform.position;
         switch (button)
         {
-            case 4:
-                if (phase == 1)
+            case InputController.JOYPAD_RIGHTUP:
+                if (phase == InputController.JOYPAD_BEGIN)
                 {
                     if (m_MoveDirect == C_MOVE_LEFT)
                     {
@@ -383,14 +383,14 @@ public class PlayerController : MonoBehaviour
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_RUN;
                 }
-                else if (phase == 2)
+                else if (phase == InputController.JOYPAD_END)
                 {
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_IDLE;
 
                     m_ShootState = C_SHOOT_STAND;
                 }
-                else if (phase == 3)
+                else if (phase == InputController.JOYPAD_PRESS)
                 {
                     if (m_ShootState != C_SHOOT_MOVEUP)
                         m_ShootState = C_SHOOT_MOVEUP;
@@ -401,8 +401,8 @@ public class PlayerController : MonoBehaviour
                     moveX = deltaX;
                 }
                 break;
-            case 6:
-                if (phase == 1)
+            case InputController.JOYPAD_RIGHTDOWN:
+                if (phase == InputController.JOYPAD_BEGIN)
                 {
                     if (m_MoveDirect == C_MOVE_LEFT)
                     {
@@ -413,14 +413,14 @@ public class PlayerController : MonoBehaviour
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_RUN;
                 }
-                else if (phase == 2)
+                else if (phase == InputController.JOYPAD_END)
                 {
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_IDLE;
 
                     m_ShootState = C_SHOOT_STAND;
                 }
-                else if (phase == 3)
+                else if (phase == InputController.JOYPAD_PRESS)
                 {
                     if (m_ShootState != C_SHOOT_MOVEDOWN)
                         m_ShootState = C_SHOOT_MOVEDOWN;
@@ -431,8 +431,8 @@ public class PlayerController : MonoBehaviour
                     moveX = deltaX;
                 }
                 break;
-            case 5:
-                if (phase == 1)
+            case InputController.JOYPAD_LEFTUP:
+                if (phase == InputController.JOYPAD_BEGIN)
                 {
                     if (m_MoveDirect == C_MOVE_RIGHT)
                     {
@@ -444,14 +444,14 @@ public class PlayerController : MonoBehaviour
                         m_AnimState = C_PLAYER_RUN;
 
                 }
-                else if (phase == 2)
+                else if (phase == InputController.JOYPAD_END)
                 {
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_IDLE;
 
                     m_ShootState = C_SHOOT_STAND;
                 }
-                else if (phase == 3)
+                else if (phase == InputController.JOYPAD_PRESS)
                 {
                     if (m_ShootState != C_SHOOT_MOVEUP)
                         m_ShootState = C_SHOOT_MOVEUP;
@@ -462,8 +462,8 @@ public class PlayerController : MonoBehaviour
                     moveX = -deltaX;
                 }
                 break;
-            case 7:
-                if (phase == 1)
+            case InputController.JOYPAD_LEFTDOWN:
+                if (phase == InputController.JOYPAD_BEGIN)
                 {
                     if (m_MoveDirect == C_MOVE_RIGHT)
                     {
@@ -474,14 +474,14 @@ public class PlayerController : MonoBehaviour
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_RUN;
                 }
-                else if (phase == 2)
+                else if (phase == InputController.JOYPAD_END)
                 {
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_IDLE;
 
                     m_ShootState = C_SHOOT_STAND;
                 }
-                else if (phase == 3)
+                else if (phase == InputController.JOYPAD_PRESS)
                 {
                     if (m_ShootState != C_SHOOT_MOVEDOWN)
                         m_ShootState = C_SHOOT_MOVEDOWN;
@@ -492,19 +492,19 @@ public class PlayerController : MonoBehaviour
                     moveX = -deltaX;
                 }
                 break;
-            case 0:
-                if (phase == 1)
+            case InputController.JOYPAD_UP:
+                if (phase == InputController.JOYPAD_BEGIN)
                     m_ShootState = C_SHOOT_STANDUP;
-                else if (phase == 2)
+                else if (phase == InputController.JOYPAD_END)
                     m_ShootState = C_SHOOT_STAND;
-                else if (phase == 3)
+                else if (phase == InputController.JOYPAD_PRESS)
                 {
                     if (m_ShootState != C_SHOOT_STANDUP)
                         m_ShootState = C_SHOOT_STANDUP;
                 }
                 break;
-            case 2:
-                if (phase == 1)
+            case InputController.JOYPAD_DOWN:
+                if (phase == InputController.JOYPAD_BEGIN)
                 {
                     if(m_JumpCheck)
                     {
@@ -516,14 +516,14 @@ public class PlayerController : MonoBehaviour
                         m_ShootState = C_SHOOT_STANDDOWN;
                     }
                 }
-                else if (phase == 2)
+                else if (phase == InputController.JOYPAD_END)
                 {
                     if (m_JumpCheck && (m_AnimState == C_PLAYER_LAND))
                         m_AnimState = C_PLAYER_IDLE;
 
                     m_ShootState = C_SHOOT_STAND;
                 }
-                else if (phase == 3)
+                else if (phase == InputController.JOYPAD_PRESS)
                 {
                     if (m_JumpCheck && (m_AnimState != C_PLAYER_LAND))
                     {
@@ -534,8 +534,8 @@ public class PlayerController : MonoBehaviour
                         m_ShootState = C_SHOOT_STANDDOWN;
                 }  
                 break;
-            case 1:
-                if (phase == 1)
+            case InputController.JOYPAD_LEFT:
+                if (phase == InputController.JOYPAD_BEGIN)
                 {
                     if (m_MoveDirect == C_MOVE_RIGHT)
                     {
@@ -546,14 +546,14 @@ public class PlayerController : MonoBehaviour
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_RUN;
                 }
-                else if (phase == 2)
+                else if (phase == InputController.JOYPAD_END)
                 {
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_IDLE;
 
                     m_ShootState = C_SHOOT_STAND;
                 }
-                else if (phase == 3)
+                else if (phase == InputController.JOYPAD_PRESS)
                 {
                     if (m_ShootState != C_SHOOT_STAND)
                         m_ShootState = C_SHOOT_STAND;
@@ -564,8 +564,8 @@ public class PlayerController : MonoBehaviour
                     moveX = -deltaX;
                 }
                 break;
-            case 3:
-                if (phase == 1)
+            case InputController.JOYPAD_RIGHT:
+                if (phase == InputController.JOYPAD_BEGIN)
                 {
                     if (m_MoveDirect == C_MOVE_LEFT)
                     {
@@ -577,14 +577,14 @@ public class PlayerController : MonoBehaviour
                         m_AnimState = C_PLAYER_RUN;
 
                 }
-                else if (phase == 2)
+                else if (phase == InputController.JOYPAD_END)
                 {
                     if (m_JumpCheck)
                         m_AnimState = C_PLAYER_IDLE;
 
                     m_ShootState = C_SHOOT_STAND;
                 }
-                else if (phase == 3)
+                else if (phase == InputController.JOYPAD_PRESS)
                 {
                     if (m_ShootState != C_SHOOT_STAND)
                         m_ShootState = C_SHOOT_STAND;
@@ -595,8 +595,8 @@ public class PlayerController : MonoBehaviour
                     moveX = deltaX;
                 }
                 break;
-            case 9:
-                if (phase == 1)
+            case InputController.JOYPAD_B:
+                if (phase == InputController.JOYPAD_BEGIN)
                 {
                     if (m_JumpCheck)
                     {
@@ -614,12 +614,12 @@ public class PlayerController : MonoBehaviour
                     }
                 }
                 break;
-            case 8:
-                if (phase == 1)
+            case InputController.JOYPAD_A:
+                if (phase == InputController.JOYPAD_BEGIN)
                 {
                     m_WeaponController.OnFire();
                 }
-                else if (phase == 3)
+                else if (phase == InputController.JOYPAD_PRESS)
                 {
                     m_WeaponController.OnFire();
                 }
