@@ -117,7 +117,7 @@ namespace City
                         if (Random.Range(0, 2) == 0)
                         {
                             enemyCount--;
-                            int select = 1;
+                            int select = C_ENEMY_TYPE_BAZO;
                             Vector3 posEnemy = m_EnemyTmpl[select].transform.position;
                             posEnemy.x = stageLeft.x + Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * range;
                             posEnemy.y = stageLeft.y;
@@ -132,7 +132,7 @@ namespace City
                         }
                         else
                         {
-                            int select = 3;
+                            int select = C_ENEMY_TYPE_FLAME;
                             Vector3 posEnemy = m_EnemyTmpl[select].transform.position;
                             posEnemy.x = pos.x + Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * range;
                             posEnemy.y = stageLeft.y;
@@ -153,7 +153,7 @@ namespace City
                         else
                         {
                             enemyCount--;
-                            int select = C_ENEMY_TYPE_NINJA;
+                            int select = C_ENEMY_TYPE_BAKA;
                             Vector3 posEnemy = m_EnemyTmpl[select].transform.position;
                             posEnemy.x = stageLeft.x;
                             GameObject enmeyTmp = Instantiate(m_EnemyTmpl[select], posEnemy, Quaternion.identity);

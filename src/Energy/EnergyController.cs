@@ -164,7 +164,7 @@ namespace Energy {
 						Vector3 vEnemyPost = m_StageNext[aStage].transform.Find("Left").position;
 						Vector3 vEnemyScale = m_Enemy2Tmpl[aType].transform.position;
 						switch (aType) {
-							case 1:
+							case C_ENEMY_TYPE_ROBOT:
 								vEnemyScale.y = vEnemyPost.y;
 								vEnemyScale.x = vEnemyPost.x + fStageWide * C_ENEMY_POST_LEFT;
 								GameObject objEnemy1 = Instantiate(m_Enemy2Tmpl[aType], vEnemyScale, Quaternion.identity);
@@ -172,20 +172,20 @@ namespace Energy {
 								objEnemy1.GetComponent<SpiderController>().m_LeftPost = vEnemyPost.x + fStageWide * C_ENEMY_POST_LEFT;
 								objEnemy1.transform.parent = m_StageNext[aStage].transform;
 								break;
-							case 0:
+							case C_ENEMY_TYPE_NINJA:
 								vEnemyScale.y = vEnemyPost.y;
 								vEnemyScale.x = vEnemyPost.x + Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * fStageWide;
 								GameObject objEnemy0 = Instantiate(m_Enemy2Tmpl[aType], vEnemyScale, Quaternion.identity);
 								objEnemy0.transform.parent = m_StageNext[aStage].transform;
 								break;
-							case 2:
+							case C_ENEMY_TYPE_RUNNER:
 								vEnemyScale.x = vEnemyPost.x + Random.Range(C_ENEMY_POST_LEFT, C_ENEMY_POST_RIGHT) * fStageWide;
 								GameObject objEnemy2 = Instantiate(m_Enemy2Tmpl[aType], vEnemyScale, Quaternion.identity);
 								vEnemyScale.y += vEnemyPost.y - objEnemy2.transform.Find("JumpCheck").position.y;
 								objEnemy2.transform.position = vEnemyScale;
 								objEnemy2.transform.parent = m_StageNext[aStage].transform;
 								break;
-							case 3:
+							case C_ENEMY_TYPE_RIFLE:
 								vEnemyScale.x = vEnemyPost.x + Random.Range(0,C_ENEMY_POST_LEFT) * fStageWide;
 								vEnemyScale.y = vEnemyPost.y;
 								GameObject objEnemy3 = Instantiate(m_Enemy2Tmpl[aType], vEnemyScale, Quaternion.identity);
@@ -193,7 +193,7 @@ namespace Energy {
 								objEnemy3.GetComponent<RifleController>().m_LeftPost = vEnemyScale.x;
 								objEnemy3.transform.parent = m_StageNext[aStage].transform;
 								break;
-							case 4:
+							case C_ENEMY_TYPE_BLADE:
 								vEnemyScale.x = vEnemyPost.x + Random.Range(0,C_ENEMY_POST_LEFT) * fStageWide;
 								vEnemyScale.y = vEnemyPost.y;
 								GameObject objEnemy4 = Instantiate(m_Enemy2Tmpl[aType], vEnemyScale, Quaternion.identity);
