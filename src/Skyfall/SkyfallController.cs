@@ -233,8 +233,8 @@ namespace Skyfall {
                         post.z = m_EnemyTmpl[enemy_type].transform.position.z;
                         Vector3 spawn_post = m_StageNext[rand_size].transform.Find("Spawn").position;
                         spawn_post.z = m_EnemyTmpl[enemy_type].transform.position.z;
-                        GameObject runner = Instantiate(m_EnemyTmpl[enemy_type], spawn_post, Quaternion.identity);
-                        runner.transform.parent = m_StageNext[rand_size].transform;
+                        GameObject enemy = Instantiate(m_EnemyTmpl[enemy_type], spawn_post, Quaternion.identity);
+                        enemy.transform.parent = m_StageNext[rand_size].transform;
 
                         //もう片方の陸地にも配置する確立
                         if (Random.Range(0, 2) == 0)
@@ -247,8 +247,8 @@ namespace Skyfall {
                             Random.Range(0.0f, 1.0f));
                             enemy_type = C_ENEMY_TYPE_BOMB;
                             post.z = m_EnemyTmpl[enemy_type].transform.position.z;
-                            runner = Instantiate(m_EnemyTmpl[enemy_type], post, Quaternion.identity);
-                            runner.transform.parent = m_StageNext[rand_size].transform;
+                            enemy = Instantiate(m_EnemyTmpl[enemy_type], post, Quaternion.identity);
+                            enemy.transform.parent = m_StageNext[rand_size].transform;
                         }
                     }
 
