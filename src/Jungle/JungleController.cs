@@ -130,13 +130,13 @@ namespace Jungle
                         // ----------------------------------------
                         // 敵の出現。
                         // 中間。
-                        int genComFlg = m_GameController.m_GameUnit * tilewidth;
-                        m_GameController.m_TtlSpawn += genComFlg;
+                        int enemyCount = m_GameController.m_GameUnit * tilewidth;
+                        m_GameController.m_TtlSpawn += enemyCount;
 
                         if (i == 1 && land == (m_StageTmpl.Length - 1))
                         {
                             // ステージ。
-                            --genComFlg;
+                            --enemyCount;
                             int ei = C_ENEMY_TYPE_RIFLE;
                             Vector3 epos = m_EnemyTmpl[ei].transform.position;
                             epos.x = sstage.x + Random.Range(C_ENEMY_POST_LEFT * stageWidth, C_ENEMY_POST_RIGHT * stageWidth);
@@ -154,18 +154,18 @@ namespace Jungle
                             enemy.transform.parent = stage.transform;
                         }
 
-                        if (genComFlg > 0)
+                        if (enemyCount > 0)
                         {
-                            for (int j = 0; j < genComFlg; j++)
+                            for (int j = 0; j < enemyCount; j++)
                             {
-                                int gennum = Random.Range(0, m_Enemy2Tmpl.Length);
-                                Vector3 pos = m_Enemy2Tmpl[gennum].transform.position;
-                                switch (gennum)
+                                int enemyType = Random.Range(0, m_Enemy2Tmpl.Length);
+                                Vector3 pos = m_Enemy2Tmpl[enemyType].transform.position;
+                                switch (enemyType)
                                 {
                                     case C_ENEMY_TYPE_RIFLE:
                                         pos.x = sstage.x + Random.Range(0.0f, C_ENEMY_POST_LEFT * stageWidth);
                                         pos.y = sstage.y;
-                                        GameObject rifle = Instantiate(m_Enemy2Tmpl[gennum], pos, Quaternion.identity);
+                                        GameObject rifle = Instantiate(m_Enemy2Tmpl[enemyType], pos, Quaternion.identity);
                                         RifleController riflescript = rifle.GetComponent<RifleController>();
                                         riflescript.m_RightPost = pos.x + stageWidth * 0.5f;
                                         riflescript.m_LeftPost = pos.x;
@@ -175,7 +175,7 @@ namespace Jungle
                                         //位置。
                                         pos.x = sstage.x + Random.Range(C_ENEMY_POST_LEFT * stageWidth, C_ENEMY_POST_RIGHT * stageWidth);
                                         // 作った忍者だけはジャンプ床を検知して自動的に歩かないための処理。
-                                        GameObject ninja = Instantiate(m_Enemy2Tmpl[gennum], pos, Quaternion.identity);
+                                        GameObject ninja = Instantiate(m_Enemy2Tmpl[enemyType], pos, Quaternion.identity);
                                         pos.y += sstage.y - ninja.transform.Find("JumpCheck").position.y;
                                         ninja.transform.position = pos;
 
@@ -184,7 +184,7 @@ namespace Jungle
                                     case C_ENEMY_TYPE_SPIDER:
                                         pos.x = sstage.x + Random.Range(0.0f, C_ENEMY_POST_LEFT * stageWidth);
                                         pos.y = sstage.y;
-                                        GameObject spider = Instantiate(m_Enemy2Tmpl[gennum], pos, Quaternion.identity);
+                                        GameObject spider = Instantiate(m_Enemy2Tmpl[enemyType], pos, Quaternion.identity);
                                         SpiderController runscript = spider.GetComponent<SpiderController>();
                                         runscript.m_RightPost = pos.x + stageWidth * 0.5f;
                                         runscript.m_LeftPost = pos.x;
@@ -193,7 +193,7 @@ namespace Jungle
                                     case C_ENEMY_TYPE_RUNNER:
                                         pos.x = sstage.x + Random.Range(0.0f, C_ENEMY_POST_LEFT * stageWidth);
 
-                                        GameObject runner = Instantiate(m_Enemy2Tmpl[gennum], pos, Quaternion.identity);
+                                        GameObject runner = Instantiate(m_Enemy2Tmpl[enemyType], pos, Quaternion.identity);
                                         pos.y += sstage.y - runner.transform.Find("JumpCheck").position.y;
                                         runner.transform.position = pos;
 
@@ -204,7 +204,7 @@ namespace Jungle
                                         pos.x = sstage.x + Random.Range(0.0f, C_ENEMY_POST_LEFT) * stageWidth;
                                         pos.y = sstage.y;
 
-                                        GameObject blade = Instantiate(m_Enemy2Tmpl[gennum], pos, Quaternion.identity);
+                                        GameObject blade = Instantiate(m_Enemy2Tmpl[enemyType], pos, Quaternion.identity);
                                         BladeManController bladeManController = blade.GetComponent<BladeManController>();
                                         bladeManController.m_RightPost = stage.transform.Find("Right");
                                         bladeManController.m_LeftPost = stage.transform.Find("Left");
